@@ -1,0 +1,35 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Class to tell the policy framework, that a property has a special source
+/// </summary>
+public class WebPropertyListAttribute : WebPropertyAttribute
+{
+    private const char STRING_SEPERATOR = ';';
+
+    public WebPropertyListAttribute() : base(null, true, PropertyValueOrigin.Local, true) { }
+
+    public override string TranslateFromLocal(object value)
+    {
+        // A null value is not IEnumerable, so it throws here too.
+        if(!(value is IEnumerable))
+            throw new Exception("Values is not enumerable");
+
+        IEnumerable list = value as IEnumerable;
+
+        string paramString = string.Empty;
+
+        // Every item, the last included, is followed by ';': [1,2] gives "1;2;".
+        foreach(object o in list)
+            paramString += o.ToString() + STRING_SEPERATOR;
+
+        return paramString;
+    }
+
+    public IEnumerable TranslateFromRemote(string value){
+        // The trailing ';' yields an empty last entry: "1;2;" gives "1", "2", "".
+        return value.Split(STRING_SEPERATOR);
+    }
+}
