@@ -1,0 +1,10 @@
+// SKELETON (generated; to be replaced): stand-in for a plug-in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public enum FacebookSessionDefaultAudience
+{
+	Friends
+}

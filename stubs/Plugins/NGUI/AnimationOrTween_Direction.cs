@@ -1,0 +1,14 @@
+// SKELETON (generated; to be replaced): stand-in for NGUI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AnimationOrTween
+{
+	public enum Direction
+	{
+		Forward,
+		Reverse
+	}
+}

@@ -1,0 +1,11 @@
+// SKELETON (generated; to be replaced): stand-in for NGUI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAnchor : MonoBehaviour
+{
+	public Vector2 relativeOffset;
+	public bool DisableWhenAnimationDone;
+}

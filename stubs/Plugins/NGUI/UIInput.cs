@@ -1,0 +1,11 @@
+// SKELETON (generated; to be replaced): stand-in for NGUI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	public string text { get; set; }
+	public bool HasValue { get; set; }
+}

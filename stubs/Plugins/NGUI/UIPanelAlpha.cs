@@ -1,0 +1,10 @@
+// SKELETON (generated; to be replaced): stand-in for NGUI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIPanelAlpha : MonoBehaviour
+{
+	public float alpha;
+}

@@ -1,0 +1,11 @@
+// SKELETON (generated; to be replaced): stand-in for NGUI.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIRoot : MonoBehaviour
+{
+	public int manualHeight;
+	public float pixelSizeAdjustment { get; set; }
+}

@@ -1,0 +1,11 @@
+// SKELETON (generated; to be replaced): stand-in for a plug-in.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TwitterAndroidManager : MonoBehaviour
+{
+	public static event Action<string> loginDidFailEvent;
+	public static event Action<string> loginDidSucceedEvent;
+}

@@ -1,0 +1,14 @@
+// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum ScreenOrientation
+	{
+		LandscapeLeft,
+		Portrait,
+		PortraitUpsideDown
+	}
+}
