@@ -144,7 +144,7 @@ public class CurrencyManager : FoxBase {
 			PowerupBase pu = PowerupManager.GetPowerupByType<PowerupBase>(item.Type);
 
 			// Game-start powerups are always refunded; others are refunded only when unused.
-			if (pu.Activation == PowerupActivation.GameStart)
+			if (pu.Activation == PowerupBase.PowerupActivationMode.OnStart)
 				refund += item.Cost;
 			else{
 				// Was this powerup used in the game?

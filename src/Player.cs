@@ -377,7 +377,7 @@ public class Player : FoxBase, IAdvancedResetable, IResetable
         // A ramp ending during a jump does not restart it.
         if (IsJumping) return;
 
-        AnimatedVehicle.InitJump(Speed.CurrentSpeedLevel.RampAngle, Speed.CurrentSpeedLevel.RampBoost, CurrentSpeed);
+        AnimatedVehicle.InitJump(Speed.CurrentSpeedLevel.RampAngle, Speed.CurrentSpeedLevel.RampBoost, CurrentSpeed, 1f);
 
         State = PlayerState.RampJump;
     }

@@ -131,7 +131,7 @@ public class PopupBase : MenuBase
         }
     }
 
-    public virtual void Show(Action proceedAction, Action cancelAction)
+    public virtual void Show(Action proceedAction, Action cancelAction = null)
     {
         this.Show();
 

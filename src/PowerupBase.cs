@@ -298,7 +298,7 @@ public class PowerupBase : FoxBase, IPurchasableContent, IResetable
 		yield return new WaitForSeconds(ActivationDelay);
 		
 		// No activation if the game ended during the wait.
-		if(GameManager.State != GameManager.GameState.GameOver)
+		if(GameManager.State != GameState.GameOver)
 			Activate();
 	}
 	

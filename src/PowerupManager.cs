@@ -59,7 +59,7 @@ public class PowerupManager : FoxBase, IAdvancedResetable
             List<PowerupBase> powerups = new List<PowerupBase>();
             foreach (PowerupBase pwr in Powerups)
             {
-                if (pwr.Availability == PowerupBase.PowerupDisplayMode.Available && pwr.State != PowerupBase.PowerupState.Disabled)
+                if (pwr.Availability == PowerupBase.PowerupAvailability.Available && pwr.State != PowerupBase.PowerupState.Disabled)
                 {
                     powerups.Add(pwr);
                 }
@@ -251,7 +251,7 @@ public class PowerupManager : FoxBase, IAdvancedResetable
     {
         // Created before any powerup can report Running, because PowerupChanged adds to it.
         ActivePowerups = new List<PowerupBase>();
-        Powerups = GetObjects<PowerupBase>();
+        Powerups = new List<PowerupBase>(GetObjects<PowerupBase>());
         foreach (PowerupBase powerup in Powerups)
         {
             powerup.StateChanged += PowerupChanged;
@@ -541,7 +541,7 @@ public class PowerupManager : FoxBase, IAdvancedResetable
         IsInSelectionMode = UsedResurrectionLastRun = ActivatedPowerup = false;
         foreach (PowerupBase powerup in Powerups)
         {
-            if (powerup.Availability == PowerupBase.PowerupDisplayMode.Available)
+            if (powerup.Availability == PowerupBase.PowerupAvailability.Available)
             {
                 AvailabilityStates.Add(powerup.Type, true);
                 if (powerup.Activation == PowerupBase.PowerupActivationMode.OnUserAction)

@@ -734,7 +734,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         {
             CarShadowProjector.enabled = true;
         }
-        if (GameManager.CurrentSex == Sex.Female)
+        if (GameManager.CurrentSex == PlayerSex.Female)
         {
             CarRenderer.material = FemaleMaterial;
         }

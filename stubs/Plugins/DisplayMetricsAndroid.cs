@@ -1,11 +1,16 @@
-// SKELETON (generated; to be replaced): stand-in for a plug-in.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the Android DisplayMetrics helper: the screen's dots per inch.
 using UnityEngine;
 
+/// <summary>The screen's horizontal and vertical dots per inch (both Screen.dpi here).</summary>
 public class DisplayMetricsAndroid
 {
-	public static float XDPI;
-	public static float YDPI;
+	public static float XDPI
+	{
+		get { return Screen.dpi; }
+	}
+
+	public static float YDPI
+	{
+		get { return Screen.dpi; }
+	}
 }

@@ -1,16 +1,49 @@
-// SKELETON (generated; to be replaced): stand-in for a plug-in.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the Lumos analytics plug-in: a scene component; its sends are logged.
 using UnityEngine;
 
+/// <summary>
+/// Analytics: the scene's instance, kept across levels; SendQueued logs what would be sent with the
+/// recording flags and whether the session timer is paused.
+/// </summary>
 public class Lumos : MonoBehaviour
 {
-	public static void PauseTimer() { throw new NotImplementedException(); }
-	public static void ResumeTimer() { throw new NotImplementedException(); }
 	public static Lumos instance;
+
 	public bool recordErrors;
 	public bool recordLogs;
 	public bool recordWarnings;
-	public void SendQueued() { throw new NotImplementedException(); }
+
+	bool timerPaused;
+
+	void Awake()
+	{
+		if (instance && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		instance = this;
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public static void PauseTimer()
+	{
+		if (instance)
+		{
+			instance.timerPaused = true;
+		}
+	}
+
+	public static void ResumeTimer()
+	{
+		if (instance)
+		{
+			instance.timerPaused = false;
+		}
+	}
+
+	public void SendQueued()
+	{
+		Debug.Log("Lumos: send queued data (timer " + (timerPaused ? "paused" : "running") + ", recording logs " + recordLogs + ", warnings " + recordWarnings + ", errors " + recordErrors + ")");
+	}
 }

@@ -1,12 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's AddComponentMenu attribute: an editor menu entry, nothing at run time.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Names the editor menu entry of a script; no effect at run time.</summary>
 	public class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { }
+		public AddComponentMenu(string menuName)
+		{
+		}
 	}
 }

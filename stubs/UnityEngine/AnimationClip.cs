@@ -1,12 +1,23 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's AnimationClip: a blank clip with a name and a length (no curves).
 namespace UnityEngine
 {
+	/// <summary>An animation clip; only its name, length and wrap mode exist here.</summary>
 	public class AnimationClip : Object
 	{
+		public AnimationClip()
+		{
+		}
+
+		/// <summary>A blank clip of the given length in seconds (for the host's scenes).</summary>
+		public AnimationClip(string name, float length)
+		{
+			this.name = name;
+			this.length = length;
+		}
+
+		/// <summary>Length in seconds.</summary>
 		public float length { get; set; }
+
+		public WrapMode wrapMode { get; set; }
 	}
 }

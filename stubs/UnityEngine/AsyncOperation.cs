@@ -1,13 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's AsyncOperation: a level load that finishes over a few frames with rising progress.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>The progress of an asynchronous level load; a coroutine yielding it goes on once it is done.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; set; }
-		public float progress { get; set; }
+		public bool isDone { get; internal set; }
+
+		public float progress { get; internal set; }
 	}
 }

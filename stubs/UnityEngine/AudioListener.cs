@@ -1,12 +1,10 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's AudioListener: holds the global volume.
 namespace UnityEngine
 {
+	/// <summary>The ears of the scene; only the global volume is kept.</summary>
 	public class AudioListener : Behaviour
 	{
-		public static float volume { get { throw new NotImplementedException(); } set { } }
+		/// <summary>Global volume, 0 to 1.</summary>
+		public static float volume = 1f;
 	}
 }

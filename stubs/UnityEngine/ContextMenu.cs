@@ -1,12 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's ContextMenu attribute: an editor menu entry, nothing at run time.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Adds a method to the editor's context menu; no effect at run time.</summary>
 	public class ContextMenu : Attribute
 	{
-		public ContextMenu(string name) { }
+		public ContextMenu(string name)
+		{
+		}
 	}
 }

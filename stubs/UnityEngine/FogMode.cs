@@ -1,12 +1,11 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's FogMode: how fog thickens with distance (Unity's numbers).
 namespace UnityEngine
 {
+	/// <summary>Fog falloff.</summary>
 	public enum FogMode
 	{
-		ExponentialSquared
+		Linear = 1,
+		Exponential = 2,
+		ExponentialSquared = 3
 	}
 }

@@ -1,24 +1,71 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's GUILayout: the automatic-layout OnGUI controls, recorded like GUI's (no layout).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>OnGUI controls without positions; they show and click as in GUI. Layout groups do nothing.</summary>
 	public static class GUILayout
 	{
-		public static void BeginHorizontal(params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static bool Button(string text, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static void EndHorizontal() { throw new NotImplementedException(); }
-		public static void EndScrollView() { throw new NotImplementedException(); }
-		public static GUILayoutOption ExpandWidth(bool expand) { throw new NotImplementedException(); }
-		public static GUILayoutOption Height(float height) { throw new NotImplementedException(); }
-		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static void Label(string text, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static void Space(float pixels) { throw new NotImplementedException(); }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { throw new NotImplementedException(); }
-		public static GUILayoutOption Width(float width) { throw new NotImplementedException(); }
+		public static void Label(string text, params GUILayoutOption[] options)
+		{
+			GUI.Show(text);
+		}
+
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
+		{
+			GUI.Show(text);
+		}
+
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			return GUI.Click(text);
+		}
+
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
+		{
+			return GUI.Toggle(value, text);
+		}
+
+		/// <summary>Returns the value, kept within the slider's range.</summary>
+		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
+		{
+			return Math.Max(Math.Min(leftValue, rightValue), Math.Min(Math.Max(leftValue, rightValue), value));
+		}
+
+		public static void Space(float pixels)
+		{
+		}
+
+		public static void BeginHorizontal(params GUILayoutOption[] options)
+		{
+		}
+
+		public static void EndHorizontal()
+		{
+		}
+
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+		{
+			return scrollPosition;
+		}
+
+		public static void EndScrollView()
+		{
+		}
+
+		public static GUILayoutOption Width(float width)
+		{
+			return new GUILayoutOption();
+		}
+
+		public static GUILayoutOption Height(float height)
+		{
+			return new GUILayoutOption();
+		}
+
+		public static GUILayoutOption ExpandWidth(bool expand)
+		{
+			return new GUILayoutOption();
+		}
 	}
 }

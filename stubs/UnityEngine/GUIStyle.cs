@@ -1,12 +1,18 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's GUIStyle: a named look for OnGUI controls (nothing is drawn).
 namespace UnityEngine
 {
+	/// <summary>The look of an OnGUI control; only its name is kept.</summary>
 	public class GUIStyle
 	{
+		public GUIStyle()
+		{
+		}
 
+		internal GUIStyle(string name)
+		{
+			this.name = name;
+		}
+
+		public string name { get; set; }
 	}
 }

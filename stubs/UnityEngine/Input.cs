@@ -1,16 +1,78 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
+// Stand-in for Unity's Input: keys, touches and GPS as the host feeds them through EngineHost.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// Input of the current frame. EngineHost.PressKey/HoldKey/ReleaseKey, TouchScreen/Tap/Swipe and
+	/// SetLocation set it; EngineHost's end of frame moves it on.
+	/// </summary>
 	public static class Input
 	{
-		public static bool GetKey(KeyCode key) { throw new NotImplementedException(); }
-		public static bool GetKeyDown(KeyCode key) { throw new NotImplementedException(); }
-		public static LocationService location { get { throw new NotImplementedException(); } set { } }
-		public static Touch[] touches { get { throw new NotImplementedException(); } set { } }
-		public static int touchCount { get { throw new NotImplementedException(); } set { } }
+		internal static HashSet<KeyCode> Held = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> Down = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> Up = new HashSet<KeyCode>();
+		/// <summary>Queued touch frames; the first is the current frame's.</summary>
+		internal static Queue<Touch[]> TouchFrames = new Queue<Touch[]>();
+		static LocationService _location = new LocationService();
+
+		public static bool GetKey(KeyCode key)
+		{
+			return Held.Contains(key);
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return Down.Contains(key);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return Up.Contains(key);
+		}
+
+		public static bool anyKey
+		{
+			get { return Held.Count > 0; }
+		}
+
+		public static bool anyKeyDown
+		{
+			get { return Down.Count > 0; }
+		}
+
+		static Touch[] CurrentTouches
+		{
+			get { return TouchFrames.Count > 0 ? TouchFrames.Peek() : new Touch[0]; }
+		}
+
+		public static Touch[] touches
+		{
+			get { return (Touch[])CurrentTouches.Clone(); }
+		}
+
+		public static int touchCount
+		{
+			get { return CurrentTouches.Length; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return CurrentTouches[index];
+		}
+
+		public static LocationService location
+		{
+			get { return _location; }
+		}
+
+		internal static void Reset()
+		{
+			Held.Clear();
+			Down.Clear();
+			Up.Clear();
+			TouchFrames.Clear();
+			_location = new LocationService();
+		}
 	}
 }

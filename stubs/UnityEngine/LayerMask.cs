@@ -1,14 +1,45 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's LayerMask: a bit mask of layers, with a fixed table of layer names.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// A set of layers as bits (bit n = layer n).
+	/// </summary>
 	public struct LayerMask
 	{
-		public static implicit operator int(LayerMask mask) { throw new NotImplementedException(); }
-		public static string LayerToName(int layer) { throw new NotImplementedException(); }
-		public int value { get { throw new NotImplementedException(); } set { } }
+		/// <summary>
+		/// The project's layer names by index: Unity's built-in ones, then the track's layers from 8 on
+		/// (the first user layer). Unnamed layers are "".
+		/// </summary>
+		static readonly string[] layerNames =
+		{
+			"Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
+			"Ground", "Lane", "Player", "Area", "Obstacle"
+		};
+
+		int mask;
+
+		public int value { get { return mask; } set { mask = value; } }
+
+		public static implicit operator int(LayerMask mask) { return mask.mask; }
+
+		public static implicit operator LayerMask(int intVal)
+		{
+			LayerMask result;
+			result.mask = intVal;
+			return result;
+		}
+
+		public static string LayerToName(int layer)
+		{
+			return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : "";
+		}
+
+		/// <summary>The index of the named layer, or -1.</summary>
+		public static int NameToLayer(string layerName)
+		{
+			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName);
+		}
 	}
 }

@@ -1,14 +1,27 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's LineRenderer: draws nothing; keeps its points and widths.
 namespace UnityEngine
 {
+	/// <summary>A line through points; the points and widths are kept.</summary>
 	public class LineRenderer : Renderer
 	{
-		public void SetPosition(int index, Vector3 position) { throw new NotImplementedException(); }
-		public void SetVertexCount(int count) { throw new NotImplementedException(); }
-		public void SetWidth(float start, float end) { throw new NotImplementedException(); }
+		Vector3[] positions = new Vector3[0];
+		float startWidth = 1f;
+		float endWidth = 1f;
+
+		public void SetVertexCount(int count)
+		{
+			System.Array.Resize(ref positions, count);
+		}
+
+		public void SetPosition(int index, Vector3 position)
+		{
+			positions[index] = position;
+		}
+
+		public void SetWidth(float start, float end)
+		{
+			startWidth = start;
+			endWidth = end;
+		}
 	}
 }

@@ -1,14 +1,18 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's LocationInfo: a GPS fix (the position the host sets).
 namespace UnityEngine
 {
+	/// <summary>A position fix; timestamp is 0 for no fix.</summary>
 	public struct LocationInfo
 	{
-		public double timestamp { get { throw new NotImplementedException(); } set { } }
-		public float latitude { get { throw new NotImplementedException(); } set { } }
-		public float longitude { get { throw new NotImplementedException(); } set { } }
+		public float latitude { get; set; }
+
+		public float longitude { get; set; }
+
+		public float altitude { get; set; }
+
+		public float horizontalAccuracy { get; set; }
+
+		/// <summary>Seconds (realtimeSinceStartup) when the fix was taken.</summary>
+		public double timestamp { get; set; }
 	}
 }

@@ -1,15 +1,12 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's LocationServiceStatus: the GPS service's state.
 namespace UnityEngine
 {
+	/// <summary>State of Input.location.</summary>
 	public enum LocationServiceStatus
 	{
-		Failed,
-		Initializing,
-		Running,
-		Stopped
+		Stopped = 0,
+		Initializing = 1,
+		Running = 2,
+		Failed = 3
 	}
 }

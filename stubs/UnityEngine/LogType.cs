@@ -1,16 +1,15 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's LogType: the kind of a log message.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>The kind of a log message given to log callbacks.</summary>
 	public enum LogType
 	{
-		Assert,
-		Error,
-		Exception,
-		Log,
-		Warning
+		Error = 0,
+		Assert = 1,
+		Warning = 2,
+		Log = 3,
+		Exception = 4
 	}
 }

@@ -1,34 +1,122 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's Mathf: float maths helpers with Unity's results (clamped Lerp, SmoothDamp, banker's rounding).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// Float maths helpers.
+	/// </summary>
 	public static class Mathf
 	{
+		public const float PI = (float)Math.PI;
+		public const float Infinity = float.PositiveInfinity;
+		public const float Epsilon = float.Epsilon;
 		public const float Deg2Rad = (float)(Math.PI / 180.0);
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
-		public static float Abs(float f) { throw new NotImplementedException(); }
-		public static int Abs(int value) { throw new NotImplementedException(); }
-		public static float Atan(float f) { throw new NotImplementedException(); }
-		public static int CeilToInt(float f) { throw new NotImplementedException(); }
-		public static float Clamp(float value, float min, float max) { throw new NotImplementedException(); }
-		public static int Clamp(int value, int min, int max) { throw new NotImplementedException(); }
-		public static float Clamp01(float value) { throw new NotImplementedException(); }
-		public static float Cos(float f) { throw new NotImplementedException(); }
-		public static float Floor(float f) { throw new NotImplementedException(); }
-		public static float Lerp(float from, float to, float t) { throw new NotImplementedException(); }
-		public static float Log(float f) { throw new NotImplementedException(); }
-		public static int Max(int a, int b) { throw new NotImplementedException(); }
-		public static float PingPong(float t, float length) { throw new NotImplementedException(); }
-		public static float Pow(float f, float p) { throw new NotImplementedException(); }
-		public static float Round(float f) { throw new NotImplementedException(); }
-		public static int RoundToInt(float f) { throw new NotImplementedException(); }
-		public static float Sign(float f) { throw new NotImplementedException(); }
-		public static float Sin(float f) { throw new NotImplementedException(); }
-		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime) { throw new NotImplementedException(); }
-		public static float SmoothStep(float from, float to, float t) { throw new NotImplementedException(); }
-		public static float Tan(float f) { throw new NotImplementedException(); }
+
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static float Tan(float f) { return (float)Math.Tan(f); }
+		public static float Atan(float f) { return (float)Math.Atan(f); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
+		public static float Log(float f) { return (float)Math.Log(f); }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Floor(float f) { return (float)Math.Floor(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+
+		/// <summary>Rounds to the nearest whole number, halves to the even one.</summary>
+		public static float Round(float f) { return (float)Math.Round(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
+
+		/// <summary>1 for zero and positive values, -1 for negative ones.</summary>
+		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+
+		public static float Clamp(float value, float min, float max)
+		{
+			return value < min ? min : (value > max ? max : value);
+		}
+
+		public static int Clamp(int value, int min, int max)
+		{
+			return value < min ? min : (value > max ? max : value);
+		}
+
+		public static float Clamp01(float value)
+		{
+			return value < 0f ? 0f : (value > 1f ? 1f : value);
+		}
+
+		public static float Lerp(float from, float to, float t)
+		{
+			return from + (to - from) * Clamp01(t);
+		}
+
+		public static float MoveTowards(float current, float target, float maxDelta)
+		{
+			return Math.Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
+		}
+
+		/// <summary>Hermite ease between from and to; t clamped to 0..1.</summary>
+		public static float SmoothStep(float from, float to, float t)
+		{
+			t = Clamp01(t);
+			t = -2f * t * t * t + 3f * t * t;
+			return to * t + from * (1f - t);
+		}
+
+		/// <summary>t wrapped into 0..length.</summary>
+		public static float Repeat(float t, float length)
+		{
+			return t - Floor(t / length) * length;
+		}
+
+		/// <summary>t bouncing between 0 and length.</summary>
+		public static float PingPong(float t, float length)
+		{
+			t = Repeat(t, length * 2f);
+			return length - Math.Abs(t - length);
+		}
+
+		public static bool Approximately(float a, float b)
+		{
+			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
+		}
+
+		/// <summary>Eases current towards target over about smoothTime seconds of Time.deltaTime (critically damped spring).</summary>
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
+		{
+			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
+		}
+
+		public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
+		{
+			smoothTime = Math.Max(0.0001f, smoothTime);
+			float omega = 2f / smoothTime;
+			float k = omega * deltaTime;
+			float exp = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
+			float goal = target;
+			float maxChange = maxSpeed * smoothTime;
+			float change = Clamp(current - target, -maxChange, maxChange);
+			target = current - change;
+			float temp = (currentVelocity + omega * change) * deltaTime;
+			currentVelocity = (currentVelocity - omega * temp) * exp;
+			float output = target + (change + temp) * exp;
+			// Never overshoot the goal.
+			if (goal - current > 0f == output > goal)
+			{
+				output = goal;
+				currentVelocity = 0f;
+			}
+			return output;
+		}
 	}
 }

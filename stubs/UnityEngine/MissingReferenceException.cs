@@ -1,12 +1,17 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's MissingReferenceException: thrown when a destroyed object is used.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class MissingReferenceException : System.Exception
+	/// <summary>Thrown when a destroyed engine object is used.</summary>
+	public class MissingReferenceException : Exception
 	{
+		public MissingReferenceException()
+		{
+		}
 
+		public MissingReferenceException(string message) : base(message)
+		{
+		}
 	}
 }

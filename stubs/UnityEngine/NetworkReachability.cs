@@ -1,12 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's NetworkReachability: how the device reaches the internet (set by the host).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>How the internet can be reached.</summary>
 	public enum NetworkReachability
 	{
-		NotReachable
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
 	}
 }

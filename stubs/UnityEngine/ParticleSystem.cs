@@ -1,13 +1,31 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's ParticleSystem: emits nothing; knows whether it plays.
 namespace UnityEngine
 {
+	/// <summary>A particle effect; Play and Stop set isPlaying.</summary>
 	public class ParticleSystem : Component
 	{
-		public void Play() { throw new NotImplementedException(); }
-		public void Stop(bool withChildren) { throw new NotImplementedException(); }
+		public bool isPlaying { get; private set; }
+
+		public void Play()
+		{
+			isPlaying = true;
+		}
+
+		public void Stop()
+		{
+			Stop(true);
+		}
+
+		public void Stop(bool withChildren)
+		{
+			isPlaying = false;
+			if (withChildren)
+			{
+				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
+				{
+					child.isPlaying = false;
+				}
+			}
+		}
 	}
 }

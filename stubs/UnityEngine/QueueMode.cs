@@ -1,12 +1,10 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's QueueMode: when a queued animation starts.
 namespace UnityEngine
 {
+	/// <summary>Start after the playing animations end, or now.</summary>
 	public enum QueueMode
 	{
-		PlayNow
+		CompleteOthers = 0,
+		PlayNow = 2
 	}
 }

@@ -1,18 +1,83 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's Renderer: draws nothing; keeps enabled, materials, bounds and lightmap settings.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// What would draw an object. material gives this renderer its own copy of the shared material
+	/// on first use, as Unity does. bounds is what the host set, else the box of a collider on the
+	/// same object, else an empty box at the object's position.
+	/// </summary>
 	public class Renderer : Component
 	{
-		public Material material { get; set; }
-		public Material sharedMaterial { get; set; }
-		public Material[] sharedMaterials { get; set; }
+		bool _enabled = true;
+		bool OwnMaterial;
+		bool BoundsSet;
+		Bounds _bounds;
+
+		public bool enabled
+		{
+			get { return _enabled; }
+			set { _enabled = value; }
+		}
+
+		public Material[] sharedMaterials { get; set; } = new Material[0];
+
+		public Material sharedMaterial
+		{
+			get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+			set
+			{
+				if (sharedMaterials.Length == 0)
+				{
+					sharedMaterials = new Material[1];
+				}
+				sharedMaterials[0] = value;
+				OwnMaterial = false;
+			}
+		}
+
+		/// <summary>This renderer's own material (a copy of the shared one, made on first use).</summary>
+		public Material material
+		{
+			get
+			{
+				if (!OwnMaterial || sharedMaterial == null)
+				{
+					Material source = sharedMaterial;
+					sharedMaterial = source != null ? new Material(source) : new Material();
+					OwnMaterial = true;
+				}
+				return sharedMaterial;
+			}
+			set
+			{
+				sharedMaterial = value;
+				OwnMaterial = true;
+			}
+		}
+
+		public int lightmapIndex { get; set; } = -1;
+
 		public Vector4 lightmapTilingOffset { get; set; }
-		public bool enabled { get; set; }
-		public int lightmapIndex { get; set; }
-		public Bounds bounds { get; set; }
+
+		/// <summary>World box of what is drawn.</summary>
+		public Bounds bounds
+		{
+			get
+			{
+				if (BoundsSet)
+				{
+					return _bounds;
+				}
+				Collider collider = GetComponent<Collider>();
+				return collider != null ? collider.bounds : new Bounds(transform.position, new Vector3(0, 0, 0));
+			}
+			set
+			{
+				_bounds = value;
+				BoundsSet = true;
+			}
+		}
 	}
 }

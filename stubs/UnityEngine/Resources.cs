@@ -1,13 +1,19 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's Resources: there are no asset files, so nothing is found.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Loads assets from the Resources folders; the stand-in has none and returns null.</summary>
 	public static class Resources
 	{
-		public static Object Load(string path) { throw new NotImplementedException(); }
-		public static Object Load(string path, Type systemTypeInstance) { throw new NotImplementedException(); }
+		public static Object Load(string path)
+		{
+			return null;
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			return null;
+		}
 	}
 }

@@ -1,12 +1,12 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's RuntimePlatform: the platform the game runs on (here always Android).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>The platforms the scripts check for.</summary>
 	public enum RuntimePlatform
 	{
-		IPhonePlayer
+		IPhonePlayer = 8,
+		Android = 11
 	}
 }

@@ -1,14 +1,14 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's ScreenOrientation: how the device is held (Unity's numbers).
 namespace UnityEngine
 {
+	/// <summary>Device orientation.</summary>
 	public enum ScreenOrientation
 	{
-		LandscapeLeft,
-		Portrait,
-		PortraitUpsideDown
+		Unknown = 0,
+		Portrait = 1,
+		PortraitUpsideDown = 2,
+		LandscapeLeft = 3,
+		LandscapeRight = 4,
+		AutoRotation = 5
 	}
 }

@@ -1,12 +1,12 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's SendMessageOptions: whether a message without a receiver is an error.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Whether SendMessage and BroadcastMessage log an error when no script has the method.</summary>
 	public enum SendMessageOptions
 	{
-		None
+		RequireReceiver = 0,
+		DontRequireReceiver = 1
 	}
 }

@@ -1,10 +1,7 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's SleepTimeout: the values for Screen.sleepTimeout.
 namespace UnityEngine
 {
+	/// <summary>Screen.sleepTimeout values.</summary>
 	public class SleepTimeout
 	{
 		public const int NeverSleep = -1;

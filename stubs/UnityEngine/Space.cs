@@ -1,13 +1,12 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Space: the frame a Transform move or turn is given in.
 namespace UnityEngine
 {
+	/// <summary>
+	/// Local (Self) or world axes.
+	/// </summary>
 	public enum Space
 	{
-		Self,
-		World
+		World,
+		Self
 	}
 }

@@ -1,12 +1,11 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's StaticBatchingUtility: batching is a draw optimisation, so Combine leaves the objects as they are.
 namespace UnityEngine
 {
+	/// <summary>Static batching; nothing to combine without a renderer.</summary>
 	public static class StaticBatchingUtility
 	{
-		public static void Combine(GameObject staticBatchRoot) { throw new NotImplementedException(); }
+		public static void Combine(GameObject staticBatchRoot)
+		{
+		}
 	}
 }

@@ -1,14 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's SystemInfo: describes the pretend device (the host may change the values).
 namespace UnityEngine
 {
+	/// <summary>The device the game thinks it runs on.</summary>
 	public static class SystemInfo
 	{
-		public static int systemMemorySize { get { throw new NotImplementedException(); } set { } }
-		public static string deviceModel { get { throw new NotImplementedException(); } set { } }
-		public static string operatingSystem { get { throw new NotImplementedException(); } set { } }
+		public static string deviceModel = "Headless stand-in";
+		public static string operatingSystem = "Android OS (stand-in)";
+
+		/// <summary>Memory in megabytes.</summary>
+		public static int systemMemorySize = 1024;
 	}
 }

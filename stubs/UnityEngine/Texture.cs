@@ -1,13 +1,11 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Texture: an image's size.
 namespace UnityEngine
 {
+	/// <summary>The base of textures: width and height in pixels.</summary>
 	public class Texture : Object
 	{
-		public int height { get; set; }
 		public int width { get; set; }
+
+		public int height { get; set; }
 	}
 }

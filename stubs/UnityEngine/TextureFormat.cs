@@ -1,12 +1,11 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's TextureFormat: pixel layouts of a Texture2D (Unity's numbers).
 namespace UnityEngine
 {
+	/// <summary>How a texture stores its pixels; RGB24 has no alpha.</summary>
 	public enum TextureFormat
 	{
-		RGB24
+		RGB24 = 3,
+		RGBA32 = 4,
+		ARGB32 = 5
 	}
 }

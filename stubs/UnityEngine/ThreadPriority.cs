@@ -1,12 +1,14 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's ThreadPriority: the priority of background level loading.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Priority of background loading (Application.backgroundLoadingPriority).</summary>
 	public enum ThreadPriority
 	{
-		High
+		Low = 0,
+		BelowNormal = 1,
+		Normal = 2,
+		High = 4
 	}
 }

@@ -1,14 +1,20 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's Touch: one finger on the screen in the current frame (fed by the host).
 namespace UnityEngine
 {
+	/// <summary>A finger's state this frame, in screen pixels (origin bottom-left).</summary>
 	public struct Touch
 	{
-		public TouchPhase phase { get { throw new NotImplementedException(); } set { } }
-		public Vector2 position { get { throw new NotImplementedException(); } set { } }
-		public int fingerId { get { throw new NotImplementedException(); } set { } }
+		public int fingerId { get; set; }
+
+		public Vector2 position { get; set; }
+
+		/// <summary>Movement since the finger's previous frame.</summary>
+		public Vector2 deltaPosition { get; set; }
+
+		public float deltaTime { get; set; }
+
+		public int tapCount { get; set; }
+
+		public TouchPhase phase { get; set; }
 	}
 }

@@ -1,14 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Unity's TouchPhase: the stage of a finger's touch in a frame.
 namespace UnityEngine
 {
+	/// <summary>What a finger did this frame.</summary>
 	public enum TouchPhase
 	{
-		Began,
-		Ended,
-		Stationary
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
 	}
 }

@@ -1,15 +1,31 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for Unity's Vector4: four mutable floats (shader vectors, UI clip ranges).
+using System.Globalization;
 
 namespace UnityEngine
 {
+	/// <summary>
+	/// A four-component vector.
+	/// </summary>
 	public struct Vector4
 	{
-		public float w;
 		public float x;
 		public float y;
 		public float z;
+		public float w;
+
+		public Vector4(float x, float y, float z, float w)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+			this.w = w;
+		}
+
+		public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+		}
 	}
 }

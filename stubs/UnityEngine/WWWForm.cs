@@ -1,13 +1,36 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's WWWForm: form fields sent URL-encoded in a POST body.
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Text;
 
 namespace UnityEngine
 {
+	/// <summary>Fields for a POST request, as application/x-www-form-urlencoded.</summary>
 	public class WWWForm
 	{
-		public WWWForm() { }
-		public void AddField(string fieldName, string value) { throw new NotImplementedException(); }
+		StringBuilder Body = new StringBuilder();
+
+		public WWWForm()
+		{
+		}
+
+		public void AddField(string fieldName, string value)
+		{
+			if (Body.Length > 0)
+			{
+				Body.Append('&');
+			}
+			Body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? string.Empty));
+		}
+
+		public void AddField(string fieldName, int i)
+		{
+			AddField(fieldName, i.ToString());
+		}
+
+		/// <summary>The encoded body.</summary>
+		public byte[] data
+		{
+			get { return Encoding.UTF8.GetBytes(Body.ToString()); }
+		}
 	}
 }

@@ -1,12 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's WaitForEndOfFrame: a coroutine yielding it goes on at the end of the frame, after OnGUI.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Makes a coroutine wait until the end of the current frame.</summary>
 	public class WaitForEndOfFrame : YieldInstruction
 	{
-		public WaitForEndOfFrame() { }
+		public WaitForEndOfFrame()
+		{
+		}
 	}
 }

@@ -1,12 +1,13 @@
-// SKELETON (generated; to be replaced): stand-in for the Unity engine.
+// Stand-in for Unity's WaitForFixedUpdate: a coroutine yielding it goes on after the next fixed (physics) step.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	/// <summary>Makes a coroutine wait for the next fixed step.</summary>
 	public class WaitForFixedUpdate : YieldInstruction
 	{
-		public WaitForFixedUpdate() { }
+		public WaitForFixedUpdate()
+		{
+		}
 	}
 }

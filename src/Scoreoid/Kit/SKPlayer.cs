@@ -122,7 +122,7 @@ namespace Scoreoid.Kit
         /// <summary>
         ///   The best score.
         /// </summary>
-        [WebProperty(null, true, PropertyValueOrigin.Remote)]
+        [WebProperty(null, true, PropertyValueOrigin.Remote, false)]
         public int BestScore { get; private set; }
 
         /// <summary>

@@ -1,14 +1,12 @@
-// SKELETON (generated; to be replaced): stand-in for NGUI.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-
+// Stand-in for NGUI's AnimationOrTween.Direction: which way an animation or tween plays.
 namespace AnimationOrTween
 {
+	/// <summary>
+	/// The way an animation or tween plays: Forward towards its end, Reverse back to its start.
+	/// </summary>
 	public enum Direction
 	{
-		Forward,
-		Reverse
+		Reverse = -1,
+		Forward = 1
 	}
 }

@@ -1,10 +1,73 @@
-// SKELETON (generated; to be replaced): stand-in for NGUI.
-using System;
-using System.Collections;
+// Stand-in for NGUI's UIGrid: lays its children out in cells.
 using System.Collections.Generic;
 using UnityEngine;
 
+/// <summary>
+/// Places its children in a grid of cellWidth by cellHeight cells, maxPerLine to a row (Horizontal) or
+/// column (Vertical; 0: one line), in child order or by name when sorted is set, skipping inactive
+/// children when hideInactive is set. Runs on Start, on Reposition, and on the next update after
+/// repositionNow is set.
+/// </summary>
 public class UIGrid : MonoBehaviour
 {
+	public enum Arrangement
+	{
+		Horizontal,
+		Vertical
+	}
+
+	public Arrangement arrangement = Arrangement.Horizontal;
+	public int maxPerLine;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
+	public bool sorted;
+	public bool hideInactive = true;
 	public bool repositionNow;
+
+	private void Start()
+	{
+		Reposition();
+	}
+
+	private void Update()
+	{
+		if (repositionNow)
+		{
+			repositionNow = false;
+			Reposition();
+		}
+	}
+
+	public void Reposition()
+	{
+		List<Transform> children = new List<Transform>();
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			Transform child = transform.GetChild(i);
+			if (!hideInactive || child.gameObject.active)
+			{
+				children.Add(child);
+			}
+		}
+		if (sorted)
+		{
+			children.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
+		}
+
+		int x = 0;
+		int y = 0;
+		foreach (Transform child in children)
+		{
+			float depth = child.localPosition.z;
+			child.localPosition = arrangement == Arrangement.Horizontal
+				? new Vector3(cellWidth * x, -cellHeight * y, depth)
+				: new Vector3(cellWidth * y, -cellHeight * x, depth);
+
+			if (++x >= maxPerLine && maxPerLine > 0)
+			{
+				x = 0;
+				++y;
+			}
+		}
+	}
 }

@@ -1,11 +1,31 @@
-// SKELETON (generated; to be replaced): stand-in for NGUI.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UIInput (as changed locally: HasValue): a text entry field.
 using UnityEngine;
 
+/// <summary>
+/// A text field: holds what was typed and shows it on its label.
+/// </summary>
 public class UIInput : MonoBehaviour
 {
-	public string text { get; set; }
-	public bool HasValue { get; set; }
+	public UILabel label;
+
+	private string mText = string.Empty;
+
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			mText = value ?? string.Empty;
+			if (label != null)
+			{
+				label.text = mText;
+			}
+		}
+	}
+
+	/// <summary>True when something has been typed.</summary>
+	public bool HasValue
+	{
+		get { return !string.IsNullOrEmpty(mText); }
+	}
 }

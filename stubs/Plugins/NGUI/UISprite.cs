@@ -1,9 +1,9 @@
-// SKELETON (generated; to be replaced): stand-in for NGUI.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UISprite: a widget showing one named sprite of an atlas.
 using UnityEngine;
 
+/// <summary>
+/// A widget that shows the sprite named spriteName (no image is drawn).
+/// </summary>
 public class UISprite : UIWidget
 {
 	public string spriteName { get; set; }

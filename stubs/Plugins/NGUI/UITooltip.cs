@@ -1,10 +1,34 @@
-// SKELETON (generated; to be replaced): stand-in for NGUI.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for NGUI's UITooltip: shows a tooltip text on its label.
 using UnityEngine;
 
+/// <summary>
+/// The tooltip: ShowText puts a text on the label of the tooltip in the scene, or hides it for null.
+/// </summary>
 public class UITooltip : MonoBehaviour
 {
-	public static void ShowText(string tooltipText) { throw new NotImplementedException(); }
+	public UILabel text;
+
+	private static UITooltip mInstance;
+
+	private void Awake()
+	{
+		mInstance = this;
+	}
+
+	private void OnDestroy()
+	{
+		if (mInstance == this)
+		{
+			mInstance = null;
+		}
+	}
+
+	public static void ShowText(string tooltipText)
+	{
+		if (mInstance != null && mInstance.text != null)
+		{
+			mInstance.text.text = tooltipText;
+			mInstance.text.enabled = !string.IsNullOrEmpty(tooltipText);
+		}
+	}
 }

@@ -1,0 +1,223 @@
+// The host program: starts the game at its loader scene and plays it from typed commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Loads level 0 and runs frames, taking one command a line from standard input or a file.
+/// </summary>
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		Start();
+		string line;
+		while (!Commands.Finished && (line = input.ReadLine()) != null)
+		{
+			Commands.Execute(line);
+		}
+		return 0;
+	}
+
+	/// <summary>Registers the scenes, loads the loader scene and runs its first frame.</summary>
+	public static void Start()
+	{
+		Scenes.Register();
+		Application.LoadLevel(0);
+		EngineHost.Step();
+	}
+}
+
+/// <summary>
+/// The player's commands: time passing, clicks, keys, touches, sliders, text, OnGUI buttons, GPS,
+/// network, and the screen print.
+/// </summary>
+public static class Commands
+{
+	/// <summary>Frames run after each command so the game reacts to it.</summary>
+	public const int ReactionFrames = 3;
+
+	/// <summary>Set by quit, or once the game has called Application.Quit.</summary>
+	public static bool Finished
+	{
+		get { return quit || EngineHost.QuitRequested; }
+	}
+
+	static bool quit;
+
+	/// <summary>Runs one command line; unknown commands and missing objects are reported, not thrown.</summary>
+	public static void Execute(string line)
+	{
+		line = line.Trim();
+		if (line.Length == 0 || line.StartsWith("#"))
+		{
+			return;
+		}
+		Console.WriteLine("> " + line);
+		string[] words = line.Split(new[] { ' ' }, 2);
+		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
+		switch (words[0].ToLowerInvariant())
+		{
+			case "wait":
+				EngineHost.Run(Number(rest));
+				return;
+			case "click":
+				GameObject go = FindActive(rest);
+				if (go != null)
+				{
+					UICamera.Notify(go, "OnClick", null);
+				}
+				break;
+			case "key":
+				EngineHost.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), rest, true));
+				break;
+			case "swipe":
+				Swipe(rest.ToLowerInvariant());
+				break;
+			case "tap":
+				string[] xy = rest.Split(' ');
+				EngineHost.Tap(new Vector2(Number(xy[0]), Number(xy[1])));
+				break;
+			case "slide":
+				SetSlider(rest);
+				break;
+			case "type":
+				SetText(rest);
+				break;
+			case "gui":
+				EngineHost.PressGuiButton(rest);
+				break;
+			case "gps":
+				string[] position = rest.Split(' ');
+				EngineHost.SetLocation(Number(position[0]), Number(position[1]));
+				break;
+			case "offline":
+				EngineHost.SetReachability(NetworkReachability.NotReachable);
+				break;
+			case "online":
+				EngineHost.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+				break;
+			case "screen":
+				Console.Write(Screen());
+				return;
+			case "quit":
+				quit = true;
+				return;
+			default:
+				Console.WriteLine("Unknown command: " + words[0]);
+				return;
+		}
+		for (int i = 0; i < ReactionFrames && !EngineHost.QuitRequested; i++)
+		{
+			EngineHost.Step();
+		}
+	}
+
+	static float Number(string text)
+	{
+		return float.Parse(text, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The active object of that name; one with an enabled collider (a button) is preferred.</summary>
+	public static GameObject FindActive(string name)
+	{
+		GameObject found = null;
+		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+		{
+			GameObject go = t.gameObject;
+			if (go.name != name || !go.activeInHierarchy)
+			{
+				continue;
+			}
+			if (go.collider != null && go.collider.enabled)
+			{
+				return go;
+			}
+			found = found ?? go;
+		}
+		if (found == null)
+		{
+			Console.WriteLine("No active object named " + name);
+		}
+		return found;
+	}
+
+	/// <summary>A swipe across the middle of the screen, over a third of its size, in a few frames.</summary>
+	static void Swipe(string direction)
+	{
+		Vector2 center = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+		float length = Mathf.Min(UnityEngine.Screen.width, UnityEngine.Screen.height) / 3f;
+		Vector2 delta;
+		switch (direction)
+		{
+			case "left": delta = new Vector2(-length, 0); break;
+			case "right": delta = new Vector2(length, 0); break;
+			case "up": delta = new Vector2(0, length); break;
+			case "down": delta = new Vector2(0, -length); break;
+			default: Console.WriteLine("Swipe left, right, up or down"); return;
+		}
+		EngineHost.Swipe(center - delta * 0.5f, center + delta * 0.5f, 4);
+	}
+
+	static void SetSlider(string rest)
+	{
+		int space = rest.LastIndexOf(' ');
+		GameObject go = space > 0 ? FindActive(rest.Substring(0, space)) : null;
+		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
+		if (slider == null)
+		{
+			Console.WriteLine("No slider: " + rest);
+			return;
+		}
+		slider.sliderValue = Number(rest.Substring(space + 1));
+	}
+
+	static void SetText(string rest)
+	{
+		string[] parts = rest.Split(new[] { ' ' }, 2);
+		GameObject go = FindActive(parts[0]);
+		UIInput input = go != null ? go.GetComponent<UIInput>() : null;
+		if (input == null)
+		{
+			Console.WriteLine("No text input: " + parts[0]);
+			return;
+		}
+		input.text = parts.Length > 1 ? parts[1] : string.Empty;
+	}
+
+	/// <summary>What a player sees: the current menu, the visible labels, the OnGUI texts and the floating HUD texts.</summary>
+	public static string Screen()
+	{
+		System.Text.StringBuilder screen = new System.Text.StringBuilder();
+		MenuBase menu = MenuManager.CurrentMenu;
+		screen.AppendLine("== screen: " + (menu ? menu.Type + " (" + menu.name + ")" : "no menu"));
+		foreach (UILabel label in Visible<UILabel>())
+		{
+			string name = label.name == "Label" ? label.transform.parent.name : label.name;
+			screen.AppendLine("  " + name + ": " + label.text.Replace("\n", " | "));
+		}
+		foreach (string text in EngineHost.GuiTexts)
+		{
+			screen.AppendLine("  gui: " + text);
+		}
+		foreach (HUDText hud in Visible<HUDText>())
+		{
+			foreach (HUDText.Entry entry in hud.entries)
+			{
+				screen.AppendLine("  hud " + hud.name + ": " + entry.text.Replace("\n", " "));
+			}
+		}
+		return screen.ToString();
+	}
+
+	static IEnumerable<T> Visible<T>() where T : Behaviour
+	{
+		return Object.FindObjectsOfType(typeof(T)).Cast<T>()
+			.Where(c => c.enabled && c.gameObject.activeInHierarchy && (!(c is UIWidget) || ((UIWidget) (Behaviour) c).isVisible));
+	}
+}

@@ -1,0 +1,465 @@
+// The host's scene builders: the loader scene, the game scene and the additive "sections" scene.
+using System.Collections.Generic;
+using UnityEngine;
+using static Wiring;
+
+/// <summary>
+/// Builds the game's scenes as Unity would load them: the game's real components on placeholder
+/// objects, with the inspector values the scenes set.
+/// </summary>
+public static partial class Scenes
+{
+	public const int GroundLayer = 8;
+	public const int LaneLayer = 9;
+	public const int PlayerLayer = 10;
+	public const int AreaLayer = 11;
+	public const int ObstacleLayer = 12;
+
+	/// <summary>Length of one placeholder track section, in world units.</summary>
+	public const float SectionLength = 60;
+
+	/// <summary>Lane width of the placeholder track (three lanes).</summary>
+	public const float LaneWidth = 2;
+
+	static PopupManager PopupManagerComponent;
+
+	/// <summary>Registers the scenes with the engine: level 0 the loader, level 1 the game, and "sections".</summary>
+	public static void Register()
+	{
+		EngineHost.RegisterLevel(0, "Loader", BuildLoader);
+		EngineHost.RegisterLevel(1, "Game", BuildGame);
+		EngineHost.RegisterLevel(2, "sections", BuildSections);
+	}
+
+	/// <summary>Level 0: the loading screen with its progress bar, first-launch panel and rotating tip panels.</summary>
+	public static void BuildLoader()
+	{
+		GameObject root = Obj("LoaderRoot", null);
+		root.AddComponent<UIRoot>();
+		UIFilledSprite bar = Obj("ProgressBar", root).AddComponent<UIFilledSprite>();
+		bar.fillAmount = 0;
+		Obj("Lumos", null).AddComponent<Lumos>();
+		Loader loader = root.AddComponent<Loader>();
+		loader.ProgressBar = bar;
+		loader.FirstPanel = Panel(root, "FirstPanel", "WELCOME! GET READY TO ESCAPE THE CITY");
+		loader.RotationPanels = new UIPanel[]
+		{
+			Panel(root, "RotationPanel1", "TIP: SWIPE UP TO JUMP"),
+			Panel(root, "RotationPanel2", "TIP: SPEED PADS KEEP YOU AHEAD OF THE CHASE"),
+			Panel(root, "RotationPanel3", "TIP: COLLECT POWER CELLS TO BREAK THE BARRIER"),
+		};
+	}
+
+	static UIPanel Panel(GameObject parent, string name, string text)
+	{
+		GameObject go = Obj(name, parent);
+		UIPanel panel = go.AddComponent<UIPanel>();
+		panel.enabled = false;
+		Label(go, name + "Label", text);
+		return panel;
+	}
+
+	/// <summary>Level 1: managers, the vehicle rig, the cameras and the whole menu system.</summary>
+	public static void BuildGame()
+	{
+		GameObject managers = Obj("Managers", null);
+		GameManager gameManager = Obj("GameManager", managers).AddComponent<GameManager>();
+		gameManager.LoadAsync = false;
+		gameManager.gameObject.AddComponent<ThreadedDataHandler>();
+
+		BuildSound(managers);
+		BuildEconomy(managers);
+		BuildOnline(managers);
+		BuildPowerups(managers);
+
+		RescueManager rescue = Obj("RescueManager", managers).AddComponent<RescueManager>();
+		rescue.RescueCosts = new int[] { 1000, 2000, 4000 };
+		Obj("PerformanceManager", managers).AddComponent<PerformanceManager>();
+
+		GameObject vehicle = BuildRig();
+		GameCamera camera = BuildCamera();
+		SwipeDetector swipe = Obj("SwipeDetector", managers).AddComponent<SwipeDetector>();
+		swipe.Player = vehicle.transform.parent;
+		Camera mainCamera = camera.CameraTransform.GetComponent<Camera>();
+		swipe.GameCam = mainCamera;
+		swipe.Player.GetComponent<MagnetPowerup>().GameCamera = mainCamera;
+		swipe.Player.GetComponent<InvinciblePowerup>().GameCam = mainCamera;
+		Fill(swipe, swipe.gameObject, 0);
+		swipe.Settings.ReferenceDPIMap.Add(new ReferenceDPI { DPI = new Vector2(240, 240) });
+
+		BuildWorld(vehicle);
+		BuildOutro(managers);
+		BuildMenus();
+
+		if (!gameManager.LoadAsync)
+		{
+			BuildSections();
+		}
+
+		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
+		{
+			if (t.parent == null)
+			{
+				FillTree(t.gameObject);
+			}
+		}
+	}
+
+	static void BuildSound(GameObject managers)
+	{
+		GameObject music = Obj("MusicManager", managers);
+		MusicManager musicManager = music.AddComponent<MusicManager>();
+		musicManager.Music = Audio(music, "Music", 180);
+		musicManager.Music.loop = true;
+
+		SoundMixer mixer = Obj("SoundMixer", managers).AddComponent<SoundMixer>();
+		mixer.Settings = new SoundSettings { VolumeSettings = new List<VolumeSetting>() };
+		mixer.Settings.VolumeSettings.Add(new VolumeSetting { Name = "Music", Value = 0.8f, Type = VolumeSetting.VolumeSettingType.Music, Source = musicManager.Music });
+		mixer.Settings.VolumeSettings.Add(new VolumeSetting { Name = "SoundFX", Value = 1, Type = VolumeSetting.VolumeSettingType.Multiplier });
+		mixer.Settings.VolumeSettings.Add(new VolumeSetting { Name = "Engine", Value = 0.7f, Type = VolumeSetting.VolumeSettingType.MultiEffect });
+		mixer.Settings.VolumeSettings.Add(new VolumeSetting { Name = "UISounds", Value = 1, Type = VolumeSetting.VolumeSettingType.MultiEffect });
+
+		GameObject ui = Obj("UIAudio", managers);
+		foreach (GUIAudioSourceType type in new[] { GUIAudioSourceType.Menu, GUIAudioSourceType.Other, GUIAudioSourceType.Button })
+		{
+			GameObject go = Obj("UIAudio" + type, ui);
+			go.AddComponent<AudioSource>();
+			go.AddComponent<UIAudioSource>().Type = type;
+		}
+	}
+
+	static void BuildEconomy(GameObject managers)
+	{
+		ScoreManager score = Obj("ScoreManager", managers).AddComponent<ScoreManager>();
+		score.Settings = new ScoreSettings
+		{
+			MedalThresholds = new[]
+			{
+				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Gold, Threshold = 60000 },
+				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Silver, Threshold = 30000 },
+			},
+		};
+
+		CurrencyManager currency = Obj("CurrencyManager", managers).AddComponent<CurrencyManager>();
+		currency.Settings = new CurrencySettings { ScoreMap = new List<CurrencySettings.ScoreToCoinComponent>() };
+		int[,] map = { { 0, 0 }, { 1000, 100 }, { 5000, 300 }, { 10000, 600 }, { 25000, 1200 }, { 50000, 2500 } };
+		for (int i = 0; i < map.GetLength(0); i++)
+		{
+			currency.Settings.ScoreMap.Add(new CurrencySettings.ScoreToCoinComponent { MinimumScore = map[i, 0], EarnedCoins = map[i, 1] });
+		}
+
+		StoreManager store = Obj("StoreManager", managers).AddComponent<StoreManager>();
+		store.Settings = new StoreSettings { Items = new List<StoreItem>() };
+		store.Settings.Items.Add(new StoreItem { ID = store.ProPackItemID, Name = "GO PRO", Description = "NO ADS AND DOUBLE COINS", Type = StoreItemType.NonConsumable });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.powercell_doubler", Name = "POWER CELL DOUBLER", Description = "DOUBLE POWER CELL COMBOS", Type = StoreItemType.NonConsumable });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.nearmiss_doubler", Name = "NEAR MISS DOUBLER", Description = "DOUBLE NEAR MISS SCORE", Type = StoreItemType.NonConsumable });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.coins_small", Name = "10 000 COINS", Description = "A BAG OF COINS", Type = StoreItemType.Consumable, Coins = 10000 });
+
+		AchievementManager achievements = Obj("AchievementManager", managers).AddComponent<AchievementManager>();
+		achievements.Settings = new AchievementSettings { Achievements = new List<Achievement>() };
+		achievements.Settings.Achievements.Add(new Achievement { Name = "FIRST STEPS", Description = "SCORE {VALUE} POINTS", Type = AchievementType.ScoreMilestone, ThresholdValue = 1000 });
+		achievements.Settings.Achievements.Add(new Achievement { Name = "ROAD WARRIOR", Description = "TRAVEL {VALUE} M", Type = AchievementType.DistanceSurvived, ThresholdValue = 10000 });
+	}
+
+	static void BuildOnline(GameObject managers)
+	{
+		Obj("ScoreoidManager", managers).AddComponent<ScoreoidManager>();
+		SocialMediaManager social = Obj("SocialMediaManager", managers).AddComponent<SocialMediaManager>();
+		social.Settings = new SocialMediaSettings
+		{
+			Messages = new[]
+			{
+				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Facebook, DefaultMessage = "I scored {score} points escaping the city!" },
+				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Twitter, DefaultMessage = "I scored {score} points escaping the city!" },
+			},
+		};
+		AdsManager ads = Obj("AdsManager", managers).AddComponent<AdsManager>();
+		ads.Settings = new AdsSettings { ChartBoostIDs = new[] { new ChartBoostIDComponent { Platform = RuntimePlatform.Android, AppID = "app", AppSignature = "signature" } } };
+		PopupManagerComponent = Obj("PopupManager", managers).AddComponent<PopupManager>();
+	}
+
+	static void BuildPowerups(GameObject managers)
+	{
+		GameObject root = Obj("PowerupManager", managers);
+		PowerupManager manager = root.AddComponent<PowerupManager>();
+		manager.SlomoSound = Audio(root, "SlomoSound", 5);
+		Powerup<BoostPowerup>(root, PowerupType.Boost, PowerupBase.PowerupActivationMode.OnStart, 3);
+		Powerup<ShieldPowerup>(root, PowerupType.Shield, PowerupBase.PowerupActivationMode.OnDeath, 10);
+		Powerup<ResurrectionPowerup>(root, PowerupType.Resurrection, PowerupBase.PowerupActivationMode.OnDeath, 5);
+		Powerup<RescuePowerup>(root, PowerupType.Rescue, PowerupBase.PowerupActivationMode.OnDeath, 5);
+	}
+
+	static T Powerup<T>(GameObject parent, PowerupType type, PowerupBase.PowerupActivationMode activation, float duration) where T : PowerupBase
+	{
+		GameObject go = parent.GetComponent<Player>() ? parent : Obj(type + "Powerup", parent);
+		if (!go.GetComponent<AudioSource>())
+		{
+			go.AddComponent<AudioSource>();
+		}
+		T powerup = go.AddComponent<T>();
+		powerup.Type = type;
+		powerup.Activation = activation;
+		powerup.Usage = PowerupBase.PowerupUsageMode.SingleUse;
+		powerup.Availability = PowerupBase.PowerupAvailability.Disabled;
+		powerup.Duration = duration;
+		powerup.FinishUpDuration = duration / 3;
+		return powerup;
+	}
+
+	/// <summary>The vehicle rig: PathFinder and Player as siblings under one parent, the vehicle under the player. Returns the vehicle.</summary>
+	static GameObject BuildRig()
+	{
+		GameObject rig = Obj("Rig", null);
+		PathFinder finder = Obj("PathFinder", rig, new Vector3(0, 0, 1)).AddComponent<PathFinder>();
+		finder.LaneLayers = 1 << LaneLayer;
+		finder.GroundPlaneMask = 1 << GroundLayer;
+		finder.GapAndGroundMask = 1 << GroundLayer;
+		finder.GroundRayOrigins = new[] { new Vector3(0, 1, 0), new Vector3(0, 1, -1) };
+
+		PlayerObjectSettings playerSettings = new PlayerObjectSettings();
+		GameObject playerGo = Obj("Player", rig, new Vector3(0, playerSettings.HoverHeight, 1));
+		playerGo.layer = PlayerLayer;
+		Rigidbody body = playerGo.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		Player player = playerGo.AddComponent<Player>();
+		player.Settings = playerSettings;
+		player.ImpactMask = 1 << ObstacleLayer;
+		player.ImpactMaskInvincible = 0;
+		player.Obstacles = 1 << ObstacleLayer;
+		SpeedHandler speed = playerGo.AddComponent<SpeedHandler>();
+		speed.Settings = new SpeedSettings
+		{
+			InitialSpeedLevelIndex = 1,
+			SpeedLevels = new[]
+			{
+				Level("Danger", SpeedLevelType.Normal, 10, SpeedChangeMode.Increase),
+				Level("Cruise", SpeedLevelType.Normal, 14, SpeedChangeMode.Stable),
+				Level("Fast", SpeedLevelType.Normal, 18, SpeedChangeMode.Decrease),
+				Level("Faster", SpeedLevelType.Normal, 22, SpeedChangeMode.Decrease),
+				Level("Fastest", SpeedLevelType.Normal, 26, SpeedChangeMode.Decrease),
+				Level("Boost", SpeedLevelType.Boost, 32, SpeedChangeMode.Decrease),
+			},
+		};
+		playerGo.AddComponent<PowerCellManager>();
+
+		// The magnet and invincibility power-ups act on the player, so they sit on its object.
+		MagnetPowerup magnet = Powerup<MagnetPowerup>(playerGo, PowerupType.Magnet, PowerupBase.PowerupActivationMode.OnUserAction, 10);
+		magnet.MagnetSphere = Obj("MagnetSphere", playerGo);
+		magnet.MagnetSphere.AddComponent<Renderer>().sharedMaterial = new Material();
+		magnet.MagnetCamera = Obj("MagnetCamera", playerGo).AddComponent<Camera>();
+		magnet.MagnetCamera.enabled = false;
+		InvinciblePowerup invincible = Powerup<InvinciblePowerup>(playerGo, PowerupType.Invincible, PowerupBase.PowerupActivationMode.OnUserAction, 10);
+		invincible.Shield = Obj("InvincibleShield", playerGo).transform;
+		invincible.Shield.gameObject.AddComponent<Renderer>().sharedMaterial = new Material();
+		invincible.GhostRoad = Obj("GhostRoad", rig).transform;
+		Obj("GhostRoadSurface", invincible.GhostRoad.gameObject).AddComponent<Renderer>();
+		invincible.GhostRoadCam = Obj("GhostRoadCamera", playerGo).AddComponent<Camera>();
+		invincible.GhostRoadCam.enabled = false;
+
+		GameObject vehicle = Obj("Vehicle", playerGo);
+		vehicle.layer = PlayerLayer;
+		Box(vehicle, new Vector3(0, -0.5f, 0), new Vector3(0.8f, 0.6f, 1.5f), true);
+		Renderer car = Obj("CarBody", vehicle).AddComponent<Renderer>();
+		Renderer glow = Obj("Glow", vehicle).AddComponent<Renderer>();
+		VehicleAnimation animation = vehicle.AddComponent<VehicleAnimation>();
+		animation.CarRenderer = car;
+		animation.GlowRenderer = glow;
+		animation.MaleMaterial = new Material();
+		animation.FemaleMaterial = new Material();
+		VehicleSounds sounds = vehicle.AddComponent<VehicleSounds>();
+		return vehicle;
+	}
+
+	static SpeedLevel Level(string name, SpeedLevelType type, float speed, SpeedChangeMode mode)
+	{
+		return new SpeedLevel { Name = name, Type = type, Speed = speed, ChangeMode = mode, SpeedChangeTime = 8 };
+	}
+
+	/// <summary>The chase camera rig: the game camera, its target, the start flight and the skybox camera.</summary>
+	static GameCamera BuildCamera()
+	{
+		GameObject root = Obj("GameCamera", null);
+		GameCamera camera = root.AddComponent<GameCamera>();
+		camera.Target = Obj("CameraTarget", null).transform;
+		GameObject main = Obj("MainCamera", root);
+		main.tag = "MainCamera";
+		main.AddComponent<Camera>();
+		main.AddComponent<AudioListener>();
+		camera.CameraTransform = main.transform;
+		GameObject start = Obj("GameStartCamera", null, new Vector3(0, 10, -20));
+		camera.GameStartCamera = start.transform;
+		camera.GameStartAnimation = Anim(start, "GameStartFlight", 2.5f);
+		camera.Settings = new GameCameraSettings { AccelerationOffsetLimits = new MinMaxValue(-1, 1) };
+		camera.Settings.CameraSettings = new CameraSettings[6];
+		for (int i = 0; i < camera.Settings.CameraSettings.Length; i++)
+		{
+			camera.Settings.CameraSettings[i] = new CameraSettings { Name = "Level" + i, Distance = 6 + i * 0.5f, Height = 2.5f, Tilt = 10, FOV = 60 + i * 3 };
+		}
+
+		GameObject skybox = Obj("SkyboxCamera", null);
+		skybox.AddComponent<Camera>();
+		skybox.AddComponent<UpdateSkyboxCam>();
+		return camera;
+	}
+
+	/// <summary>The chasers and the intro set.</summary>
+	static void BuildWorld(GameObject vehicle)
+	{
+		GameObject heli = Obj("Helicopter", null, new Vector3(0, 8, -10));
+		ChasingHelicopter helicopter = heli.AddComponent<ChasingHelicopter>();
+		helicopter.Vehicle = vehicle.transform;
+		helicopter.GroundMask = 1 << GroundLayer;
+		Obj("HelicopterModel", heli).AddComponent<Renderer>();
+
+		GameObject police = Obj("PoliceCar", null, new Vector3(0, 0, -5));
+		PoliceCar car = police.AddComponent<PoliceCar>();
+		car.ChasedObject = vehicle.transform;
+		Obj("PoliceCarModel", police).AddComponent<Renderer>();
+
+		GameObject introCam = Obj("IntroCam", null, new Vector3(0, 5, -15));
+		introCam.tag = "IntroCam";
+		Intro intro = Obj("Intro", null).AddComponent<Intro>();
+		intro.IntroCamera = introCam.AddComponent<Camera>();
+		intro.CameraAnimation = Anim(introCam, "MenuCameraLoop", 20);
+		intro.IntroClip = Audio(intro.gameObject, "IntroClip", 30);
+		intro.MenuAudio = Audio(intro.gameObject, "MenuAudio", 60);
+		intro.RustySignAudio = Audio(intro.gameObject, "RustySignAudio", 4);
+	}
+
+	static void BuildOutro(GameObject managers)
+	{
+		GameObject go = Obj("OutroManager", managers);
+		Camera camera = go.AddComponent<Camera>();
+		camera.enabled = false;
+		OutroManager outro = go.AddComponent<OutroManager>();
+		outro.ExplosionSource = Audio(go, "ExplosionSource", 3);
+		outro.BoostSource = Audio(go, "BoostSource", 3);
+		outro.SpeakerSource = Audio(go, "SpeakerSource", 3);
+
+		TutorialManager tutorial = Obj("TutorialManager", managers).AddComponent<TutorialManager>();
+		tutorial.Settings = new TutorialSettings
+		{
+			Messages = new[]
+			{
+				Practise(TutorialPractise.None, "SWIPE LEFT OR RIGHT TO CHANGE LANE", "SWIPE UP TO JUMP"),
+				Practise(TutorialPractise.PowerCell, "COLLECT THE POWER CELLS"),
+				Practise(TutorialPractise.Magnet, "USE THE MAGNET"),
+				Practise(TutorialPractise.Invincible, "USE INVINCIBILITY"),
+			},
+			EndMessages = new[] { new TutorialMessageComponent { Message = "WELL DONE! NOW ESCAPE THE CITY" } },
+		};
+	}
+
+	static TutoriaComponent Practise(TutorialPractise practise, params string[] messages)
+	{
+		TutoriaComponent component = new TutoriaComponent
+		{
+			Practise = practise,
+			Messages = new TutorialMessageComponent[messages.Length],
+			Succeeded = new TutorialMessageComponent { Message = "GREAT!" },
+			Failed = new TutorialMessageComponent { Message = "TRY AGAIN" },
+		};
+		for (int i = 0; i < messages.Length; i++)
+		{
+			component.Messages[i] = new TutorialMessageComponent { Message = messages[i] };
+		}
+		return component;
+	}
+
+	/// <summary>
+	/// The "sections" scene: the track builder, the pool and a short placeholder course (two game
+	/// sections, a rest section and an End section with the autopilot and barrier triggers).
+	/// </summary>
+	public static void BuildSections()
+	{
+		GameObject root = Obj("Sections", null);
+		PoolManager pool = Obj("PoolManager", root).AddComponent<PoolManager>();
+		pool.CreatePoolOnFirstGame = false;
+		pool.ObjectMap = new List<PoolSourceObject>();
+
+		TrackBuilder builder = Obj("TrackBuilder", root).AddComponent<TrackBuilder>();
+		builder.Mode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
+		builder.RestSectionMode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
+		builder.WantedSectionCount = 3;
+		builder.SectionGroups = new List<TrackSectionGroup>
+		{
+			Group("City", TrackSectionGroupType.Default, 0, -1,
+				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 0)),
+				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 200))),
+			Group("Exit", TrackSectionGroupType.Default, 1, 1,
+				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(0, 0, 400))),
+			Group("Rest", TrackSectionGroupType.RestSections, 0, -1,
+				Section(root, "Rest1", 4, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 600)),
+				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 800))),
+		};
+
+		TrackSection end = builder.SectionGroups[1].Sections[0];
+		Area(end.gameObject, "AutopilotTrigger", 10, "ActivateAutopilot");
+		Area(end.gameObject, "BarrierTrigger", SectionLength - 5, "BarrierHit");
+		GameObject door = Obj("barrierDoor", end.gameObject, new Vector3(0, 0, SectionLength));
+		Anim(door, "BarrierOpen", 2);
+
+		FillTree(root);
+	}
+
+	static TrackSectionGroup Group(string name, TrackSectionGroupType type, int difficulty, int maxCount, params TrackSection[] sections)
+	{
+		return new TrackSectionGroup
+		{
+			Name = name,
+			Type = type,
+			Difficulty = difficulty,
+			MaxCount = maxCount,
+			GenerationMode = TrackSectionGroup.TrackGroupGenerationMode.Linear,
+			Sections = new List<TrackSection>(sections),
+			Levels = new List<TrackSection.TrackSectionLevel>(),
+		};
+	}
+
+	/// <summary>
+	/// One straight placeholder section: pivot at its entry, a ground box and four lane boundaries
+	/// named as PathFinder reads them ("Lane_index_count"), and its SectionEnd at the far end.
+	/// </summary>
+	static TrackSection Section(GameObject parent, string name, int id, TrackSection.TrackSectionLevel level, bool isRest, Vector3 position)
+	{
+		GameObject go = Obj(name, parent, position);
+		float lanes = 3;
+		GameObject ground = Obj("Ground", go);
+		ground.layer = GroundLayer;
+		Box(ground, new Vector3(0, -0.25f, SectionLength / 2), new Vector3(lanes * LaneWidth + 1, 0.5f, SectionLength), false);
+		string[] names = { "Lane_1_3", "Lane_2_3", "Lane_3_3", "Lane_R" };
+		for (int i = 0; i < names.Length; i++)
+		{
+			GameObject lane = Obj(names[i], go, new Vector3((i - 1.5f) * LaneWidth, 0, 0));
+			lane.layer = LaneLayer;
+			Box(lane, new Vector3(0, 0.5f, SectionLength / 2), new Vector3(0.1f, 1, SectionLength), false);
+		}
+		GameObject sectionEnd = Obj("SectionEnd", go, new Vector3(0, 0, SectionLength));
+
+		TrackSection section = go.AddComponent<TrackSection>();
+		section.ID = id;
+		section.Level = level;
+		section.IsBetweenSection = isRest;
+		section.MaxCount = -1;
+		section.SectionLength = SectionLength;
+		section.SectionEnd = sectionEnd.transform;
+		section.PivotOffset = Vector3.zero;
+		return section;
+	}
+
+	/// <summary>A section-wide trigger across all lanes that sends a message to the player.</summary>
+	static AreaBase Area(GameObject section, string name, float z, string function)
+	{
+		GameObject go = Obj(name, section, new Vector3(0, 0, z));
+		go.layer = AreaLayer;
+		Box(go, new Vector3(0, 1, 0), new Vector3(3 * LaneWidth, 2, 1), true);
+		AreaBase area = go.AddComponent<AreaBase>();
+		area.FunctionName = function;
+		area.Target = AreaBase.SendMessageTarget.Player;
+		area.MessageType = AreaBase.AreaMessageType.Send;
+		area.MessageOptions = SendMessageOptions.DontRequireReceiver;
+		area.CheckLaneIndex = false;
+		area.HitAction = AreaBase.AreaHideType.Nothing;
+		return area;
+	}
+}
