@@ -196,6 +196,11 @@ public static class Commands
 		System.Text.StringBuilder screen = new System.Text.StringBuilder();
 		MenuBase menu = MenuManager.CurrentMenu;
 		screen.AppendLine("== screen: " + (menu ? menu.Type + " (" + menu.name + ")" : "no menu"));
+		if (GameManager.State != GameState.Idle && PathFinder.Current)
+		{
+			screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "  vehicle: lane {0} of {1}, speed {2:0.0}, {3}, {4}",
+				PathFinder.Current.CurrentLaneIndex, PathFinder.Current.CurrentLaneCount, Player.Current.CurrentSpeed, Player.Current.State, GameManager.State));
+		}
 		foreach (UILabel label in Visible<UILabel>())
 		{
 			string name = label.name == "Label" ? label.transform.parent.name : label.name;

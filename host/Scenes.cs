@@ -393,9 +393,24 @@ public static partial class Scenes
 				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 800))),
 		};
 
+		// Street 1: a speed pad in the left lane and a row of power cells in the middle lane;
+		// Street 2: an obstacle in the middle lane and power cells in the right lane.
+		GameObject street1 = builder.SectionGroups[0].Sections[0].gameObject;
+		GameObject street2 = builder.SectionGroups[0].Sections[1].gameObject;
+		SpeedPad pad = Area<SpeedPad>(street1, "SpeedPad", 1, 25, "SpeedPadEntered", AreaLayer);
+		pad.FunctionNameOnMiss = "SpeedPadMissed";
+		pad.SendThisAsParameter = true;
+		pad.IndexInSection = 0;
+		pad.Mode = SpeedPad.SpeedPadMode.SpeedUp;
+		PowerCells(street1, 2, 30);
+		PowerCells(street2, 3, 20);
+		AreaBase obstacle = Area<AreaBase>(street2, "Obstacle", 2, 40, "DeathObjectHit", ObstacleLayer);
+		obstacle.IsObstacle = true;
+		Obj("ObstacleModel", obstacle.gameObject).AddComponent<Renderer>();
+
 		TrackSection end = builder.SectionGroups[1].Sections[0];
-		Area(end.gameObject, "AutopilotTrigger", 10, "ActivateAutopilot");
-		Area(end.gameObject, "BarrierTrigger", SectionLength - 5, "BarrierHit");
+		Area<AreaBase>(end.gameObject, "AutopilotTrigger", 0, 10, "ActivateAutopilot", AreaLayer);
+		Area<AreaBase>(end.gameObject, "BarrierTrigger", 0, SectionLength - 5, "BarrierHit", AreaLayer);
 		GameObject door = Obj("barrierDoor", end.gameObject, new Vector3(0, 0, SectionLength));
 		Anim(door, "BarrierOpen", 2);
 
@@ -447,19 +462,39 @@ public static partial class Scenes
 		return section;
 	}
 
-	/// <summary>A section-wide trigger across all lanes that sends a message to the player.</summary>
-	static AreaBase Area(GameObject section, string name, float z, string function)
+	/// <summary>
+	/// A trigger sending a message to the player when the vehicle passes: across the whole track for
+	/// lane 0, else in that lane (1-based) only.
+	/// </summary>
+	static T Area<T>(GameObject section, string name, int lane, float z, string function, int layer) where T : AreaBase
 	{
-		GameObject go = Obj(name, section, new Vector3(0, 0, z));
-		go.layer = AreaLayer;
-		Box(go, new Vector3(0, 1, 0), new Vector3(3 * LaneWidth, 2, 1), true);
-		AreaBase area = go.AddComponent<AreaBase>();
+		float x = lane == 0 ? 0 : (lane - 2) * LaneWidth;
+		GameObject go = Obj(name, section, new Vector3(x, 0, z));
+		go.layer = layer;
+		Box(go, new Vector3(0, 1, 0), new Vector3(lane == 0 ? 3 * LaneWidth : LaneWidth * 0.8f, 2, 1), true);
+		T area = go.AddComponent<T>();
 		area.FunctionName = function;
 		area.Target = AreaBase.SendMessageTarget.Player;
 		area.MessageType = AreaBase.AreaMessageType.Send;
 		area.MessageOptions = SendMessageOptions.DontRequireReceiver;
-		area.CheckLaneIndex = false;
+		area.CheckLaneIndex = lane != 0;
+		area.LaneIndex = lane;
 		area.HitAction = AreaBase.AreaHideType.Nothing;
 		return area;
+	}
+
+	/// <summary>A row of five power cells in one lane, from z on, each with its visual under SpecialPivot.</summary>
+	static void PowerCells(GameObject section, int lane, float z)
+	{
+		for (int i = 0; i < 5; i++)
+		{
+			PowerCell cell = Area<PowerCell>(section, "PowerCell" + lane + "_" + i, lane, z + i * 3, "PowerCellHit", AreaLayer);
+			cell.FunctionNameOnMiss = "PowerCellPassed";
+			cell.SendThisAsParameter = true;
+			cell.IndexInSection = i;
+			cell.HitAction = AreaBase.AreaHideType.HideAndReenable;
+			cell.SpecialPivot = Obj("Visual", cell.gameObject).transform;
+			cell.SpecialPivot.gameObject.AddComponent<Renderer>();
+		}
 	}
 }

@@ -17,7 +17,7 @@ public static class Wiring
 	static readonly HashSet<string> LeftEmpty = new HashSet<string>
 	{
 		"PopupBase.PopupText", "MenuBase.CameraAnimationClip", "UIMenuMessage.Popup", "UIMenuMessage.PopupInTutorial",
-		"GameHUD.BonusParticleSystem", "VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
+		"VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
 		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "ScoreoidManager.DevSettings",
 	};
 

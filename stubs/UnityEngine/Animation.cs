@@ -48,11 +48,6 @@ namespace UnityEngine
 			States.Add(new AnimationState(clip, newName));
 		}
 
-		public int GetClipCount()
-		{
-			return States.Count;
-		}
-
 		public bool IsPlaying(string name)
 		{
 			AnimationState state = this[name];
@@ -91,11 +86,6 @@ namespace UnityEngine
 			Play(animation);
 		}
 
-		public void CrossFade(string animation)
-		{
-			Play(animation);
-		}
-
 		/// <summary>Plays the clip once the playing ones end (CompleteOthers) or now (PlayNow).</summary>
 		public AnimationState PlayQueued(string animation, QueueMode queue)
 		{
@@ -113,11 +103,6 @@ namespace UnityEngine
 				Queued.Add(state);
 			}
 			return state;
-		}
-
-		public AnimationState PlayQueued(string animation)
-		{
-			return PlayQueued(animation, QueueMode.CompleteOthers);
 		}
 
 		public AnimationState CrossFadeQueued(string animation, float fadeLength)
@@ -145,15 +130,6 @@ namespace UnityEngine
 		public void Rewind()
 		{
 			States.ForEach(s => s.time = 0f);
-		}
-
-		public void Rewind(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
-			{
-				state.time = 0f;
-			}
 		}
 
 		/// <summary>Would apply the states' current poses; the clips are blank.</summary>

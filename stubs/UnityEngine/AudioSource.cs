@@ -22,8 +22,6 @@ namespace UnityEngine
 
 		public float pitch { get; set; } = 1f;
 
-		public bool mute { get; set; }
-
 		/// <summary>Playback position in seconds.</summary>
 		public float time { get; set; }
 
@@ -72,11 +70,6 @@ namespace UnityEngine
 			{
 				OneShotsLeft.Add(clip.length);
 			}
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			PlayOneShot(clip);
 		}
 
 		/// <summary>Disabling the source or deactivating its object stops it.</summary>

@@ -50,7 +50,7 @@ namespace UnityEngine
 			Vector2 last;
 			Vector2 delta = phase != TouchPhase.Began && LastTouchPositions.TryGetValue(fingerId, out last) ? position - last : new Vector2(0, 0);
 			LastTouchPositions[fingerId] = position;
-			Touch touch = new Touch { fingerId = fingerId, position = position, deltaPosition = delta, deltaTime = FrameStep, tapCount = 1, phase = phase };
+			Touch touch = new Touch { fingerId = fingerId, position = position, deltaPosition = delta, tapCount = 1, phase = phase };
 			Input.TouchFrames.Enqueue(new Touch[] { touch });
 		}
 
@@ -78,7 +78,7 @@ namespace UnityEngine
 		{
 			LocationEnabled = true;
 			double now = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
-			Fix = new LocationInfo { latitude = latitude, longitude = longitude, horizontalAccuracy = 10f, timestamp = now };
+			Fix = new LocationInfo { latitude = latitude, longitude = longitude, timestamp = now };
 		}
 
 		/// <summary>In the next frame, an OnGUI button (or toggle) with this text reports a click.</summary>

@@ -31,16 +31,6 @@ namespace UnityEngine
 			return Up.Contains(key);
 		}
 
-		public static bool anyKey
-		{
-			get { return Held.Count > 0; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return Down.Count > 0; }
-		}
-
 		static Touch[] CurrentTouches
 		{
 			get { return TouchFrames.Count > 0 ? TouchFrames.Peek() : new Touch[0]; }

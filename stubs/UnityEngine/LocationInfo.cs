@@ -8,10 +8,6 @@ namespace UnityEngine
 
 		public float longitude { get; set; }
 
-		public float altitude { get; set; }
-
-		public float horizontalAccuracy { get; set; }
-
 		/// <summary>Seconds (realtimeSinceStartup) when the fix was taken.</summary>
 		public double timestamp { get; set; }
 	}

@@ -17,11 +17,6 @@ namespace UnityEngine
 
 		public LocationInfo lastData { get; private set; }
 
-		public void Start()
-		{
-			Start(10f, 10f);
-		}
-
 		public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters)
 		{
 			status = isEnabledByUser ? LocationServiceStatus.Initializing : LocationServiceStatus.Failed;

@@ -11,11 +11,6 @@ namespace UnityEngine
 			isPlaying = true;
 		}
 
-		public void Stop()
-		{
-			Stop(true);
-		}
-
 		public void Stop(bool withChildren)
 		{
 			isPlaying = false;

@@ -57,28 +57,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		/// <summary>Every hit along the ray, in no particular order.</summary>
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			List<RaycastHit> hits = new List<RaycastHit>();
-			float length = direction.magnitude;
-			if (length < 1e-12f)
-			{
-				return hits.ToArray();
-			}
-			Vector3 dir = direction / length;
-			foreach (Collider c in LiveColliders())
-			{
-				float t;
-				Vector3 normal;
-				if ((layerMask & (1 << c.gameObject.layer)) != 0 && RayBox(c, origin, dir, out t, out normal) && t <= distance)
-				{
-					hits.Add(new RaycastHit { point = origin + dir * t, normal = normal, distance = t, collider = c });
-				}
-			}
-			return hits.ToArray();
-		}
-
 		/// <summary>Enabled colliders on active objects.</summary>
 		static List<Collider> LiveColliders()
 		{

@@ -22,10 +22,5 @@ namespace UnityEngine
 			get { return collider != null ? collider.transform : null; }
 		}
 
-		/// <summary>The hit collider's attached rigidbody, if any.</summary>
-		public Rigidbody rigidbody
-		{
-			get { return collider != null ? collider.attachedRigidbody : null; }
-		}
 	}
 }

@@ -14,10 +14,6 @@ namespace UnityEngine
 	{
 		Color[] Pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-		{
-		}
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width;
@@ -43,20 +39,10 @@ namespace UnityEngine
 			}
 		}
 
-		public Color[] GetPixels()
-		{
-			return GetPixels(0);
-		}
-
 		/// <summary>A copy of the pixels (only the full-size level exists).</summary>
 		public Color[] GetPixels(int miplevel)
 		{
 			return (Color[])Pixels.Clone();
-		}
-
-		public void SetPixels(Color[] colors)
-		{
-			SetPixels(colors, 0);
 		}
 
 		public void SetPixels(Color[] colors, int miplevel)

@@ -11,8 +11,6 @@ namespace UnityEngine
 		/// <summary>Movement since the finger's previous frame.</summary>
 		public Vector2 deltaPosition { get; set; }
 
-		public float deltaTime { get; set; }
-
 		public int tapCount { get; set; }
 
 		public TouchPhase phase { get; set; }

@@ -22,11 +22,6 @@ namespace UnityEngine
 			Body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? string.Empty));
 		}
 
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
-
 		/// <summary>The encoded body.</summary>
 		public byte[] data
 		{
