@@ -36,6 +36,8 @@ public static partial class Scenes
 		GameObject go = Obj(name, parent);
 		T menu = go.AddComponent<T>();
 		menu.Type = type;
+		// The show and hide animation: menus and pop-ups act once it has run.
+		go.AddComponent<TweenColor>().duration = 0.25f;
 		menu.HierarchyDepth = depth;
 		if (title != null)
 		{
@@ -78,16 +80,26 @@ public static partial class Scenes
 	{
 		SelectGenderScreen screen = Menu<SelectGenderScreen>(mm, "CharacterMusicChoice", MenuType.CharacterMusicChoice, 1, "CHOOSE YOUR DRIVER AND MUSIC");
 		GameObject go = screen.gameObject;
-		screen.MaleCheckbox = Checkbox(go, "MaleCheckbox", "HIM", true);
-		Checkbox(go, "FemaleCheckbox", "HER", false);
+		GameObject driver = Obj("DriverChoice", go);
+		screen.MaleCheckbox = Radio(driver, "MaleCheckbox", "HIM", true);
+		Radio(driver, "FemaleCheckbox", "HER", false);
+		GameObject music = Obj("MusicChoice", go);
 		screen.MusicChoices = new[]
 		{
-			new SelectGenderScreen.MusicChoiceComponent { Checkbox = Checkbox(go, "Track1Checkbox", "TRACK 1", true), Track = Sound("Track1", 180) },
-			new SelectGenderScreen.MusicChoiceComponent { Checkbox = Checkbox(go, "Track2Checkbox", "TRACK 2", false), Track = Sound("Track2", 200) },
+			new SelectGenderScreen.MusicChoiceComponent { Checkbox = Radio(music, "Track1Checkbox", "TRACK 1", true), Track = Sound("Track1", 180) },
+			new SelectGenderScreen.MusicChoiceComponent { Checkbox = Radio(music, "Track2Checkbox", "TRACK 2", false), Track = Sound("Track2", 200) },
 		};
 		GameObject next = Button(go, "CharacterNext", "NEXT", go, "Proceed");
 		next.AddComponent<UIMenuMessage>().TargetMenu = MenuType.Powerups;
 		Back(go, MenuType.Main);
+	}
+
+	/// <summary>A checkbox of a radio group: the group is the checkbox's parent.</summary>
+	static UICheckbox Radio(GameObject group, string name, string caption, bool isChecked)
+	{
+		UICheckbox box = Checkbox(group, name, caption, isChecked);
+		box.radioButtonRoot = group.transform;
+		return box;
 	}
 
 	static void BuildPowerupChoice(GameObject mm)
@@ -102,8 +114,8 @@ public static partial class Scenes
 		screen.Slots = new List<Transform>();
 		for (int i = 1; i <= 3; i++)
 		{
+			// A free slot has no active child (a child named "<empty>" would count as used).
 			GameObject slot = Obj("Slot" + i, slots);
-			Label(slot, "<empty>", "EMPTY SLOT");
 			foreach (string name in names)
 			{
 				Label(slot, name + "Large", name.ToUpper()).gameObject.active = false;
@@ -357,6 +369,7 @@ public static partial class Scenes
 	static List<SlidedPage.SlidePageComponent> Pages(GameObject menu, params string[] names)
 	{
 		List<SlidedPage.SlidePageComponent> pages = new List<SlidedPage.SlidePageComponent>();
+		GameObject tabs = Obj("Tabs", menu);
 		foreach (string page in names)
 		{
 			GameObject pageGo = Obj(page + "Page", menu);
@@ -365,7 +378,7 @@ public static partial class Scenes
 			fade.tweenGroup = 1;
 			fade.duration = 0.3f;
 			Label(pageGo, page + "Text", page.ToUpper());
-			UICheckbox tab = Checkbox(menu, page + "Tab", page.ToUpper(), pages.Count == 0);
+			UICheckbox tab = Radio(tabs, page + "Tab", page.ToUpper(), pages.Count == 0);
 			UIButtonMessageWithParam message = tab.gameObject.AddComponent<UIButtonMessageWithParam>();
 			message.Target = menu;
 			message.MethodName = "ChangePage";

@@ -27,6 +27,7 @@ public static class Program
 	/// <summary>Registers the scenes, loads the loader scene and runs its first frame.</summary>
 	public static void Start()
 	{
+		Commands.Finished = false;
 		Scenes.Register();
 		Application.LoadLevel(0);
 		EngineHost.Step();
@@ -39,13 +40,14 @@ public static class Program
 /// </summary>
 public static class Commands
 {
-	/// <summary>Frames run after each command so the game reacts to it.</summary>
-	public const int ReactionFrames = 3;
+	/// <summary>Frames run after each command so the game reacts to it (a third of a second: menus animate in 0.25 s).</summary>
+	public const int ReactionFrames = 10;
 
 	/// <summary>Set by quit, or once the game has called Application.Quit.</summary>
 	public static bool Finished
 	{
 		get { return quit || EngineHost.QuitRequested; }
+		set { quit = value; }
 	}
 
 	static bool quit;

@@ -406,6 +406,8 @@ public static partial class Scenes
 		PowerCells(street2, 3, 20);
 		AreaBase obstacle = Area<AreaBase>(street2, "Obstacle", 2, 40, "DeathObjectHit", ObstacleLayer);
 		obstacle.IsObstacle = true;
+		obstacle.HitAction = AreaBase.AreaHideType.HideAndReenable;
+		obstacle.ReenableTime = 10;
 		Obj("ObstacleModel", obstacle.gameObject).AddComponent<Renderer>();
 
 		TrackSection end = builder.SectionGroups[1].Sections[0];

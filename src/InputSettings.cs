@@ -91,7 +91,7 @@ public class InputSettings : SettingsBase {
 
     public DeviceDPI FoundDeviceOverride {
         get;
-        private set;
+        set;
     }
 
     private bool DeviceCheckPerformed {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,24 @@ public abstract class EngineTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		EngineHost.LogWriter = null;
 		EngineHost.Reset();
+		ResetGameStatics();
+	}
+
+	/// <summary>The game keeps much of its state in statics: each test starts them as a new process would.</summary>
+	static void ResetGameStatics()
+	{
+		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+		{
+			if (type.ContainsGenericParameters)
+				continue;
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (!field.IsLiteral)
+					field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+			}
+			if (type.TypeInitializer != null)
+				type.TypeInitializer.Invoke(null, null);
+		}
 	}
 
 	/// <summary>True when some log line contains the text.</summary>

@@ -4,17 +4,6 @@ namespace UnityEngine
 	/// <summary>An animation clip; only its name, length and wrap mode exist here.</summary>
 	public class AnimationClip : Object
 	{
-		public AnimationClip()
-		{
-		}
-
-		/// <summary>A blank clip of the given length in seconds (for the host's scenes).</summary>
-		public AnimationClip(string name, float length)
-		{
-			this.name = name;
-			this.length = length;
-		}
-
 		/// <summary>Length in seconds.</summary>
 		public float length { get; set; }
 

@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal static HashSet<KeyCode> Held = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> Down = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> Up = new HashSet<KeyCode>();
+
 		/// <summary>Queued touch frames; the first is the current frame's.</summary>
 		internal static Queue<Touch[]> TouchFrames = new Queue<Touch[]>();
 		static LocationService _location = new LocationService();

@@ -47,10 +47,6 @@ namespace UnityEngine
 
 		public void SetPixels(Color[] colors, int miplevel)
 		{
-			if (colors.Length != Pixels.Length)
-			{
-				throw new ArgumentException("Array size must be at least width*height");
-			}
 			Pixels = (Color[])colors.Clone();
 		}
 

@@ -94,7 +94,7 @@ namespace UnityEngine
 		/// <summary>A silent clip named after the URL (audio can't be decoded here), or null after an error.</summary>
 		public AudioClip audioClip
 		{
-			get { return error == null ? new AudioClip(url, 0f) : null; }
+			get { return error == null ? new AudioClip { name = url } : null; }
 		}
 
 		static byte[] ReadAll(WebResponse response)

@@ -32,11 +32,11 @@ namespace Scoreoid.Kit
 			Scores = new List<SKScore>();
 		}
 
-		public string Country { get; private set; }
+		private string Country { get; set; }
 
 		public LeaderboardType Type { get; private set; }
 
-		public int ScoreCount { get; private set; }
+		private int ScoreCount { get; set; }
 
 		/// <summary>
 		/// The first day of the board; unset (default) means no limit.

@@ -49,10 +49,10 @@ namespace Scoreoid.Kit
         public string Username { get; set; }
 
         [WebProperty]
-        public string Password { get; protected set; }
+        public string Password { get; set; }
 
         [WebProperty]
-        public string Email { get; protected set; }
+        public string Email { get; set; }
 
         /// <summary>
         /// The string given to WebProperty names the remote field, and many differ from the
@@ -66,94 +66,94 @@ namespace Scoreoid.Kit
         public string LeaderboardDefaultID { get; set; }
 
         [WebProperty]
-        public float Latitude { get; protected set; }
+        public float Latitude { get; set; }
 
         [WebProperty]
-        public float Longitude { get; protected set; }
+        public float Longitude { get; set; }
 
         /// <summary>
         /// Holds the same value as Longitude; SetPosition writes both.
         /// </summary>
         [WebProperty]
-        public float Longtitude { get; protected set; }
+        public float Longtitude { get; set; }
 
         [WebProperty]
-        public int Money { get; protected set; }
+        public int Money { get; set; }
 
         [WebProperty]
-        public string Platform { get; protected set; }
+        public string Platform { get; set; }
 
         /// <summary>
         ///   Country Code.
         /// </summary>
         [WebProperty("last_level")]
-        public string Country { get; private set; }
+        public string Country { get; set; }
 
         /// <summary>
         ///   Traveled Distance.
         /// </summary>
         [WebProperty("current_unlocked_levels")]
-        public int TotalDistance { get; private set; }
+        public int TotalDistance { get; set; }
 
         /// <summary>
         ///   Number of powerups received in-game
         /// </summary>
         [WebProperty("boost")]
-        public int TotalPowerCells { get; private set; }
+        public int TotalPowerCells { get; set; }
 
         /// <summary>
         ///   Total number of games played
         /// </summary>
         [WebProperty("lives")]
-        public int TotalGames { get; private set; }
+        public int TotalGames { get; set; }
 
         /// <summary>
         ///   Total round-corner jumps performed
         /// </summary>
         [WebProperty("unlocked_levels")]
-        public int TotalEscapes { get; private set; }
+        public int TotalEscapes { get; set; }
 
         /// <summary>
         ///   Total 'close-calls' a.k.a near-misses
         /// </summary>
         [WebProperty("current_gold")]
-        public int TotalNearMisses { get; private set; }
+        public int TotalNearMisses { get; set; }
 
         /// <summary>
         ///   The best score.
         /// </summary>
         [WebProperty(null, true, PropertyValueOrigin.Remote, false)]
-        public int BestScore { get; private set; }
+        public int BestScore { get; set; }
 
         /// <summary>
         ///   The power cell combo for the best score.
         /// </summary>
         [WebProperty("energy")]
-        public int BestPowerCellCombo { get; private set; }
+        public int BestPowerCellCombo { get; set; }
 
         /// <summary>
         ///   The speed pad combo for the best score.
         /// </summary>
         [WebProperty("current_bonus")]
-        public int BestSpeedPadCombo { get; private set; }
+        public int BestSpeedPadCombo { get; set; }
 
         /// <summary>
         ///   Maximum number of PowerCells received in one round
         /// </summary>
         [WebProperty("current_kills")]
-        public int MostPowerCells { get; private set; }
+        public int MostPowerCells { get; set; }
 
         /// <summary>
         ///   Maximum number of NearMisses collected before round-end
         /// </summary>
         [WebProperty("xp")]
-        public int MostNearMisses { get; private set; }
+        public int MostNearMisses { get; set; }
 
         /// <summary>
         ///   The unlocked achievements.
         /// </summary>
         [WebProperty("current_achievements")]
-        public int AchievementsCompleted { get; private set; }
+        public int AchievementsCompleted { get; set; }
 
         /// <summary>
         ///   The amount of times the store has been visited.
