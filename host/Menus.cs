@@ -53,7 +53,7 @@ public static partial class Scenes
 
 	static MainMenu BuildMainMenu(GameObject mm)
 	{
-		MainMenu main = Menu<MainMenu>(mm, "MainMenu", MenuType.Main, 0, "ESCAPE THE CITY");
+		MainMenu main = Menu<MainMenu>(mm, "MainMenu", MenuType.Main, 0, "MAIN MENU");
 		GameObject go = main.gameObject;
 		main.SupportsBack = false;
 		main.GameEndMenus = new List<MenuType> { MenuType.Final, MenuType.EndScreen };

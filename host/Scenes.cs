@@ -41,7 +41,7 @@ public static partial class Scenes
 		Obj("Lumos", null).AddComponent<Lumos>();
 		Loader loader = root.AddComponent<Loader>();
 		loader.ProgressBar = bar;
-		loader.FirstPanel = Panel(root, "FirstPanel", "WELCOME! GET READY TO ESCAPE THE CITY");
+		loader.FirstPanel = Panel(root, "FirstPanel", "WELCOME!");
 		loader.RotationPanels = new UIPanel[]
 		{
 			Panel(root, "RotationPanel1", "TIP: SWIPE UP TO JUMP"),
@@ -346,7 +346,7 @@ public static partial class Scenes
 				Practise(TutorialPractise.Magnet, "USE THE MAGNET"),
 				Practise(TutorialPractise.Invincible, "USE INVINCIBILITY"),
 			},
-			EndMessages = new[] { new TutorialMessageComponent { Message = "WELL DONE! NOW ESCAPE THE CITY" } },
+			EndMessages = new[] { new TutorialMessageComponent { Message = "WELL DONE!" } },
 		};
 	}
 
