@@ -29,6 +29,11 @@ public static partial class Scenes
 		BuildRunMenus(mm);
 		BuildInfoMenus(mm);
 		BuildPopups(mm);
+		// Menu buttons click with the button sound.
+		foreach (UIMenuMessage button in mm.GetComponentsInChildren<UIMenuMessage>(true))
+		{
+			button.gameObject.AddComponent<UISound>();
+		}
 	}
 
 	static T Menu<T>(GameObject parent, string name, MenuType type, int depth, string title) where T : MenuBase
@@ -99,6 +104,7 @@ public static partial class Scenes
 	{
 		UICheckbox box = Checkbox(group, name, caption, isChecked);
 		box.radioButtonRoot = group.transform;
+		box.gameObject.AddComponent<UISoundCheckbox>();
 		return box;
 	}
 
@@ -114,8 +120,9 @@ public static partial class Scenes
 		screen.Slots = new List<Transform>();
 		for (int i = 1; i <= 3; i++)
 		{
-			// A free slot has no active child (a child named "<empty>" would count as used).
-			GameObject slot = Obj("Slot" + i, slots);
+			// A free slot has no active child (a child named "<empty>" would count as used);
+			// each slot has its own frame, since emptying a slot empties every slot under its parent.
+			GameObject slot = Obj("Slot" + i + "Items", Obj("Slot" + i, slots));
 			foreach (string name in names)
 			{
 				Label(slot, name + "Large", name.ToUpper()).gameObject.active = false;
@@ -181,7 +188,7 @@ public static partial class Scenes
 		pause.MusicVolumeSlider = Slider(p, "PauseMusicVolume", 1);
 		pause.SFXVolumeSlider = Slider(p, "PauseEffectsVolume", 1);
 		pause.SwipeSensitivitySlider = Slider(p, "PauseSwipeSensitivity", 0.5f);
-		Button(p, "ResumeButton", "RESUME", mm.transform.Find("HUD").gameObject, "Resume");
+		Button(p, "ResumeButton", "RESUME", mm.transform.Find("HUD").gameObject, "Resume").AddComponent<UIMenuMessage>().TargetMenu = MenuType.HUD;
 		GameObject restart = Button(p, "RestartButton", "NEW GAME", p, "LeaveGame");
 		pause.RestartLabel = restart.GetComponentInChildren<UILabel>();
 		restart.AddComponent<UIMenuMessage>().TargetMenu = MenuType.Powerups;
@@ -192,7 +199,7 @@ public static partial class Scenes
 		final.Score = Label(f, "FinalScore", "0");
 		final.Distance = Label(f, "FinalDistance", "0m");
 		final.ScoreBreakdownHeadings = Label(f, "FinalHeadings",
-			"DISTANCE\nPOWER CELLS\nBEST POWER CELL COMBO\nBEST SPEED PAD COMBO\nNEAR MISSES\nSPEED 1 ({GetTimeStampForSpeedLevel(1)} S)\nSPEED 2 ({GetTimeStampForSpeedLevel(2)} S)\nSPEED 3 ({GetTimeStampForSpeedLevel(3)} S)\nSPEED 4 ({GetTimeStampForSpeedLevel(4)} S)\nBARRIER DESTRUCTION\nJUMP BONUS");
+			"DISTANCE\nPOWER CELLS\nBEST POWER CELL COMBO\nBEST SPEED PAD COMBO\nNEAR MISSES\nSPEED 1 ({GetTimeStampForSpeedLevel(1)})\nSPEED 2 ({GetTimeStampForSpeedLevel(2)})\nSPEED 3 ({GetTimeStampForSpeedLevel(3)})\nSPEED 4 ({GetTimeStampForSpeedLevel(4)})\nBARRIER DESTRUCTION\nJUMP BONUS");
 		final.ScoreBreakdown = Label(f, "FinalBreakdown",
 			"{TotalDistanceTravelled} M ({DistancePercentage}%)\n{PowerCellsCollected} ({TotalPowerCellScore})\n{MaxPowerCellComboCount}\n{MaxSpeedPadsComboCount} ({TotalSpeedPadComboScore})\n{NearMissCount} ({TotalNearMissScore})\n{GetScoreForSpeedLevel(1)}\n{GetScoreForSpeedLevel(2)}\n{GetScoreForSpeedLevel(3)}\n{GetScoreForSpeedLevel(4)}\n{BarrierDestructionScore}\n{JumpMegaBonus}");
 		final.Earned = Label(f, "FinalEarned", "0");
@@ -319,7 +326,11 @@ public static partial class Scenes
 			};
 		}
 		stats.Pages = Pages(s, "PersonalStats", "GlobalBoards", "CountryBoards");
-		Button(s, "SendMailButton", "E-MAIL MY ID", s, "SendIDAsEmail");
+		stats.LocalStatsCheckbox = stats.Pages[0].Button;
+		stats.CountryStatsPanel = stats.Pages[2].Panel;
+		GameObject mail = Button(s, "SendMailButton", "E-MAIL MY ID", s, "SendIDAsEmail");
+		stats.SendMailCollider = mail.collider;
+		stats.SendMailSprite = mail.AddComponent<UISprite>();
 		Back(s, MenuType.Main);
 
 		Badges badges = Menu<Badges>(mm, "Badges", MenuType.Badges, 1, "BADGES");
@@ -339,6 +350,8 @@ public static partial class Scenes
 		StoreItemButton(store.gameObject, "BuyCoins", "thejump.coins_small");
 		StoreItemButton(store.gameObject, "BuyPowerCellDoubler", "thejump.powercell_doubler");
 		StoreItemButton(store.gameObject, "BuyNearMissDoubler", "thejump.nearmiss_doubler");
+		StoreItemButton(store.gameObject, "BuyMegaMagnet", MegaMagnetItemID);
+		StoreItemButton(store.gameObject, "GetWelcomeGift", "thejump.welcome_gift").GetComponent<StoreButton>().BuyItemText = "FREE";
 		BalanceLabel(store.gameObject);
 		Back(store.gameObject, MenuType.Main);
 
@@ -353,6 +366,10 @@ public static partial class Scenes
 		About about = Menu<About>(mm, "About", MenuType.About, 1, "ABOUT");
 		about.Pages = Pages(about.gameObject, "Credits", "Music", "Help");
 		about.MusicPage = about.Pages[1].Panel;
+		OpenURLButton site = Button(about.gameObject, "WebsiteButton", "OUR WEBSITE").AddComponent<OpenURLButton>();
+		site.Default = new OpenURLButton.URLComponent { URL = "http://www.game.example" };
+		site.Platforms = new[] { new OpenURLButton.URLPlatformComponent { Platform = RuntimePlatform.Android, URL = "http://play.game.example/details" } };
+		Button(about.gameObject, "FacebookPageButton", "LIKE US").AddComponent<OpenFacebookURLButton>().Default = new OpenURLButton.URLComponent { URL = "http://facebook.game.example" };
 		Back(about.gameObject, MenuType.Main);
 	}
 
@@ -407,7 +424,7 @@ public static partial class Scenes
 		Box(name.PopupText.gameObject, Vector3.zero, new Vector3(200, 40, 1), false);
 		PopupBase exit = Popup<PopupBase>(mm, MenuType.PopupExitTutorial, "EXIT THE TUTORIAL?", "YES", "NO");
 		exit.SupportsBack = false;
-		Popup<PopupBase>(mm, MenuType.PopupFirstRun, "SWIPE LEFT AND RIGHT TO CHANGE LANES, UP TO JUMP", "GOT IT", null);
+		Popup<PopupBase>(mm, MenuType.PopupFirstRun, "SWIPE LEFT AND RIGHT TO CHANGE LANES, UP TO JUMP", "GOT IT", null).SupportsBack = false;
 		Popup<PopupBase>(mm, MenuType.PopupHelp, "NEED HELP? TRY THE TUTORIAL", "OK", null);
 		Popup<PopupBase>(mm, MenuType.PopupNotEnoughCoins, "NOT ENOUGH COINS", "STORE", "CANCEL").GetComponentInChildren<PopupButton>().TargetMenu = MenuType.Store;
 		Popup<PopupBase>(mm, MenuType.PopupPowerupInfo, "POWERUPS HELP YOU ESCAPE. SELECT UP TO 3", "OK", null);
@@ -422,6 +439,24 @@ public static partial class Scenes
 		rescue.SupportsBack = false;
 
 		PopupManagerComponent.FirstTimeJumpPopup = Popup<PopupBase>(mm, MenuType.None, "PopupFirstJump", "YOU MADE THE JUMP! NOW TRY FOR A MEDAL", "OK", null);
+		PopupManagerComponent.DeathPopupConnections = new List<PopupManager.DeathPopupComponent>
+		{
+			new PopupManager.DeathPopupComponent { DeathReason = GameEndStatus.ObstacleHit, Powerup = PowerupType.Shield, Popup = Popup<PopupBase>(mm, MenuType.None, "PopupShieldOffer", "A SHIELD SAVES YOU FROM ONE CRASH", "OK", null) },
+		};
+		PopupManagerComponent.AdPopups = new List<PopupManager.AdPopupComponent>
+		{
+			AdPopup(mm, PopupManager.PopupType.GoPro, StoreItemName.None, "GO PRO: NO ADS AND DOUBLE COINS", MenuType.GoPro),
+			AdPopup(mm, PopupManager.PopupType.StoreItem, StoreItemName.powercell_doubler, "DOUBLE YOUR POWER CELL COMBOS", MenuType.Store),
+			AdPopup(mm, PopupManager.PopupType.Music, StoreItemName.None, "HEAR WHO MADE THE MUSIC", MenuType.About),
+		};
+	}
+
+	/// <summary>An ad pop-up after a run: its proceed button leads to the menu it advertises.</summary>
+	static PopupManager.AdPopupComponent AdPopup(GameObject mm, PopupManager.PopupType type, StoreItemName item, string text, MenuType target)
+	{
+		PopupBase popup = Popup<PopupBase>(mm, MenuType.None, "Popup" + type + "Ad", text, "SHOW ME", "NO THANKS");
+		popup.GetComponentInChildren<PopupButton>().TargetMenu = target;
+		return new PopupManager.AdPopupComponent { Popup = popup, Type = type, StoreItemName = item };
 	}
 
 	/// <summary>A pop-up: PopupBase with its own UIPanel, a text label and Proceed/Cancel buttons.</summary>

@@ -15,7 +15,7 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
-		Start();
+		Start(args.Length > 1 ? args[1] : null);
 		string line;
 		while (!Commands.Finished && (line = input.ReadLine()) != null)
 		{
@@ -24,12 +24,19 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Registers the scenes, loads the loader scene and runs its first frame.</summary>
-	public static void Start()
+	/// <summary>Registers the scenes, loads the loader scene (or the named one, such as a developer tool's) and runs its first frame.</summary>
+	public static void Start(string level = null)
 	{
 		Commands.Finished = false;
 		Scenes.Register();
-		Application.LoadLevel(0);
+		if (level == null)
+		{
+			Application.LoadLevel(0);
+		}
+		else
+		{
+			Application.LoadLevel(level);
+		}
 		EngineHost.Step();
 	}
 }
@@ -108,6 +115,8 @@ public static class Commands
 				Console.Write(Screen());
 				return;
 			case "quit":
+				// Closing the app: the scripts get OnApplicationQuit.
+				Application.Quit();
 				quit = true;
 				return;
 			default:

@@ -21,6 +21,9 @@ public static partial class Scenes
 	/// <summary>Lane width of the placeholder track (three lanes).</summary>
 	public const float LaneWidth = 2;
 
+	/// <summary>The store item that makes the magnet permanent.</summary>
+	public const string MegaMagnetItemID = "thejump.mega_magnet";
+
 	static PopupManager PopupManagerComponent;
 
 	/// <summary>Registers the scenes with the engine: level 0 the loader, level 1 the game, and "sections".</summary>
@@ -29,6 +32,18 @@ public static partial class Scenes
 		EngineHost.RegisterLevel(0, "Loader", BuildLoader);
 		EngineHost.RegisterLevel(1, "Game", BuildGame);
 		EngineHost.RegisterLevel(2, "sections", BuildSections);
+		EngineHost.RegisterLevel(3, "PopulateDatabase", BuildPopulateDatabase);
+	}
+
+	/// <summary>The developers' scene that fills the leaderboard service with sample players and scores.</summary>
+	public static void BuildPopulateDatabase()
+	{
+		PopulateDatabase tool = Obj("PopulateDatabase", null).AddComponent<PopulateDatabase>();
+		tool.Names = "ALICE,BOB,\nCAROL";
+		tool.CountriesRaw = "Sweden\nNorway\r\nUnited States\n";
+		tool.Settings = new FillupPlayerSettings { Players = new List<Scoreoid.Kit.SKPlayer>() };
+		tool.ScoreoidSettings = new ScoreoidSettings { AllowCallsWithoutPermission = true };
+		tool.ScoreInterval = new MinMaxValue(100, 5000);
 	}
 
 	/// <summary>Level 0: the loading screen with its progress bar, first-launch panel and rotating tip panels.</summary>
@@ -125,6 +140,7 @@ public static partial class Scenes
 			GameObject go = Obj("UIAudio" + type, ui);
 			go.AddComponent<AudioSource>();
 			go.AddComponent<UIAudioSource>().Type = type;
+			go.AddComponent<SoundVolumeUpdater>();
 		}
 	}
 
@@ -135,30 +151,43 @@ public static partial class Scenes
 		{
 			MedalThresholds = new[]
 			{
-				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Gold, Threshold = 60000 },
-				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Silver, Threshold = 30000 },
+				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Gold, Threshold = 100 },
+				new ScoreSettings.MedalMapComponent { Status = GameEndStatus.Silver, Threshold = 40 },
 			},
 		};
 
 		CurrencyManager currency = Obj("CurrencyManager", managers).AddComponent<CurrencyManager>();
 		currency.Settings = new CurrencySettings { ScoreMap = new List<CurrencySettings.ScoreToCoinComponent>() };
-		int[,] map = { { 0, 0 }, { 1000, 100 }, { 5000, 300 }, { 10000, 600 }, { 25000, 1200 }, { 50000, 2500 } };
+		// Ascending, as AddEarningsFromScore reads it; sized to the scores of the placeholder track's short runs.
+		int[,] map = { { 10, 100 }, { 25, 250 }, { 50, 500 }, { 100, 1000 }, { 250, 2500 } };
 		for (int i = 0; i < map.GetLength(0); i++)
 		{
 			currency.Settings.ScoreMap.Add(new CurrencySettings.ScoreToCoinComponent { MinimumScore = map[i, 0], EarnedCoins = map[i, 1] });
 		}
 
 		StoreManager store = Obj("StoreManager", managers).AddComponent<StoreManager>();
-		store.Settings = new StoreSettings { Items = new List<StoreItem>() };
-		store.Settings.Items.Add(new StoreItem { ID = store.ProPackItemID, Name = "GO PRO", Description = "NO ADS AND DOUBLE COINS", Type = StoreItemType.NonConsumable });
-		store.Settings.Items.Add(new StoreItem { ID = "thejump.powercell_doubler", Name = "POWER CELL DOUBLER", Description = "DOUBLE POWER CELL COMBOS", Type = StoreItemType.NonConsumable });
-		store.Settings.Items.Add(new StoreItem { ID = "thejump.nearmiss_doubler", Name = "NEAR MISS DOUBLER", Description = "DOUBLE NEAR MISS SCORE", Type = StoreItemType.NonConsumable });
+		store.Settings = new StoreSettings
+		{
+			Items = new List<StoreItem>(),
+			LaunchesUntilPrompt = 3,
+			HoursUntilFirstPrompt = 24,
+			HoursBetweenPrompts = 72,
+			ReviewTitle = "ENJOYING THE CHASE?",
+			ReviewMessage = "PLEASE TAKE A MOMENT TO RATE THE GAME.",
+		};
+		// The doublers come in the Go Pro bundle too; the magnet's store item makes it a permanent ("mega") power-up.
+		store.Settings.Items.Add(new StoreItem { ID = store.ProPackItemID, Name = "GO PRO", Description = "NO ADS AND BOTH SCORE DOUBLERS", Type = StoreItemType.NonConsumable });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.powercell_doubler", Name = "POWER CELL DOUBLER", Description = "DOUBLE POWER CELL COMBOS", Type = StoreItemType.NonConsumable, BundleID = store.ProPackItemID });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.nearmiss_doubler", Name = "NEAR MISS DOUBLER", Description = "DOUBLE NEAR MISS SCORE", Type = StoreItemType.NonConsumable, BundleID = store.ProPackItemID });
 		store.Settings.Items.Add(new StoreItem { ID = "thejump.coins_small", Name = "10 000 COINS", Description = "A BAG OF COINS", Type = StoreItemType.Consumable, Coins = 10000 });
+		store.Settings.Items.Add(new StoreItem { ID = MegaMagnetItemID, Name = "MEGA MAGNET", Description = "A MAGNET IN EVERY RUN", Type = StoreItemType.NonConsumable });
+		store.Settings.Items.Add(new StoreItem { ID = "thejump.welcome_gift", Name = "WELCOME GIFT", Description = "1 000 COINS ON THE HOUSE", Type = StoreItemType.FreeItem, Coins = 1000 });
 
 		AchievementManager achievements = Obj("AchievementManager", managers).AddComponent<AchievementManager>();
 		achievements.Settings = new AchievementSettings { Achievements = new List<Achievement>() };
-		achievements.Settings.Achievements.Add(new Achievement { Name = "FIRST STEPS", Description = "SCORE {VALUE} POINTS", Type = AchievementType.ScoreMilestone, ThresholdValue = 1000 });
-		achievements.Settings.Achievements.Add(new Achievement { Name = "ROAD WARRIOR", Description = "TRAVEL {VALUE} M", Type = AchievementType.DistanceSurvived, ThresholdValue = 10000 });
+		achievements.Settings.Achievements.Add(new Achievement { Name = "FIRST STEPS", Description = "SCORE 20 POINTS IN A RUN", Type = AchievementType.ScoreMilestone, ThresholdValue = 20 });
+		achievements.Settings.Achievements.Add(new Achievement { Name = "COLLECTOR", Description = "COLLECT 5 POWER CELLS IN A RUN", Type = AchievementType.PowerCellsCollected, ThresholdValue = 5 });
+		achievements.Settings.Achievements.Add(new Achievement { Name = "ROAD WARRIOR", Description = "TRAVEL 10 000 M IN A RUN", Type = AchievementType.DistanceSurvived, ThresholdValue = 10000 });
 	}
 
 	static void BuildOnline(GameObject managers)
@@ -169,13 +198,14 @@ public static partial class Scenes
 		{
 			Messages = new[]
 			{
-				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Facebook, DefaultMessage = "I scored {score} points escaping the city!" },
-				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Twitter, DefaultMessage = "I scored {score} points escaping the city!" },
+				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Facebook, DefaultMessage = "I scored {0} points escaping the city!" },
+				new SocialMediaSettings.PostMessageComponent { Network = SocialMediaNetwork.Twitter, DefaultMessage = "I scored {0} points escaping the city!" },
 			},
 		};
 		AdsManager ads = Obj("AdsManager", managers).AddComponent<AdsManager>();
 		ads.Settings = new AdsSettings { ChartBoostIDs = new[] { new ChartBoostIDComponent { Platform = RuntimePlatform.Android, AppID = "app", AppSignature = "signature" } } };
 		PopupManagerComponent = Obj("PopupManager", managers).AddComponent<PopupManager>();
+		Obj("PrototypeConfig", managers).AddComponent<PrototypeConfig>();
 	}
 
 	static void BuildPowerups(GameObject managers)
@@ -216,7 +246,7 @@ public static partial class Scenes
 		finder.GapAndGroundMask = 1 << GroundLayer;
 		finder.GroundRayOrigins = new[] { new Vector3(0, 1, 0), new Vector3(0, 1, -1) };
 
-		PlayerObjectSettings playerSettings = new PlayerObjectSettings();
+		PlayerObjectSettings playerSettings = new PlayerObjectSettings { NearMissDistance = 5 };
 		GameObject playerGo = Obj("Player", rig, new Vector3(0, playerSettings.HoverHeight, 1));
 		playerGo.layer = PlayerLayer;
 		Rigidbody body = playerGo.AddComponent<Rigidbody>();
@@ -232,7 +262,7 @@ public static partial class Scenes
 			InitialSpeedLevelIndex = 1,
 			SpeedLevels = new[]
 			{
-				Level("Danger", SpeedLevelType.Normal, 10, SpeedChangeMode.Increase),
+				Level("Danger", SpeedLevelType.Normal, 10, SpeedChangeMode.Decrease),
 				Level("Cruise", SpeedLevelType.Normal, 14, SpeedChangeMode.Stable),
 				Level("Fast", SpeedLevelType.Normal, 18, SpeedChangeMode.Decrease),
 				Level("Faster", SpeedLevelType.Normal, 22, SpeedChangeMode.Decrease),
@@ -240,10 +270,12 @@ public static partial class Scenes
 				Level("Boost", SpeedLevelType.Boost, 32, SpeedChangeMode.Decrease),
 			},
 		};
-		playerGo.AddComponent<PowerCellManager>();
+		// The placeholder course holds ten power cells: eight open the barrier.
+		playerGo.AddComponent<PowerCellManager>().NormalThreshold = 8;
 
 		// The magnet and invincibility power-ups act on the player, so they sit on its object.
 		MagnetPowerup magnet = Powerup<MagnetPowerup>(playerGo, PowerupType.Magnet, PowerupBase.PowerupActivationMode.OnUserAction, 10);
+		magnet.StoreItemID = MegaMagnetItemID;
 		magnet.MagnetSphere = Obj("MagnetSphere", playerGo);
 		magnet.MagnetSphere.AddComponent<Renderer>().sharedMaterial = new Material();
 		magnet.MagnetCamera = Obj("MagnetCamera", playerGo).AddComponent<Camera>();
@@ -267,6 +299,16 @@ public static partial class Scenes
 		animation.MaleMaterial = new Material();
 		animation.FemaleMaterial = new Material();
 		VehicleSounds sounds = vehicle.AddComponent<VehicleSounds>();
+		// The engine, background, helicopter and warning sounds loop; the other effects get one-second placeholders.
+		sounds.Engine = Audio(vehicle, "EngineSound", 2);
+		sounds.Background = Audio(vehicle, "BackgroundSound", 30);
+		sounds.Helicopter = Audio(vehicle, "HelicopterSound", 5);
+		sounds.Warning = Audio(vehicle, "WarningSound", 1);
+		foreach (AudioSource loop in new[] { sounds.Engine, sounds.Background, sounds.Helicopter, sounds.Warning })
+		{
+			loop.loop = true;
+		}
+		sounds.DeathSounds = new[] { new VehicleSounds.DeathSoundComponent { Status = GameEndStatus.ObstacleHit, Clip = Sound("CrashSound", 2) } };
 		return vehicle;
 	}
 
@@ -374,7 +416,7 @@ public static partial class Scenes
 	{
 		GameObject root = Obj("Sections", null);
 		PoolManager pool = Obj("PoolManager", root).AddComponent<PoolManager>();
-		pool.CreatePoolOnFirstGame = false;
+		pool.CreatePoolOnFirstGame = true;
 		pool.ObjectMap = new List<PoolSourceObject>();
 
 		TrackBuilder builder = Obj("TrackBuilder", root).AddComponent<TrackBuilder>();
@@ -384,13 +426,18 @@ public static partial class Scenes
 		builder.SectionGroups = new List<TrackSectionGroup>
 		{
 			Group("City", TrackSectionGroupType.Default, 0, -1,
-				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 0)),
+				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 1000)),
 				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 200))),
 			Group("Exit", TrackSectionGroupType.Default, 1, 1,
 				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(0, 0, 400))),
 			Group("Rest", TrackSectionGroupType.RestSections, 0, -1,
 				Section(root, "Rest1", 4, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 600)),
 				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 800))),
+			Group("Tutorial", TrackSectionGroupType.TutorialSections, 0, -1,
+				Section(root, "TutorialLanes", 6, TrackSection.TrackSectionLevel.Normal, false, new Vector3(100, 0, 0)),
+				Section(root, "TutorialCells", 7, TrackSection.TrackSectionLevel.Normal, false, new Vector3(100, 0, 200))),
+			Group("TutorialRest", TrackSectionGroupType.TutorialRestSections, 0, -1,
+				Section(root, "TutorialRest", 8, TrackSection.TrackSectionLevel.Normal, true, new Vector3(100, 0, 400))),
 		};
 
 		// Street 1: a speed pad in the left lane and a row of power cells in the middle lane;
@@ -416,7 +463,44 @@ public static partial class Scenes
 		GameObject door = Obj("barrierDoor", end.gameObject, new Vector3(0, 0, SectionLength));
 		Anim(door, "BarrierOpen", 2);
 
+		// Past the barrier the camera takes the outro view and the vehicle leaves the track for the jump.
+		CameraChangeTrigger outroTrigger = Area<CameraChangeTrigger>(end.gameObject, "OutroTrigger", 0, SectionLength - 2, "CameraSettingsChanged", AreaLayer);
+		outroTrigger.Target = AreaBase.SendMessageTarget.GameCamera;
+		outroTrigger.SendThisAsParameter = true;
+		outroTrigger.OutroView = OutroCamView.view1;
+		outroTrigger.Settings = new CameraSettings { Name = "Outro", Distance = 12, Height = 4, Tilt = 10, FOV = 70 };
+		outroTrigger.VehicleParent = Obj("EndJump", end.gameObject, new Vector3(0, 0, SectionLength)).transform;
+		outroTrigger.ParentAnimation = Anim(outroTrigger.VehicleParent.gameObject, "EndJumpFlight", 4);
+		GameObject outroCam = Obj("OutroCam", end.gameObject, new Vector3(10, 5, SectionLength));
+		outroCam.AddComponent<OutroCam>().View = OutroCamView.view1;
+		Anim(outroCam, "OutroCamFlight", 8);
+
+		// The tutorial: lane changes and a jump on the first section, then a row of power cells to collect.
+		TrackSection lanes = builder.SectionGroups[3].Sections[0];
+		TrackSection cells = builder.SectionGroups[3].Sections[1];
+		cells.Tutorial = TutorialPractise.PowerCell;
+		Area<AreaBase>(lanes.gameObject, "TutorialJumpMessage", 0, 20, "TutorialMessageTriggered", AreaLayer).Target = AreaBase.SendMessageTarget.TutorialManager;
+		PowerCells(cells.gameObject, 2, 5);
+		Area<AreaBase>(cells.gameObject, "TutorialCellsDone", 0, 19, "TutorialMessageTriggered", AreaLayer).Target = AreaBase.SendMessageTarget.TutorialManager;
+		// The end sequence takes 2.4 s before the run ends: the trigger leaves room to ride them out on the track.
+		Area<AreaBase>(cells.gameObject, "TutorialEnd", 0, 22, "TutorialEndTriggered", AreaLayer).Target = AreaBase.SendMessageTarget.TutorialManager;
+
+		// Street lamps along every section are pooled: taken from the pool as the section comes near, given back once passed.
+		GameObject lamp = Obj("StreetLamp", pool.gameObject, new Vector3(0, -100, 0));
+		lamp.AddComponent<PoolObjectData>().UniqueID = "StreetLamp";
+		Obj("LampModel", lamp).AddComponent<Renderer>().enabled = false;
+		pool.ObjectMap.Add(new PoolSourceObject(lamp) { MaxCountInOneSection = 2, DefaultPool = new List<PoolObjectData>() });
+		foreach (TrackSection section in root.GetComponentsInChildren<TrackSection>())
+		{
+			section.Content = new[] { Lamp(-4, 10), Lamp(4, 40) };
+		}
+
 		FillTree(root);
+	}
+
+	static SectionContent Lamp(float x, float z)
+	{
+		return new SectionContent { PoolID = "StreetLamp", OriginalMeshName = "StreetLamp", LocalPosition = new Vector3(x, 0, z), LocalRotation = Quaternion.identity };
 	}
 
 	static TrackSectionGroup Group(string name, TrackSectionGroupType type, int difficulty, int maxCount, params TrackSection[] sections)

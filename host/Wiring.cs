@@ -18,7 +18,7 @@ public static class Wiring
 	{
 		"PopupBase.PopupText", "MenuBase.CameraAnimationClip", "UIMenuMessage.Popup", "UIMenuMessage.PopupInTutorial",
 		"VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
-		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "ScoreoidManager.DevSettings",
+		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup",
 	};
 
 	/// <summary>Game components that stand in for art and may be created as placeholders.</summary>

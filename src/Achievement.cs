@@ -11,7 +11,7 @@ public class Achievement {
     public string ThresholdData;
 
     public bool IsCompleted {
-        get; private set; 
+        get; set; 
     }
 
     public delegate void AchievementCompletedHandler(Achievement ach);

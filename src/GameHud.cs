@@ -187,11 +187,11 @@ public class GameHUD : MenuBase, IAdvancedResetable
     private void PowerupSelectionMode(object sender, EventArgs e) {
         ShowMessage("SELECT POWERUP");
 
-        if (Magnet.State == PowerupBase.PowerupState.Disabled) {
+        if (Magnet.State != PowerupBase.PowerupState.Disabled) {
             MagnetPointer.enabled = true;
         }
 
-        if (Invincible.State == PowerupBase.PowerupState.Disabled) {
+        if (Invincible.State != PowerupBase.PowerupState.Disabled) {
             InvinciblePointer.enabled = true;
         }
     }
@@ -493,13 +493,13 @@ public class GameHUD : MenuBase, IAdvancedResetable
     #region Powerups
 
     public void ActivateMagnet() {
-        if (!PowerupManager.IsResurrecting && Magnet.State == PowerupBase.PowerupState.Disabled) {
+        if (!PowerupManager.IsResurrecting && Magnet.State != PowerupBase.PowerupState.Disabled) {
             Magnet.Activate();
         }
     }
 
     public void ActivateInvincible() {
-        if (!PowerupManager.IsResurrecting && Invincible.State == PowerupBase.PowerupState.Disabled) {
+        if (!PowerupManager.IsResurrecting && Invincible.State != PowerupBase.PowerupState.Disabled) {
             Invincible.Activate();
         }
     }

@@ -116,14 +116,14 @@ public class PopupBase : MenuBase
             return;
         }
 
+        this.ClickedButton = button;
+
         // With hiding turned off, only the event is raised. Callbacks wait until something else
         // hides the popup.
         if (this.HideOnButtonAction)
         {
             this.Hide();
         }
-
-        this.ClickedButton = button;
 
         if (this.PopupButtonClicked != null)
         {

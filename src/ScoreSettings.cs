@@ -43,7 +43,7 @@ public class ScoreData
     public int NearMisses { get; set; }
     public int PowerCellCombo { get; set; }
     public int SpeedPadCombo { get; set; }
-    public DateTime TimeStamp { get; private set; }
+    public DateTime TimeStamp { get; set; }
     public bool HasBeenReportedLocally { get; set; }
     public bool HasBeenReportedOnScoreoid { get; set; }
 }

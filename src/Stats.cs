@@ -30,7 +30,7 @@ public class Stats : SlidedPage {
             // has no scores yet.
             if (!ScoreoidManager.HasInternet)
                 NamesLabel.text = "No data to display. Unable to \nestablish internet connection.".ToUpper();
-            else if ((Type == LeaderboardType.Global || Type == LeaderboardType.CountryRecent) && ScoreoidManager.HasRemotePlayer && !ScoreoidManager.Player.HasCountry) {
+            else if ((Type == LeaderboardType.Country || Type == LeaderboardType.CountryRecent) && ScoreoidManager.HasRemotePlayer && !ScoreoidManager.Player.HasCountry) {
                 NamesLabel.text = "No data to display. Have you\nenabled location sharing?".ToUpper();
             }
             else

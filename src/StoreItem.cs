@@ -24,7 +24,7 @@ public class StoreItem
 	public string Price
 	{
 		get;
-		private set;
+		set;
 	}
 
 	/// <summary>
@@ -33,7 +33,7 @@ public class StoreItem
 	public bool IsPurchased
 	{
 		get;
-		private set;
+		set;
 	}
 
 	public bool HasDispensedCoins

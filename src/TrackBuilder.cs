@@ -784,6 +784,9 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
         {
             GenerateGameTrack();
         }
+
+        // The run starts on the first game section; PathFinder reports each section entered after it.
+        CurrentSection = CurrentGameSection;
     }
 
     public void InitializeGame()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -13,6 +14,17 @@ public abstract class EngineTest : IDisposable
 {
 	protected readonly string DataPath;
 
+	static EngineTest()
+	{
+		CloseNetwork();
+	}
+
+	/// <summary>No test leaves this machine: requests go to a closed loopback port unless a test starts the online stand-in.</summary>
+	static void CloseNetwork()
+	{
+		WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 9);
+	}
+
 	protected EngineTest()
 	{
 		DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -24,7 +36,7 @@ public abstract class EngineTest : IDisposable
 	}
 
 	/// <summary>The game keeps much of its state in statics: each test starts them as a new process would.</summary>
-	static void ResetGameStatics()
+	internal static void ResetGameStatics()
 	{
 		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
 		{
@@ -49,6 +61,7 @@ public abstract class EngineTest : IDisposable
 	public void Dispose()
 	{
 		EngineHost.Reset();
+		CloseNetwork();
 		Directory.Delete(DataPath, true);
 	}
 }

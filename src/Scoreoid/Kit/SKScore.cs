@@ -74,7 +74,7 @@ namespace Scoreoid.Kit {
 				// reported as a failure.
 				if(xml.DocumentElement.Name != "success")
 				{
-					submitFailed(new SKError(xml.DocumentElement.Value));
+					submitFailed(new SKError(xml.DocumentElement.InnerText));
 				}
 				else
 				{

@@ -1,0 +1,257 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>M1-M18: the menus, pop-ups and UI parts of the host's scene, played as a player would.</summary>
+public class MenuTests : SceneTest
+{
+	static MenuType Current
+	{
+		get { return MenuManager.CurrentMenu.Type; }
+	}
+
+	static MenuType Popup
+	{
+		get { return MenuManager.CurrentPopup ? MenuManager.CurrentPopup.Type : MenuType.None; }
+	}
+
+	[Fact]
+	public void StartMenuIsFollowedByTheConsentPopupOnlyWhenNeverAsked()
+	{
+		Play("wait 7");
+		Assert.Equal(MenuType.PopupApproveConditions, Popup);
+		Assert.Contains("SHOW YOUR SCORES ON THE ONLINE LEADERBOARDS?", Screen);
+		Assert.DoesNotContain("OptionsBack", Screen);
+		Play("click ApproveConditionsCancel");
+		Assert.Equal(MenuType.None, Popup);
+
+		Program.Start();
+		Play("wait 7");
+		Assert.Equal(MenuType.Main, Current);
+		Assert.Equal(MenuType.None, Popup);
+	}
+
+	[Fact]
+	public void BackUnwindsTheMenuStackThenAsksToQuit()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click OptionsButton", "key Escape");
+		Assert.Equal(MenuType.Main, Current);
+		Play("click PlayButton", "click CharacterNext");
+		Assert.Equal(MenuType.Powerups, Current);
+		Play("key Escape");
+		Assert.Equal(MenuType.CharacterMusicChoice, Current);
+		Play("key Escape");
+		Assert.Equal(MenuType.Main, Current);
+		Play("key Escape");
+		Assert.Equal(MenuType.PopupQuitGame, Popup);
+		Play("key Escape");
+		Assert.Equal(MenuType.None, Popup);
+		Assert.Equal(MenuType.Main, Current);
+	}
+
+	[Fact]
+	public void QuitPopupQuitsOnYesOnly()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "key Escape", "click QuitGameCancel");
+		Assert.False(EngineHost.QuitRequested);
+		Assert.Equal(MenuType.None, Popup);
+		Play("key Escape", "click QuitGameProceed");
+		Assert.True(EngineHost.QuitRequested);
+	}
+
+	[Fact]
+	public void MainMenuShowsBonusOnceProAndGoProShowsProPanels()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click GoProButton");
+		Assert.Contains("NonProPanelLabel", Screen);
+		Assert.True(Commands.FindActive("BuyPro").collider.enabled);
+		Play("key Escape");
+		Assert.Contains("GoProButton: GO PRO", Screen);
+		GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = "thejump.gopro" });
+		Play("click GoProButton");
+		Assert.Contains("ProPanelLabel: YOU ARE A PRO!", Screen);
+		Assert.DoesNotContain("NonProPanelLabel", Screen);
+		Play("key Escape");
+		Assert.Contains("GoProButton: BONUS", Screen);
+	}
+
+	[Fact]
+	public void MenuButtonsGateOnInternetAndStartTheTutorialWhenEnabled()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "offline", "click LeaderboardsButton");
+		Assert.Equal(MenuType.PopupNoInternet, Popup);
+		Assert.Equal(MenuType.Main, Current);
+		Play("click NoInternetProceed", "online", "click LeaderboardsButton");
+		Assert.Equal(MenuType.Stats, Current);
+		Play("key Escape", "click TutorialButton");
+		Assert.True(TutorialManager.IsActive);
+	}
+
+	[Fact]
+	public void OptionsChangeTheMixerLiveAndSaveOnHide()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click OptionsButton", "slide MusicVolume 0.3", "slide EffectsVolume 0.5");
+		Assert.Equal(0.3f, GameObject.Find("Music").audio.volume, 3);
+		Assert.Equal(0.5f, SoundMixer.SoundFXMultiplier, 3);
+		IntroEnabledState intro = GameManager.Settings.IntroState;
+		Play("click IntroToggle", "wait 1", "click QualityToggle", "wait 1");
+		Assert.NotEqual(intro, GameManager.Settings.IntroState);
+		Assert.Equal(DevicePerformance.Low, GameManager.Settings.Performance);
+		Play("key Escape", "wait 1");
+		GameOptions saved = Reloaded();
+		Assert.Equal(0.3f, saved.MusicVolume);
+		Assert.Equal(0.5f, saved.SoundFXVolume);
+		Assert.Equal(DevicePerformance.Low, saved.Performance);
+	}
+
+	/// <summary>The options as a new session would load them from the encrypted pref.</summary>
+	static GameOptions Reloaded()
+	{
+		GameOptions loaded = null;
+		new GameOptions().LoadFromPrefs((settings, existed) => loaded = (GameOptions)settings);
+		for (int i = 0; i < 300 && loaded == null; i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			EngineHost.Step();
+		}
+		return loaded;
+	}
+
+	static void ToPowerups()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
+	}
+
+	[Fact]
+	public void AutomaticIntroPlaysOnceThenSkipStartsTheRunThroughTheLoadingMenu()
+	{
+		ToPowerups();
+		Play("click StartButton");
+		Assert.Equal(MenuType.Comics, Current);
+		Assert.True(GameObject.Find("IntroClip").audio.isPlaying);
+		Assert.Equal(IntroEnabledState.Disabled, GameManager.Settings.IntroState);
+		Play("click SkipIntro");
+		Assert.Equal(MenuType.MenuLoader, Current);
+		Assert.Contains("FullyLoadedPanelLabel: READY", Screen);
+		Assert.False(GameObject.Find("IntroClip").audio.isPlaying);
+		Play("wait 1");
+		Assert.Equal("GO!", MenuManager.GetMenuByType<LoadingMenu>(MenuType.MenuLoader).MessageLabel.text);
+		Play("wait 3");
+		Assert.Equal(MenuType.HUD, Current);
+		Assert.Equal(GameState.Running, GameManager.State);
+	}
+
+	[Fact]
+	public void PauseSavesSlidersAtOnceAndResumeCountsDownInSlowMotion()
+	{
+		ToPowerups();
+		Play("click StartButton", "click SkipIntro", "wait 4", "key Escape");
+		Assert.Equal(MenuType.Pause, Current);
+		Assert.Equal(GameState.Paused, GameManager.State);
+		Assert.Contains("RestartButton: NEW GAME", Screen);
+		Play("slide PauseMusicVolume 0.2", "wait 0.5");
+		Assert.Equal(0.2f, Reloaded().MusicVolume);
+		Play("click ResumeButton");
+		Assert.Equal(MenuType.HUD, Current);
+		Assert.Equal(0.05f, Time.timeScale);
+		Assert.Equal(GameState.Paused, GameManager.State);
+		Play("wait 3");
+		Assert.Equal(GameState.Running, GameManager.State);
+		Assert.Equal(1f, Time.timeScale);
+		Play("key Escape", "click LeaveButton", "wait 2");
+		Assert.Equal(MenuType.Main, Current);
+		Assert.Equal(GameEndStatus.Quit, GameManager.LastGameStatus);
+	}
+
+	[Fact]
+	public void CharacterAndMusicChoiceSetTheDriverAndTrack()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click FemaleCheckbox", "click Track2Checkbox", "click CharacterNext");
+		Assert.Equal(PlayerSex.Female, GameManager.CurrentSex);
+		Assert.Equal("Track2", MusicManager.LastMusicTrack.name);
+	}
+
+	[Fact]
+	public void PowerupShopReservesCostsRefusesOverspendingAndChargesAtRunStart()
+	{
+		ToPowerups();
+		Play("wait 2.5");
+		Assert.Equal(MenuType.PopupPowerupInfo, Popup);
+		Assert.True(GameManager.Settings.PowerupsPopupShown);
+		Play("click PowerupInfoProceed", "click ResurrectionCheckbox", "click InvincibleCheckbox", "click ShieldCheckbox", "wait 1");
+		Assert.Contains("TotalCost: 15 500", Screen);
+		Assert.Contains("ShieldLarge: SHIELD", Screen);
+		Play("click StartButton");
+		Assert.Equal(MenuType.PopupNotEnoughCoins, Popup);
+		Assert.Equal(MenuType.Powerups, Current);
+		Play("click NotEnoughCoinsCancel", "click ShieldCheckbox", "wait 1");
+		Assert.Contains("TotalCost: 12 500", Screen);
+		Assert.DoesNotContain("ShieldLarge", Screen);
+		Assert.Equal(15000, CurrencyManager.CurrentAmount);
+		Play("click StartButton", "click SkipIntro", "wait 2");
+		Assert.Equal(2500, CurrencyManager.CurrentAmount);
+	}
+
+	/// <summary>A run from the main menu that ends on the obstacle of the placeholder track.</summary>
+	static void Run()
+	{
+		Play("click StartButton", GameManager.Settings.IntroState == IntroEnabledState.Disabled ? "wait 0" : "click SkipIntro", "wait 35");
+	}
+
+	[Fact]
+	public void HudShowsScoreDistanceAndMilestoneMessages()
+	{
+		ToPowerups();
+		Play("click StartButton", "click SkipIntro", "wait 4");
+		Assert.Contains("MessageLabel: ESCAPE THE CITY!", Screen);
+		Assert.Contains("ScoreLabel: " + ScoreManager.Current.DisplayedTotalScore, Screen);
+		GameHUD hud = MenuManager.GetMenuByType<GameHUD>(MenuType.HUD);
+		Assert.Equal(hud.DisplayedRemaingDistance, hud.RemainingDistanceLabel.text);
+		Play("wait 8");
+		Assert.Contains("MessageLabel: 500m TO GO!", Screen);
+	}
+
+	[Fact]
+	public void FinalScreenFillsTheBreakdownCoinsAndDeathIcon()
+	{
+		ToPowerups();
+		Run();
+		Assert.Equal(MenuType.Final, Current);
+		Assert.Contains("FinalScore: " + ScoreManager.Current.TotalScore, Screen);
+		Assert.Contains("FinalEarned: " + CurrencyManager.LastEarnings, Screen);
+		Assert.Contains("IconObstacleHitLabel", Screen);
+		Assert.DoesNotContain("IconGotCaughtLabel", Screen);
+		Assert.DoesNotContain("{", Screen);
+		Assert.Contains("FinalHeadings: ACHIEVEMENTS UNLOCKED: | + FIRST STEPS", Screen);
+		Play("click FinalMenuButton");
+		Assert.True(Logged("ChartBoost: showing interstitial"));
+	}
+
+	[Fact]
+	public void DeathUpsellShowsAfterTheFirstCrashAndNotAfterTheNext()
+	{
+		ToPowerups();
+		Run();
+		Play("click PlayAgainButton");
+		Assert.Contains("PopupShieldOfferText", Screen);
+		Assert.Equal(MenuType.Final, Current);
+		Play("click ShieldOfferProceed");
+		Assert.Equal(MenuType.Powerups, Current);
+		Run();
+		Assert.Equal(GameEndStatus.ObstacleHit, GameManager.LastGameStatus);
+		Play("click PlayAgainButton");
+		Assert.Equal(MenuType.Powerups, Current);
+		Assert.DoesNotContain("PopupShieldOfferText", Screen);
+	}
+
+	[Fact]
+	public void AboutTabsFadeTheirPagesAndRememberTheMusicPage()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click AboutButton", "wait 1");
+		Assert.Contains("CreditsText: CREDITS", Screen);
+		Assert.False(About.MusicPageVisited);
+		Play("click MusicTab", "wait 1");
+		Assert.Contains("MusicText: MUSIC", Screen);
+		Assert.DoesNotContain("CreditsText", Screen);
+		Assert.True(About.MusicPageVisited);
+	}
+}
