@@ -89,10 +89,12 @@ public static partial class Scenes
 
 		RescueManager rescue = Obj("RescueManager", managers).AddComponent<RescueManager>();
 		rescue.RescueCosts = new int[] { 1000, 2000, 4000 };
-		Obj("PerformanceManager", managers).AddComponent<PerformanceManager>();
+		PerformanceManager performance = Obj("PerformanceManager", managers).AddComponent<PerformanceManager>();
 
 		GameObject vehicle = BuildRig();
 		GameCamera camera = BuildCamera();
+		// A slow device does without the skybox camera.
+		performance.ToDisable = new[] { GameObject.Find("SkyboxCamera") };
 		SwipeDetector swipe = Obj("SwipeDetector", managers).AddComponent<SwipeDetector>();
 		swipe.Player = vehicle.transform.parent;
 		Camera mainCamera = camera.CameraTransform.GetComponent<Camera>();
@@ -263,13 +265,16 @@ public static partial class Scenes
 			SpeedLevels = new[]
 			{
 				Level("Danger", SpeedLevelType.Normal, 10, SpeedChangeMode.Decrease),
-				Level("Cruise", SpeedLevelType.Normal, 14, SpeedChangeMode.Stable),
+				Level("Cruise", SpeedLevelType.Normal, 14, SpeedChangeMode.Decrease),
 				Level("Fast", SpeedLevelType.Normal, 18, SpeedChangeMode.Decrease),
 				Level("Faster", SpeedLevelType.Normal, 22, SpeedChangeMode.Decrease),
 				Level("Fastest", SpeedLevelType.Normal, 26, SpeedChangeMode.Decrease),
 				Level("Boost", SpeedLevelType.Boost, 32, SpeedChangeMode.Decrease),
 			},
 		};
+		// Every level drifts toward the next lower one (a pad maps the progress between them); the
+		// start level drifts too slowly to matter on the short placeholder course.
+		speed.Settings.SpeedLevels[1].SpeedChangeTime = 6000;
 		// The placeholder course holds ten power cells: eight open the barrier.
 		playerGo.AddComponent<PowerCellManager>().NormalThreshold = 8;
 
@@ -423,16 +428,17 @@ public static partial class Scenes
 		builder.Mode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
 		builder.RestSectionMode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
 		builder.WantedSectionCount = 3;
+		// Laid out beside the course (x -100 and 100), where each run's reset puts them back.
 		builder.SectionGroups = new List<TrackSectionGroup>
 		{
 			Group("City", TrackSectionGroupType.Default, 0, -1,
-				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 1000)),
-				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(0, 0, 200))),
+				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 1000)),
+				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 200))),
 			Group("Exit", TrackSectionGroupType.Default, 1, 1,
-				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(0, 0, 400))),
+				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(-100, 0, 400))),
 			Group("Rest", TrackSectionGroupType.RestSections, 0, -1,
-				Section(root, "Rest1", 4, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 600)),
-				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(0, 0, 800))),
+				Section(root, "Rest1", 4, TrackSection.TrackSectionLevel.Normal, true, new Vector3(-100, 0, 600)),
+				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(-100, 0, 800))),
 			Group("Tutorial", TrackSectionGroupType.TutorialSections, 0, -1,
 				Section(root, "TutorialLanes", 6, TrackSection.TrackSectionLevel.Normal, false, new Vector3(100, 0, 0)),
 				Section(root, "TutorialCells", 7, TrackSection.TrackSectionLevel.Normal, false, new Vector3(100, 0, 200))),
@@ -440,15 +446,18 @@ public static partial class Scenes
 				Section(root, "TutorialRest", 8, TrackSection.TrackSectionLevel.Normal, true, new Vector3(100, 0, 400))),
 		};
 
-		// Street 1: a speed pad in the left lane and a row of power cells in the middle lane;
+		// Street 1: a row of power cells in the middle lane, then two speed pads in the left lane;
 		// Street 2: an obstacle in the middle lane and power cells in the right lane.
 		GameObject street1 = builder.SectionGroups[0].Sections[0].gameObject;
 		GameObject street2 = builder.SectionGroups[0].Sections[1].gameObject;
-		SpeedPad pad = Area<SpeedPad>(street1, "SpeedPad", 1, 25, "SpeedPadEntered", AreaLayer);
-		pad.FunctionNameOnMiss = "SpeedPadMissed";
-		pad.SendThisAsParameter = true;
-		pad.IndexInSection = 0;
-		pad.Mode = SpeedPad.SpeedPadMode.SpeedUp;
+		for (int i = 0; i < 2; i++)
+		{
+			SpeedPad pad = Area<SpeedPad>(street1, "SpeedPad" + i, 1, 48 + i * 6, "SpeedPadEntered", AreaLayer);
+			pad.FunctionNameOnMiss = "SpeedPadMissed";
+			pad.SendThisAsParameter = true;
+			pad.IndexInSection = i;
+			pad.Mode = SpeedPad.SpeedPadMode.SpeedUp;
+		}
 		PowerCells(street1, 2, 30);
 		PowerCells(street2, 3, 20);
 		AreaBase obstacle = Area<AreaBase>(street2, "Obstacle", 2, 40, "DeathObjectHit", ObstacleLayer);
@@ -549,15 +558,16 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// A trigger sending a message to the player when the vehicle passes: across the whole track for
-	/// lane 0, else in that lane (1-based) only.
+	/// A trigger sending a message to the player when the vehicle passes, for lane 0 or when the
+	/// player's lane (1-based) is the area's; across the whole track, so a vehicle in another lane
+	/// passes it as a miss. An obstacle is hit only in its lane.
 	/// </summary>
 	static T Area<T>(GameObject section, string name, int lane, float z, string function, int layer) where T : AreaBase
 	{
 		float x = lane == 0 ? 0 : (lane - 2) * LaneWidth;
 		GameObject go = Obj(name, section, new Vector3(x, 0, z));
 		go.layer = layer;
-		Box(go, new Vector3(0, 1, 0), new Vector3(lane == 0 ? 3 * LaneWidth : LaneWidth * 0.8f, 2, 1), true);
+		Box(go, new Vector3(layer == ObstacleLayer ? 0 : -x, 1, 0), new Vector3(layer == ObstacleLayer ? LaneWidth * 0.8f : 3 * LaneWidth, 2, 1), true);
 		T area = go.AddComponent<T>();
 		area.FunctionName = function;
 		area.Target = AreaBase.SendMessageTarget.Player;

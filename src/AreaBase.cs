@@ -260,7 +260,12 @@ public class AreaBase : FoxBase, IResetable
 	{
 		// The miss check runs before the Triggered check, so a miss is reported only while the
 		// area is still untriggered. If the lane matches only at exit, for example after a lane
-		// change inside the zone, the area activates here.
+		// change inside the zone, the area activates here. Nothing activates while the vehicle is
+		// off the track: the reset moves it out of the area the run ended in.
+		if (PathFinder.Current.State != PathFinder.PathFinderState.Active)
+		{
+			return;
+		}
 		if (!Triggered && CheckLaneIndex && !Player.Current.GetLaneHit(LaneIndex, IsObstacle))
 		{
 			if (!string.IsNullOrEmpty(FunctionNameOnMiss))

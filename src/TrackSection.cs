@@ -102,17 +102,23 @@ public class TrackSection : FoxBase
 
 	private bool HasPoolObjects { get; set; }
 
+	private Vector3 InitialPosition { get; set; }
+
+	private Quaternion InitialRotation { get; set; }
+
 	private string PrefsKey
 	{
 		get { return "TrackSection_" + Name + "_MaxCount"; }
 	}
 
 	/// <summary>
-	/// Caches the section's parts and reads a MaxCount saved by SaveToPrefs.
+	/// Caches the section's parts and its pose in the scene, and reads a MaxCount saved by SaveToPrefs.
 	/// </summary>
 	public void Init()
 	{
 		CachedTransform = transform;
+		InitialPosition = CachedTransform.position;
+		InitialRotation = CachedTransform.rotation;
 		MaxCount = PlayerPrefs.GetInt(PrefsKey, MaxCount);
 		Areas = GetComponentsInChildren<AreaBase>(true);
 		PowerCells = GetComponentList<PowerCell>(true);
@@ -225,9 +231,13 @@ public class TrackSection : FoxBase
 		RestorePoolObjects();
 	}
 
+	/// <summary>
+	/// Puts the section back where the scene has it, out of the way of the next track.
+	/// </summary>
 	public void ResetGame()
 	{
 		IsPlaced = false;
+		Place(InitialPosition, InitialRotation);
 		Show();
 	}
 

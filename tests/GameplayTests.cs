@@ -96,6 +96,21 @@ public class GameplayTests : SceneTest
 		Play("wait 3");
 		Assert.Equal(GameEndStatus.ObstacleHit, GameManager.LastGameStatus);
 		Assert.Equal(MenuType.Final, MenuManager.CurrentMenu.Type);
+		// The reset moves the vehicle out of the obstacle: that starts no second death.
+		Play("wait 4");
+		Assert.False(RescueManager.IsOfferingRescue);
+		Assert.Equal(MenuType.Final, MenuManager.CurrentMenu.Type);
+	}
+
+	[Fact]
+	public void GapInTheGroundEndsTheRunAsAFall()
+	{
+		StartRun();
+		// The rest section is drawn at random from two: the one on the course loses its ground.
+		TrackSection rest = Object.FindObjectsOfType(typeof(TrackSection)).Cast<TrackSection>().Single(t => t.IsBetweenSection && t.transform.position.z == Scenes.SectionLength);
+		rest.transform.Find("Ground").GetComponent<Collider>().enabled = false;
+		Play("wait 3");
+		Assert.Equal(GameEndStatus.Gap, RescueManager.PendingStatus);
 	}
 
 	[Fact]
@@ -191,20 +206,46 @@ public class GameplayTests : SceneTest
 	{
 		StartRun();
 		PowerCellManager.Current.NormalThreshold = 20;
-		Play("key RightArrow", "wait 20");
+		Play("key RightArrow", "wait 16");
 		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.Equal(0, ScoreManager.Current.JumpBonus);
+		// The reset moves the vehicle out of the barrier trigger: the run is not ended and paid twice.
+		int balance = CurrencyManager.CurrentAmount;
+		Play("wait 4");
+		Assert.Equal(balance, CurrencyManager.CurrentAmount);
 	}
 
 	[Fact]
 	public void TutorialWalksThroughItsPractisesAndEnds()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click TutorialButton", "wait 3", "click FirstRunProceed", "wait 16");
+		Play("wait 7", "click ApproveConditionsCancel", "click TutorialButton", "wait 3", "click FirstRunProceed", "wait 12");
+		Assert.Contains("TutorialMessageLabel: COLLECT THE POWER CELLS", Screen);
+		Play("wait 4");
 		Assert.Equal(TutorialPractise.PowerCell, TrackBuilder.Current.CurrentGameSection.Tutorial);
 		Assert.Equal(TutorialEnabledState.Disabled, TutorialManager.State);
 		Play("wait 4");
 		Assert.Equal(GameEndStatus.Tutorial, GameManager.LastGameStatus);
 		Assert.Equal(MenuType.Powerups, MenuManager.CurrentMenu.Type);
+	}
+
+	[Fact]
+	public void MissedCellFailsThePractiseAndRespawns()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click TutorialButton", "wait 3", "click FirstRunProceed", "wait 10", "key LeftArrow", "wait 2");
+		Assert.True(PowerupManager.IsResurrecting);
+		Play("wait 2");
+		Assert.Contains("TutorialMessageLabel: TRY AGAIN", Screen);
+	}
+
+	[Fact]
+	public void TutorialAfterAGameRidesOnlyItsOwnSections()
+	{
+		StartRun();
+		Play("wait 16");
+		Assert.Equal(-100, GameObject.Find("Street2").transform.position.x);
+		Play("click FinalMenuButton", "wait 2", "click TutorialButton", "wait 3", "click FirstRunProceed", "wait 20");
+		Assert.False(Logged("NullReferenceException"));
+		Assert.Equal(GameEndStatus.Tutorial, GameManager.LastGameStatus);
 	}
 
 	[Fact]
@@ -238,6 +279,16 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void SpeedPadsInARowSpeedUpAndMakeACombo()
+	{
+		StartRun();
+		Play("key LeftArrow", "wait 1.5");
+		Assert.Equal(3, SpeedHandler.Current.CurrentSpeedLevelIndex);
+		Assert.Equal(2, ScoreManager.Current.MaxSpeedPadsComboCount);
+		Assert.Equal(3, ScoreManager.Current.TotalSpeedPadComboScore);
+	}
+
+	[Fact]
 	public void MagnetBoughtBeforeTheRunIsSelectedInSlowMotionAndPullsCells()
 	{
 		StartRun("click MagnetCheckbox");
@@ -250,14 +301,19 @@ public class GameplayTests : SceneTest
 		Assert.True(PowerCellManager.PowerCellsCollected > 5);
 	}
 
-	[Fact]
-	public void FirstRunMeasuresThePerformance()
+	/// <summary>The host runs at 30 frames a second: a threshold above that makes it a slow device.</summary>
+	[Theory]
+	[InlineData(25, DevicePerformance.High)]
+	[InlineData(40, DevicePerformance.Low)]
+	public void FirstRunMeasuresThePerformance(float threshold, DevicePerformance expected)
 	{
-		StartRun();
-		Play("wait 2");
-		Assert.Equal(DevicePerformance.High, GameManager.Settings.Performance);
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
+		((PerformanceManager)Object.FindObjectOfType(typeof(PerformanceManager))).Threshold = threshold;
+		Play("click StartButton", "wait 1", "click SkipIntro", "wait 6");
+		Assert.Equal(expected, GameManager.Settings.Performance);
 		Assert.True(GameManager.Settings.HaveTestedPerfInGameMode);
-		Assert.False(PerformanceManager.IsOptimized);
+		Assert.Equal(expected == DevicePerformance.Low, PerformanceManager.IsOptimized);
+		Assert.Equal(expected == DevicePerformance.High, GameObject.Find("SkyboxCamera") != null);
 	}
 
 }
