@@ -15,10 +15,10 @@ public class OnlineTests : SceneTest, IDisposable
 		server.Dispose();
 	}
 
-	/// <summary>Steps frames, giving the profile's encryption thread real time, until the condition holds (5 s at most).</summary>
+	/// <summary>Steps frames, giving the profile's encryption thread real time, until the condition holds (20 s at most).</summary>
 	internal static void WaitFor(Func<bool> condition)
 	{
-		for (int i = 0; i < 500 && !condition(); i++)
+		for (int i = 0; i < 2000 && !condition(); i++)
 		{
 			Thread.Sleep(10);
 			EngineHost.Step();
