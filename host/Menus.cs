@@ -62,7 +62,7 @@ public static partial class Scenes
 		GameObject go = main.gameObject;
 		main.SupportsBack = false;
 		main.GameEndMenus = new List<MenuType> { MenuType.Final, MenuType.EndScreen };
-		MenuButton(go, "PlayButton", "PLAY", MenuType.CharacterMusicChoice);
+		MenuButton(go, "PlayButton", "PLAY", MenuType.CharacterMusicChoice).gameObject.AddComponent<PlayAnimations>().startClip = "GarageCam";
 		UIMenuMessage tutorial = MenuButton(go, "TutorialButton", "TUTORIAL", MenuType.CharacterMusicChoice);
 		tutorial.StartTutorialIfActive = true;
 		MenuButton(go, "OptionsButton", "OPTIONS", MenuType.Options);

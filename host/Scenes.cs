@@ -368,6 +368,9 @@ public static partial class Scenes
 		Intro intro = Obj("Intro", null).AddComponent<Intro>();
 		intro.IntroCamera = introCam.AddComponent<Camera>();
 		intro.CameraAnimation = Anim(introCam, "MenuCameraLoop", 20);
+		// The camera's move to the garage, played from the main menu's PLAY button.
+		intro.CameraAnimation.AddClip(Clip("GarageCam", 2), "GarageCam");
+		intro.gameObject.AddComponent<PlayIntroAnimations>();
 		intro.IntroClip = Audio(intro.gameObject, "IntroClip", 30);
 		intro.MenuAudio = Audio(intro.gameObject, "MenuAudio", 60);
 		intro.RustySignAudio = Audio(intro.gameObject, "RustySignAudio", 4);

@@ -55,7 +55,7 @@ public class BootTests : EngineTest
 
 		GameManager.Settings.MusicVolume = 0.3f;
 		GameManager.SaveSettings();
-		OnlineTests.WaitFor(() => PlayerPrefs.GetString("GameOptions").Length > 0);
+		StepUntil(() => PlayerPrefs.GetString("GameOptions").Length > 0);
 		Assert.DoesNotContain("MusicVolume", PlayerPrefs.GetString("GameOptions"));
 
 		OnlineTests.Restart();

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,17 @@ public abstract class EngineTest : IDisposable
 			if (type.TypeInitializer != null)
 				type.TypeInitializer.Invoke(null, null);
 		}
+	}
+
+	/// <summary>Steps frames, giving the game's worker threads real time, until the condition holds (20 s at most).</summary>
+	internal static void StepUntil(Func<bool> condition)
+	{
+		for (int i = 0; i < 2000 && !condition(); i++)
+		{
+			Thread.Sleep(10);
+			EngineHost.Step();
+		}
+		Assert.True(condition());
 	}
 
 	/// <summary>True when some log line contains the text.</summary>

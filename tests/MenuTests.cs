@@ -108,11 +108,7 @@ public class MenuTests : SceneTest
 	{
 		GameOptions loaded = null;
 		new GameOptions().LoadFromPrefs((settings, existed) => loaded = (GameOptions)settings);
-		for (int i = 0; i < 300 && loaded == null; i++)
-		{
-			System.Threading.Thread.Sleep(10);
-			EngineHost.Step();
-		}
+		StepUntil(() => loaded != null);
 		return loaded;
 	}
 
@@ -138,6 +134,17 @@ public class MenuTests : SceneTest
 		Play("wait 3");
 		Assert.Equal(MenuType.HUD, Current);
 		Assert.Equal(GameState.Running, GameManager.State);
+	}
+
+	[Fact]
+	public void ManualIntroPlaysOnEveryStartAndStaysOn()
+	{
+		Play("wait 7", "click ApproveConditionsCancel", "click OptionsButton", "click IntroToggle", "wait 1", "click IntroToggle", "wait 1");
+		Assert.Equal(IntroEnabledState.ManualOn, GameManager.Settings.IntroState);
+		Play("key Escape", "wait 1", "click PlayButton", "click CharacterNext", "click StartButton");
+		Assert.Equal(MenuType.Comics, Current);
+		Assert.True(GameObject.Find("IntroClip").audio.isPlaying);
+		Assert.Equal(IntroEnabledState.ManualOn, GameManager.Settings.IntroState);
 	}
 
 	[Fact]

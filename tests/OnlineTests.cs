@@ -15,17 +15,6 @@ public class OnlineTests : SceneTest, IDisposable
 		server.Dispose();
 	}
 
-	/// <summary>Steps frames, giving the profile's encryption thread real time, until the condition holds (20 s at most).</summary>
-	internal static void WaitFor(Func<bool> condition)
-	{
-		for (int i = 0; i < 2000 && !condition(); i++)
-		{
-			Thread.Sleep(10);
-			EngineHost.Step();
-		}
-		Assert.True(condition());
-	}
-
 	/// <summary>Closes the game and starts it again on the same data, as a new process would.</summary>
 	internal static void Restart()
 	{
@@ -37,7 +26,7 @@ public class OnlineTests : SceneTest, IDisposable
 	static void Approve()
 	{
 		Play("wait 7", "click ApproveConditionsProceed", "wait 1");
-		WaitFor(() => PlayerPrefs.HasKey("LocalPlayer") && ScoreoidManager.IsAuthenticated);
+		StepUntil(() => PlayerPrefs.HasKey("LocalPlayer") && ScoreoidManager.IsAuthenticated);
 	}
 
 	[Fact]

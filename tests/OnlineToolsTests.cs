@@ -48,7 +48,7 @@ public class OnlineToolsTests : EngineTest, IDisposable
 		Play("gui Conf", "wait 1", "gui Conf", "wait 1");
 		Assert.True(File.Exists(Path.Combine(DataPath, "SpeedSettings.xml")));
 
-		OnlineTests.WaitFor(() => PlayerPrefs.HasKey("LocalPlayer"));
+		StepUntil(() => PlayerPrefs.HasKey("LocalPlayer"));
 		Play("gui Delete player");
 		Assert.False(PlayerPrefs.HasKey("LocalPlayer"));
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(Loader)));

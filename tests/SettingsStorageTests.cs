@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -17,17 +16,6 @@ public class SettingsStorageTests : EngineTest
 		loaded = settings;
 		existed = prefsExisted;
 		called = true;
-	}
-
-	/// <summary>Steps frames until the condition holds, giving the worker threads time (5 s at most).</summary>
-	static void StepUntil(Func<bool> condition)
-	{
-		for (int i = 0; i < 500 && !condition(); i++)
-		{
-			Thread.Sleep(10);
-			EngineHost.Step();
-		}
-		Assert.True(condition());
 	}
 
 	[Fact]

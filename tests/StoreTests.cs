@@ -55,11 +55,7 @@ public class StoreTests : SceneTest
 			SettingsBase loaded = null;
 			bool called = false;
 			new T().LoadFromPrefs((settings, existed) => { loaded = settings; called = true; });
-			for (int i = 0; i < 500 && !called; i++)
-			{
-				Thread.Sleep(10);
-				EngineHost.Step();
-			}
+			StepUntil(() => called);
 			if (loaded != null && condition((T)loaded))
 			{
 				return true;
