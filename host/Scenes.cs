@@ -79,7 +79,7 @@ public static partial class Scenes
 	{
 		GameObject managers = Obj("Managers", null);
 		GameManager gameManager = Obj("GameManager", managers).AddComponent<GameManager>();
-		gameManager.LoadAsync = false;
+		gameManager.LoadAsync = true;
 		gameManager.gameObject.AddComponent<ThreadedDataHandler>();
 
 		BuildSound(managers);
@@ -107,11 +107,6 @@ public static partial class Scenes
 		BuildWorld(vehicle);
 		BuildOutro(managers);
 		BuildMenus();
-
-		if (!gameManager.LoadAsync)
-		{
-			BuildSections();
-		}
 
 		foreach (Transform t in Object.FindObjectsOfType(typeof(Transform)))
 		{
@@ -319,7 +314,7 @@ public static partial class Scenes
 
 	static SpeedLevel Level(string name, SpeedLevelType type, float speed, SpeedChangeMode mode)
 	{
-		return new SpeedLevel { Name = name, Type = type, Speed = speed, ChangeMode = mode, SpeedChangeTime = 8 };
+		return new SpeedLevel { Name = name, Type = type, Speed = speed, ChangeMode = mode, SpeedChangeTime = 8, VehicleJump = new Vector3(0, 3, 4) };
 	}
 
 	/// <summary>The chase camera rig: the game camera, its target, the start flight and the skybox camera.</summary>

@@ -38,8 +38,12 @@ public class GameplayTests : SceneTest
 	public void RandomModePlacesTwoGameSectionsAheadAndExtendsOnEntry()
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
-		TrackBuilder.Current.Mode = TrackBuilder.TrackGenerationMode.Random;
-		TrackBuilder.Current.RestSectionMode = TrackBuilder.TrackGenerationMode.Random;
+		// The sections scene's generation modes, set as it loads.
+		GameManager.Current.SectionsLoaded += (sender, e) =>
+		{
+			TrackBuilder.Current.Mode = TrackBuilder.TrackGenerationMode.Random;
+			TrackBuilder.Current.RestSectionMode = TrackBuilder.TrackGenerationMode.Random;
+		};
 		Play("click StartButton", "wait 1", "click SkipIntro", "wait 4");
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
 		Assert.Equal(400, GameObject.Find("End").transform.position.z, 3);

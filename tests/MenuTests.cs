@@ -126,14 +126,26 @@ public class MenuTests : SceneTest
 		Assert.True(GameObject.Find("IntroClip").audio.isPlaying);
 		Assert.Equal(IntroEnabledState.Disabled, GameManager.Settings.IntroState);
 		Play("click SkipIntro");
+		// The first start loads the sections: tips show until they are in.
 		Assert.Equal(MenuType.MenuLoader, Current);
-		Assert.Contains("FullyLoadedPanelLabel: READY", Screen);
+		Assert.False(GameManager.IsFullyLoaded);
+		Assert.Contains("NotFullyLoadedPanelLabel: LOADING", Screen);
+		LoadingMenu loading = MenuManager.GetMenuByType<LoadingMenu>(MenuType.MenuLoader);
+		Assert.Contains(loading.Messages, m => loading.MessageLabel.text == m.ToUpper() + "...");
 		Assert.False(GameObject.Find("IntroClip").audio.isPlaying);
 		Play("wait 1");
-		Assert.Equal("GO!", MenuManager.GetMenuByType<LoadingMenu>(MenuType.MenuLoader).MessageLabel.text);
+		Assert.Equal("GO!", loading.MessageLabel.text);
 		Play("wait 3");
 		Assert.Equal(MenuType.HUD, Current);
 		Assert.Equal(GameState.Running, GameManager.State);
+		// A second start has no intro and finds the sections loaded: the run starts within a second.
+		Play("key Escape", "click LeaveButton", "wait 2", "click PlayButton", "click CharacterNext", "click StartButton");
+		Assert.Equal(MenuType.MenuLoader, Current);
+		Assert.Contains("FullyLoadedPanelLabel: READY", Screen);
+		Assert.DoesNotContain("LOADING", Screen);
+		Play("wait 1");
+		Assert.Equal(GameState.Running, GameManager.State);
+		Assert.Single(Object.FindObjectsOfType(typeof(TrackBuilder)));
 	}
 
 	[Fact]

@@ -124,6 +124,7 @@ namespace UnityEngine
 			Screen.Reset();
 			AudioListener.volume = 1f;
 			RenderSettings.Reset();
+			Random.Reset();
 		}
 	}
 }
