@@ -37,7 +37,7 @@ public static class OnlineServices
 	static readonly string[] PlayerMethods = { "editPlayer", "getPlayer", "getPlayerField", "deletePlayer" };
 
 	/// <summary>
-	/// OnlineServices PORT [--store FILE] [--countries FILE] [--api-key KEY] [--game-id ID]
+	/// OnlineServices PORT [--store FILE] [--countries FILE] [--api-key KEY]
 	/// </summary>
 	public static void Main(string[] args)
 	{
@@ -49,7 +49,6 @@ public static class OnlineServices
 				case "--store": StorePath = args[i + 1]; break;
 				case "--countries": countriesPath = args[i + 1]; break;
 				case "--api-key": ApiKey = args[i + 1]; break;
-				case "--game-id": GameID = args[i + 1]; break;
 				default: throw new ArgumentException("Unknown option " + args[i]);
 			}
 		}

@@ -24,7 +24,7 @@ public class GoogleIAB
 		var details = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
 		{
-			details.Add(new GoogleSkuInfo { productId = sku, price = ListedPrice, title = sku, description = sku });
+			details.Add(new GoogleSkuInfo { productId = sku, price = ListedPrice });
 		}
 		PluginCallbacks.Later(() => GoogleIABManager.queryInventorySucceeded(new List<GooglePurchase>(), details));
 	}
@@ -123,6 +123,4 @@ public class GoogleSkuInfo
 {
 	public string productId;
 	public string price;
-	public string title;
-	public string description;
 }

@@ -48,12 +48,6 @@ namespace UnityEngine
 			States.Add(new AnimationState(clip, newName));
 		}
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState state = this[name];
-			return state != null && state.enabled;
-		}
-
 		/// <summary>Plays the default clip.</summary>
 		public bool Play()
 		{
@@ -115,15 +109,6 @@ namespace UnityEngine
 		{
 			Queued.Clear();
 			States.ForEach(Stop);
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState state = this[name];
-			if (state != null)
-			{
-				Stop(state);
-			}
 		}
 
 		/// <summary>Rewinds every clip to its start.</summary>

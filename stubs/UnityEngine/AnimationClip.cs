@@ -1,12 +1,10 @@
 // Stand-in for Unity's AnimationClip: a blank clip with a name and a length (no curves).
 namespace UnityEngine
 {
-	/// <summary>An animation clip; only its name, length and wrap mode exist here.</summary>
+	/// <summary>An animation clip; only its name and length exist here.</summary>
 	public class AnimationClip : Object
 	{
 		/// <summary>Length in seconds.</summary>
 		public float length { get; set; }
-
-		public WrapMode wrapMode { get; set; }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 			this.name = name;
 			speed = 1f;
 			weight = 1f;
-			wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
 		}
 
 		public AnimationClip clip { get; private set; }
@@ -59,8 +58,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Moves the time by the frame; at the end of the clip Loop wraps, PingPong keeps going,
-		/// ClampForever holds, and Once/Default stops and rewinds.
+		/// Moves the time by the frame; at the end of the clip Loop wraps and Default stops and rewinds.
 		/// </summary>
 		internal void Advance(float deltaTime)
 		{
@@ -79,11 +77,6 @@ namespace UnityEngine
 			{
 				case WrapMode.Loop:
 					time = len > 0 ? (float)(time - Math.Floor(time / len) * len) : 0f;
-					break;
-				case WrapMode.PingPong:
-					break;
-				case WrapMode.ClampForever:
-					time = Math.Max(0f, Math.Min(time, len));
 					break;
 				default:
 					enabled = false;

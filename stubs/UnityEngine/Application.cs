@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -29,10 +28,6 @@ namespace UnityEngine
 		internal static LogCallback logCallback;
 
 		internal static NetworkReachability reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-
-		public static int loadedLevel { get; private set; }
-
-		public static string loadedLevelName { get; private set; }
 
 		public static bool isLoadingLevel
 		{
@@ -152,8 +147,6 @@ namespace UnityEngine
 				foreach (var go in Object.AllGameObjects.ToArray())
 					if (!go.destroyed && go.transform.parent == null && !go.dontDestroyOnLoad)
 						go.DestroyNow();
-				loadedLevel = load.Level.Index;
-				loadedLevelName = load.Level.Name;
 				Time.levelLoadTimeD = Time.timeD;
 			}
 			EngineHost.Build(load.Level.Build);
@@ -187,8 +180,6 @@ namespace UnityEngine
 			logCallback = null;
 			reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			backgroundLoadingPriority = ThreadPriority.Normal;
-			loadedLevel = -1;
-			loadedLevelName = null;
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's AsyncOperation: a level load that finishes over a few frames with rising progress.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>The progress of an asynchronous level load; a coroutine yielding it goes on once it is done.</summary>

@@ -1,8 +1,4 @@
 // Stand-in for Unity's Behaviour: a component that can be enabled and disabled (OnEnable/OnDisable on change).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	/// <summary>

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public float depth { get; set; }
 
-		public int cullingMask { get; set; } = -1;
-
 		/// <summary>Per-layer cull distances (0 = the far plane).</summary>
 		public float[] layerCullDistances { get; set; } = new float[32];
 

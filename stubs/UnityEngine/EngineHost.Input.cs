@@ -11,7 +11,6 @@ namespace UnityEngine
 	public static partial class EngineHost
 	{
 		static List<KeyCode> PressedOnce = new List<KeyCode>();
-		static Dictionary<int, Vector2> LastTouchPositions = new Dictionary<int, Vector2>();
 		static LocationInfo? Fix;
 
 		/// <summary>Whether the user allows GPS (Input.location.isEnabledByUser); SetLocation turns it on.</summary>
@@ -23,34 +22,18 @@ namespace UnityEngine
 			get { return GUI.LastFrameTexts.AsReadOnly(); }
 		}
 
-		/// <summary>The key is down and held in the next frame and up in the frame after.</summary>
+		/// <summary>The key is down and held in the next frame and no longer held in the frame after.</summary>
 		public static void PressKey(KeyCode key)
-		{
-			HoldKey(key);
-			PressedOnce.Add(key);
-		}
-
-		/// <summary>The key is down in the next frame and held until ReleaseKey.</summary>
-		public static void HoldKey(KeyCode key)
 		{
 			Input.Down.Add(key);
 			Input.Held.Add(key);
-		}
-
-		/// <summary>The key is up in the next frame and no longer held.</summary>
-		public static void ReleaseKey(KeyCode key)
-		{
-			Input.Held.Remove(key);
-			Input.Up.Add(key);
+			PressedOnce.Add(key);
 		}
 
 		/// <summary>Queues one frame in which the finger touches the screen at a position (pixels, origin bottom-left).</summary>
-		public static void TouchScreen(TouchPhase phase, Vector2 position, int fingerId = 0)
+		public static void TouchScreen(TouchPhase phase, Vector2 position)
 		{
-			Vector2 last;
-			Vector2 delta = phase != TouchPhase.Began && LastTouchPositions.TryGetValue(fingerId, out last) ? position - last : new Vector2(0, 0);
-			LastTouchPositions[fingerId] = position;
-			Touch touch = new Touch { fingerId = fingerId, position = position, deltaPosition = delta, tapCount = 1, phase = phase };
+			Touch touch = new Touch { position = position, phase = phase };
 			Input.TouchFrames.Enqueue(new Touch[] { touch });
 		}
 
@@ -97,11 +80,9 @@ namespace UnityEngine
 			Animation.AdvanceAll(Time.deltaTime);
 			AudioSource.AdvanceAll(FrameStep);
 			Input.Down.Clear();
-			Input.Up.Clear();
 			foreach (KeyCode key in PressedOnce)
 			{
 				Input.Held.Remove(key);
-				Input.Up.Add(key);
 			}
 			PressedOnce.Clear();
 			if (Input.TouchFrames.Count > 0)
@@ -115,7 +96,6 @@ namespace UnityEngine
 		static partial void ResetParts()
 		{
 			PressedOnce.Clear();
-			LastTouchPositions.Clear();
 			Fix = null;
 			LocationEnabled = false;
 			Input.Reset();

@@ -31,7 +31,6 @@ namespace UnityEngine
 		static readonly Dictionary<Type, PropertyInfo> isDoneProperties = new Dictionary<Type, PropertyInfo>();
 
 		internal readonly MonoBehaviour Owner;
-		internal readonly string MethodName;
 		internal bool Done;
 		internal WaitKind Kind;
 		readonly IEnumerator routine;
@@ -41,10 +40,9 @@ namespace UnityEngine
 		object waitingOn;
 		Coroutine parent;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			Owner = owner;
-			MethodName = methodName;
 			this.routine = routine;
 		}
 
@@ -102,7 +100,7 @@ namespace UnityEngine
 			waitingOn = null;
 			var nested = value as IEnumerator;
 			if (nested != null)
-				value = Owner.Begin(nested, null);
+				value = Owner.Begin(nested);
 			if (value is WaitForSeconds)
 			{
 				Kind = WaitKind.Seconds;

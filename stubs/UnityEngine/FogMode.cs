@@ -4,8 +4,6 @@ namespace UnityEngine
 	/// <summary>Fog falloff.</summary>
 	public enum FogMode
 	{
-		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3
 	}
 }

@@ -4,10 +4,6 @@ namespace UnityEngine
 	/// <summary>The look of an OnGUI control; only its name is kept.</summary>
 	public class GUIStyle
 	{
-		public GUIStyle()
-		{
-		}
-
 		internal GUIStyle(string name)
 		{
 			this.name = name;

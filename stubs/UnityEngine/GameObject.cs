@@ -1,6 +1,5 @@
 // Stand-in for Unity's GameObject: components, activation (self and hierarchy), tags, Find and messages.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -27,10 +26,6 @@ namespace UnityEngine
 
 		Transform ownTransform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -38,12 +33,6 @@ namespace UnityEngine
 			ownTransform = new Transform();
 			Attach(ownTransform);
 			AllGameObjects.Add(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (var type in components)
-				AddComponent(type);
 		}
 
 		public string tag { get; set; }
@@ -57,10 +46,8 @@ namespace UnityEngine
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 
 		public bool activeSelf
 		{
@@ -84,11 +71,6 @@ namespace UnityEngine
 		{
 			get { return activeInHierarchy; }
 			set { SetActive(value); }
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public void SetActive(bool value)
@@ -174,11 +156,6 @@ namespace UnityEngine
 			return FindWithTag(tag);
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return AllGameObjects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -214,29 +191,9 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return components.FirstOrDefault(type.IsInstanceOfType);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return components.OfType<T>().ToArray();
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return components.Where(type.IsInstanceOfType).ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false).FirstOrDefault();
-		}
-
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false).FirstOrDefault();
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -248,11 +205,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			return Subtree().Where(go => includeInactive || go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
 		}
 
 		public void SendMessage(string methodName)
@@ -274,16 +226,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			Deliver(new[] { this }, methodName, true, value, options, "SendMessage");
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
 		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// Input of the current frame. EngineHost.PressKey/HoldKey/ReleaseKey, TouchScreen/Tap/Swipe and
+	/// Input of the current frame. EngineHost.PressKey, TouchScreen/Tap/Swipe and
 	/// SetLocation set it; EngineHost's end of frame moves it on.
 	/// </summary>
 	public static class Input
 	{
 		internal static HashSet<KeyCode> Held = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> Down = new HashSet<KeyCode>();
-		internal static HashSet<KeyCode> Up = new HashSet<KeyCode>();
 
 		/// <summary>Queued touch frames; the first is the current frame's.</summary>
 		internal static Queue<Touch[]> TouchFrames = new Queue<Touch[]>();
@@ -25,11 +24,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return Down.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return Up.Contains(key);
 		}
 
 		static Touch[] CurrentTouches
@@ -47,11 +41,6 @@ namespace UnityEngine
 			get { return CurrentTouches.Length; }
 		}
 
-		public static Touch GetTouch(int index)
-		{
-			return CurrentTouches[index];
-		}
-
 		public static LocationService location
 		{
 			get { return _location; }
@@ -61,7 +50,6 @@ namespace UnityEngine
 		{
 			Held.Clear();
 			Down.Clear();
-			Up.Clear();
 			TouchFrames.Clear();
 			_location = new LocationService();
 		}

@@ -1,6 +1,4 @@
 // Stand-in for Unity's LayerMask: a bit mask of layers, with a fixed table of layer names.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>
@@ -20,7 +18,7 @@ namespace UnityEngine
 
 		int mask;
 
-		public int value { get { return mask; } set { mask = value; } }
+		public int value { get { return mask; } }
 
 		public static implicit operator int(LayerMask mask) { return mask.mask; }
 
@@ -34,12 +32,6 @@ namespace UnityEngine
 		public static string LayerToName(int layer)
 		{
 			return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : "";
-		}
-
-		/// <summary>The index of the named layer, or -1.</summary>
-		public static int NameToLayer(string layerName)
-		{
-			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layerNames, layerName);
 		}
 	}
 }

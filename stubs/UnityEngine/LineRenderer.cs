@@ -1,12 +1,10 @@
-// Stand-in for Unity's LineRenderer: draws nothing; keeps its points and widths.
+// Stand-in for Unity's LineRenderer: draws nothing; keeps its points.
 namespace UnityEngine
 {
-	/// <summary>A line through points; the points and widths are kept.</summary>
+	/// <summary>A line through points; the points are kept.</summary>
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[0];
-		float startWidth = 1f;
-		float endWidth = 1f;
 
 		public void SetVertexCount(int count)
 		{
@@ -18,10 +16,9 @@ namespace UnityEngine
 			positions[index] = position;
 		}
 
+		/// <summary>Line widths: nothing is drawn, so nothing to keep.</summary>
 		public void SetWidth(float start, float end)
 		{
-			startWidth = start;
-			endWidth = end;
 		}
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's LogType: the kind of a log message.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>The kind of a log message given to log callbacks.</summary>

@@ -27,26 +27,7 @@ namespace UnityEngine
 			Scales = new Dictionary<string, Vector2>(source.Scales);
 		}
 
-		/// <summary>"_Color".</summary>
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public Texture mainTexture { get; set; }
-
-		public Vector2 mainTextureOffset
-		{
-			get { return GetTextureOffset("_MainTex"); }
-			set { SetTextureOffset("_MainTex", value); }
-		}
-
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
 
 		public Color GetColor(string propertyName)
 		{

@@ -6,10 +6,6 @@ namespace UnityEngine
 	/// <summary>Thrown when a destroyed engine object is used.</summary>
 	public class MissingReferenceException : Exception
 	{
-		public MissingReferenceException()
-		{
-		}
-
 		public MissingReferenceException(string message) : base(message)
 		{
 		}

@@ -229,40 +229,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Begin(routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		/// <summary>Starts a coroutine by name: only these can be stopped with StopCoroutine(string).</summary>
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var methods = FindMethods(GetType(), methodName).Where(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType)).ToArray();
-			var method = methods.FirstOrDefault(m => m.GetParameters().Length == (value == null ? 0 : 1)) ?? methods.FirstOrDefault();
-			if (method == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			var args = method.GetParameters().Length == 0 ? null : new[] { value };
-			IEnumerator routine;
-			try
-			{
-				routine = (IEnumerator)method.Invoke(this, args);
-			}
-			catch (TargetInvocationException e)
-			{
-				Debug.LogException(e.InnerException);
-				return null;
-			}
-			return Begin(routine, methodName);
+			return Begin(routine);
 		}
 
 		/// <summary>Runs the routine to its first yield now; the engine resumes it later.</summary>
-		internal Coroutine Begin(IEnumerator routine, string methodName)
+		internal Coroutine Begin(IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -271,17 +242,15 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + go.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine(this, routine, methodName);
+			var c = new Coroutine(this, routine);
 			Running.Add(c);
 			c.Advance();
 			return c;
 		}
 
+		/// <summary>Stops the coroutines started by that name: none are (each starts from an IEnumerator), so none stop.</summary>
 		public void StopCoroutine(string methodName)
 		{
-			foreach (var c in Running)
-				if (c.Owner == (object)this && c.MethodName == methodName)
-					c.Done = true;
 		}
 
 		public void StopAllCoroutines()

@@ -1,13 +1,10 @@
 // Stand-in for Unity's NetworkReachability: how the device reaches the internet (set by the host).
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>How the internet can be reached.</summary>
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 }

@@ -23,12 +23,6 @@ namespace UnityEngine
 		/// <summary>Set once the object has been destroyed.</summary>
 		internal bool destroyed;
 
-		/// <summary>Live GameObjects (active or not), for other parts of the engine (physics, cameras, input).</summary>
-		internal static IEnumerable<GameObject> LiveGameObjects
-		{
-			get { return AllGameObjects.ToArray(); }
-		}
-
 		public virtual string name
 		{
 			get { return objectName; }

@@ -1,26 +1,15 @@
-// Stand-in for Unity's ParticleSystem: emits nothing; knows whether it plays.
+// Stand-in for Unity's ParticleSystem: emits nothing.
 namespace UnityEngine
 {
-	/// <summary>A particle effect; Play and Stop set isPlaying.</summary>
+	/// <summary>A particle effect; Play and Stop have nothing to start or stop.</summary>
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = true;
 		}
 
 		public void Stop(bool withChildren)
 		{
-			isPlaying = false;
-			if (withChildren)
-			{
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-				{
-					child.isPlaying = false;
-				}
-			}
 		}
 	}
 }

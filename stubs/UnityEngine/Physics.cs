@@ -18,9 +18,6 @@ namespace UnityEngine
 		/// <summary>Every layer but "Ignore Raycast".</summary>
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-		/// <summary>Every layer.</summary>
-		public const int AllLayers = -1;
-
 		/// <summary>Trigger pairs that overlapped at the last step.</summary>
 		static HashSet<ColliderPair> Touching = new HashSet<ColliderPair>();
 

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
-			set { this = Euler(value); }
 		}
 
 		/// <summary>Rotation of angle degrees about axis (identity for a zero axis).</summary>
@@ -103,11 +102,6 @@ namespace UnityEngine
 			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			return FromAxes(r, u, f);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward)
-		{
-			return LookRotation(forward, Vector3.up);
 		}
 
 		// Quaternion of the rotation matrix with columns r, u, f.
@@ -185,13 +179,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 		}
 
-		/// <summary>Angle in degrees between two rotations.</summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			return dot > 0.999999f ? 0f : (float)(Math.Acos(dot) * 2.0 * 180.0 / Math.PI);
-		}
-
 		/// <summary>Normalised linear blend along the shorter way; t clamped to 0..1.</summary>
 		public static Quaternion Lerp(Quaternion from, Quaternion to, float t)
 		{
@@ -203,32 +190,6 @@ namespace UnityEngine
 				from.z + (sign * to.z - from.z) * t,
 				from.w + (sign * to.w - from.w) * t);
 			return Normalize(q);
-		}
-
-		/// <summary>Spherical blend along the shorter way; t clamped to 0..1.</summary>
-		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double dot = Dot(from, to);
-			double sign = 1.0;
-			if (dot < 0.0)
-			{
-				dot = -dot;
-				sign = -1.0;
-			}
-			if (dot > 0.9995)
-			{
-				return Lerp(from, to, t);
-			}
-			double theta = Math.Acos(dot);
-			double sinTheta = Math.Sin(theta);
-			double a = Math.Sin((1.0 - t) * theta) / sinTheta;
-			double b = sign * Math.Sin(t * theta) / sinTheta;
-			return Normalize(new Quaternion(
-				(float)(a * from.x + b * to.x),
-				(float)(a * from.y + b * to.y),
-				(float)(a * from.z + b * to.z),
-				(float)(a * from.w + b * to.w)));
 		}
 
 		static Quaternion Normalize(Quaternion q)

@@ -19,10 +19,9 @@ namespace UnityEngine
 			h = height;
 		}
 
-		public float x { get { return left; } set { left = value; } }
-		public float y { get { return top; } set { top = value; } }
-		public float width { get { return w; } set { w = value; } }
-		public float height { get { return h; } set { h = value; } }
+		public float y { get { return top; } }
+		public float width { get { return w; } }
+		public float height { get { return h; } }
 		public float xMin { get { return left; } }
 		public float yMin { get { return top; } }
 		public float xMax { get { return left + w; } }
@@ -32,11 +31,6 @@ namespace UnityEngine
 		public bool Contains(Vector2 point)
 		{
 			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
 		}
 
 		public override string ToString()

@@ -1,19 +1,15 @@
-// Stand-in for Unity's Renderer: draws nothing; keeps enabled, materials, bounds and lightmap settings.
-using System;
-
+// Stand-in for Unity's Renderer: draws nothing; keeps enabled, materials and lightmap settings.
 namespace UnityEngine
 {
 	/// <summary>
 	/// What would draw an object. material gives this renderer its own copy of the shared material
-	/// on first use, as Unity does. bounds is what the host set, else the box of a collider on the
-	/// same object, else an empty box at the object's position.
+	/// on first use, as Unity does. bounds is the box of a collider on the same object, else an empty
+	/// box at the object's position.
 	/// </summary>
 	public class Renderer : Component
 	{
 		bool _enabled = true;
 		bool OwnMaterial;
-		bool BoundsSet;
-		Bounds _bounds;
 
 		public bool enabled
 		{
@@ -66,17 +62,8 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (BoundsSet)
-				{
-					return _bounds;
-				}
 				Collider collider = GetComponent<Collider>();
 				return collider != null ? collider.bounds : new Bounds(transform.position, new Vector3(0, 0, 0));
-			}
-			set
-			{
-				_bounds = value;
-				BoundsSet = true;
 			}
 		}
 	}

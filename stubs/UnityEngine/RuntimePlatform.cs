@@ -1,6 +1,4 @@
 // Stand-in for Unity's RuntimePlatform: the platform the game runs on (here always Android).
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>The platforms the scripts check for.</summary>

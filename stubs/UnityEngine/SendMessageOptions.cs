@@ -1,6 +1,4 @@
 // Stand-in for Unity's SendMessageOptions: whether a message without a receiver is an error.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>Whether SendMessage and BroadcastMessage log an error when no script has the method.</summary>

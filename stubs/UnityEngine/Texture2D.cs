@@ -78,11 +78,9 @@ namespace UnityEngine
 		{
 		}
 
-		/// <summary>PNG of the pixels: 8-bit RGB (RGB24) or RGBA, top row first.</summary>
+		/// <summary>PNG of the pixels: 8-bit RGB (RGB24), top row first.</summary>
 		public byte[] EncodeToPNG()
 		{
-			bool alpha = format != TextureFormat.RGB24;
-			int channels = alpha ? 4 : 3;
 			MemoryStream raw = new MemoryStream();
 			for (int y = height - 1; y >= 0; y--)
 			{
@@ -93,10 +91,6 @@ namespace UnityEngine
 					raw.WriteByte(ToByte(c.r));
 					raw.WriteByte(ToByte(c.g));
 					raw.WriteByte(ToByte(c.b));
-					if (alpha)
-					{
-						raw.WriteByte(ToByte(c.a));
-					}
 				}
 			}
 			MemoryStream png = new MemoryStream();
@@ -104,7 +98,7 @@ namespace UnityEngine
 			MemoryStream header = new MemoryStream();
 			WriteInt(header, (uint)width);
 			WriteInt(header, (uint)height);
-			header.Write(new byte[] { 8, (byte)(alpha ? 6 : 2), 0, 0, 0 }, 0, 5);
+			header.Write(new byte[] { 8, 2, 0, 0, 0 }, 0, 5);
 			WriteChunk(png, "IHDR", header.ToArray());
 			WriteChunk(png, "IDAT", Zlib(raw.ToArray()));
 			WriteChunk(png, "IEND", new byte[0]);

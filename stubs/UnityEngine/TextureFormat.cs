@@ -4,8 +4,6 @@ namespace UnityEngine
 	/// <summary>How a texture stores its pixels; RGB24 has no alpha.</summary>
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGB24 = 3
 	}
 }

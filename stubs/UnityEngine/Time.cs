@@ -22,7 +22,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime
 		{
 			get { return fixedStep; }
-			set { fixedStep = value; }
 		}
 
 		public static float timeScale
@@ -39,11 +38,6 @@ namespace UnityEngine
 		public static float time
 		{
 			get { return (float)(inFixedStep ? fixedTimeD : timeD); }
-		}
-
-		public static float fixedTime
-		{
-			get { return (float)fixedTimeD; }
 		}
 
 		public static float realtimeSinceStartup

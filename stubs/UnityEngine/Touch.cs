@@ -8,11 +8,6 @@ namespace UnityEngine
 
 		public Vector2 position { get; set; }
 
-		/// <summary>Movement since the finger's previous frame.</summary>
-		public Vector2 deltaPosition { get; set; }
-
-		public int tapCount { get; set; }
-
 		public TouchPhase phase { get; set; }
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Transform: the parent/child hierarchy and local and world pose of a GameObject.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,7 +6,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Position, rotation and scale of an object, relative to its parent; world values go through the parent chain.
 	/// </summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 localPositionValue = Vector3.zero;
 		Quaternion localRotationValue = Quaternion.identity;
@@ -64,23 +62,20 @@ namespace UnityEngine
 			get { return parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); }
 		}
 
-		/// <summary>The world z axis; setting it turns the object to face that way with world up kept.</summary>
+		/// <summary>The world z axis.</summary>
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
 		}
 
 		public Vector3 right
 		{
 			get { return rotation * Vector3.right; }
-			set { rotation = Quaternion.FromToRotation(Vector3.right, value); }
 		}
 
 		public Vector3 up
 		{
 			get { return rotation * Vector3.up; }
-			set { rotation = Quaternion.FromToRotation(Vector3.up, value); }
 		}
 
 		/// <summary>Setting the parent keeps the world pose (as Unity's <c>parent =</c>).</summary>
@@ -178,21 +173,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		/// <summary>Moves every child to the scene root, keeping their world poses.</summary>
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.parent = null;
-			}
-		}
-
-		/// <summary>Enumerates the direct children (a copy, so the loop may reparent them).</summary>
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToArray().GetEnumerator();
-		}
-
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 p = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, position);
@@ -227,11 +207,6 @@ namespace UnityEngine
 			return Quaternion.Inverse(rotation) * direction;
 		}
 
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
 		/// <summary>Moves by translation along the local axes (Self) or the world axes.</summary>
 		public void Translate(Vector3 translation, Space relativeTo)
 		{
@@ -246,11 +221,6 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z, Space relativeTo)
 		{
 			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			Rotate(eulerAngles, Space.Self);
 		}
 
 		/// <summary>Turns by Euler angles about the local axes (Self) or the world axes.</summary>
@@ -277,13 +247,6 @@ namespace UnityEngine
 			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
 		}
 
-		/// <summary>Turns by angle degrees about axis, given in local (Self) or world axes.</summary>
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Vector3 worldAxis = relativeTo == Space.Self ? TransformDirection(axis) : axis;
-			rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
-		}
-
 		/// <summary>Turns by angle degrees about the world axis through point, moving and rotating.</summary>
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
@@ -295,16 +258,6 @@ namespace UnityEngine
 		public void LookAt(Transform target)
 		{
 			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
-		}
-
-		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
 		}
 
 		/// <summary>Points forward at worldPosition with up towards worldUp (no change when already there).</summary>

@@ -1,6 +1,4 @@
 // Stand-in for Unity's WaitForEndOfFrame: a coroutine yielding it goes on at the end of the frame, after OnGUI.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>Makes a coroutine wait until the end of the current frame.</summary>

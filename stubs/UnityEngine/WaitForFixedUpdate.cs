@@ -1,6 +1,4 @@
 // Stand-in for Unity's WaitForFixedUpdate: a coroutine yielding it goes on after the next fixed (physics) step.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>Makes a coroutine wait for the next fixed step.</summary>

@@ -1,6 +1,4 @@
 // Stand-in for Unity's WaitForSeconds: a coroutine yielding it goes on after that many seconds of scaled time.
-using System;
-
 namespace UnityEngine
 {
 	/// <summary>Makes a coroutine wait the given seconds of scaled game time.</summary>

@@ -4,8 +4,8 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// Shows each added text (a number shows with its sign, rounded) in its colour for stayDuration
-/// seconds of real time; entries lists the texts shown now, oldest first.
+/// Shows each added text (a number shows with its sign, rounded) for stayDuration seconds of real
+/// time; entries lists the texts shown now, oldest first.
 /// </summary>
 public class HUDText : MonoBehaviour
 {
@@ -13,7 +13,6 @@ public class HUDText : MonoBehaviour
 	public class Entry
 	{
 		public string text;
-		public Color color;
 		public float expires;
 	}
 
@@ -35,7 +34,6 @@ public class HUDText : MonoBehaviour
 
 		Entry entry = new Entry();
 		entry.text = text;
-		entry.color = c;
 		entry.expires = Time.realtimeSinceStartup + stayDuration;
 		entries.Add(entry);
 	}

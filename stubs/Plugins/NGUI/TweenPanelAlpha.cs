@@ -1,5 +1,4 @@
 // Stand-in for the locally added NGUI TweenPanelAlpha: tweens the alpha of a whole panel (page fades).
-using UnityEngine;
 
 /// <summary>
 /// Tweens the alpha of the panel on its object (its UIPanelAlpha if it has one, else its UIPanel) from

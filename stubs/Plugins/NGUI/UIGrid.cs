@@ -3,20 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Places its children in a grid of cellWidth by cellHeight cells, maxPerLine to a row (Horizontal) or
-/// column (Vertical; 0: one line), in child order or by name when sorted is set, skipping inactive
-/// children when hideInactive is set. Runs on Start, on Reposition, and on the next update after
-/// repositionNow is set.
+/// Places its children in a grid of cellWidth by cellHeight cells, maxPerLine to a row (0: one line),
+/// in child order or by name when sorted is set, skipping inactive children when hideInactive is set.
+/// Runs on Start, on Reposition, and on the next update after repositionNow is set.
 /// </summary>
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -59,9 +51,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform child in children)
 		{
 			float depth = child.localPosition.z;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, depth)
-				: new Vector3(cellWidth * y, -cellHeight * x, depth);
+			child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
 
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{

@@ -1,6 +1,5 @@
 // Stand-in for NGUI's UILabel (as changed locally: ProcessText is protected virtual): a widget showing text.
 using System.Text.RegularExpressions;
-using UnityEngine;
 
 /// <summary>
 /// A widget that shows text in a font. Whenever the text, font or line width changes the label sets

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UISprite: a widget showing one named sprite of an atlas.
-using UnityEngine;
 
 /// <summary>
 /// A widget that shows the sprite named spriteName (no image is drawn).

@@ -26,12 +26,6 @@ public class UITweener : MonoBehaviour
 	private bool mJustStarted = true;
 	private float mLastRealtime;
 
-	/// <summary>How far the tween is, 0 (start) to 1 (end).</summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
 	/// <summary>The way the tween plays or last played.</summary>
 	public AnimationOrTween.Direction direction
 	{

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIWidget: the base of every drawn UI element (colour, alpha, depth, visibility).
+// Stand-in for NGUI's UIWidget: the base of every drawn UI element (colour, alpha, visibility).
 using UnityEngine;
 
 /// <summary>
@@ -7,9 +7,6 @@ using UnityEngine;
 /// </summary>
 public class UIWidget : MonoBehaviour
 {
-	/// <summary>Draw order inside the panel; higher is drawn on top.</summary>
-	public int depth;
-
 	private Color mColor = new Color(1f, 1f, 1f, 1f);
 
 	public Color color
