@@ -74,7 +74,7 @@ public enum PopupEventType
 }
 
 /// <summary>
-/// Product names of the store: each is the suffix of a store id ("thejump." + name); None is no product.
+/// Product names of the store: each is the suffix of a store id, as PopupManager looks them up; None is no product.
 /// </summary>
 public enum StoreItemName
 {
