@@ -314,7 +314,6 @@ public class AreaBase : FoxBase, IResetable
 				StartCoroutine(SetRendererStateAsync(true, ReenableTime));
 				goto case AreaHideType.Hide;
 				
-			// The collider is not turned back on by ResetGame.
 			case AreaHideType.Disable:
 				collider.enabled = false;
 				break;
@@ -458,9 +457,10 @@ public class AreaBase : FoxBase, IResetable
 	/// <inheritdoc />
 	public virtual void ResetGame()
 	{
-		// Renderer and collider state are left untouched.
+		// Renderer state is left untouched; a collider switched off by the hit action is switched back on.
 		ResetPosition();
 		Triggered = false;
+		collider.enabled = true;
 	}
 
 }

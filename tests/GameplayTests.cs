@@ -128,6 +128,9 @@ public class GameplayTests : SceneTest
 		Assert.InRange(ScoreManager.Current.TotalScore, 0, 5);
 		Assert.Equal(0, PowerCellManager.PowerCellsCollected);
 		Assert.Empty(TrackBuilder.Current.EnteredSections);
+		// The cells the first run took on Street1 are taken again.
+		Play("wait 4");
+		Assert.Equal(5, PowerCellManager.PowerCellsCollected);
 	}
 
 	[Fact]
