@@ -196,8 +196,7 @@ public class GameManager : FoxBase {
 		// LoadSections without clearing.
 		GetAllResetable(true);
 
-		if (!LoadAsync)
-			IsFullyLoaded = true;
+		IsFullyLoaded = !LoadAsync;
 
 		if (DirectStart) {
 			// Debug mode makes EndGame reset and restart directly instead of going through menus.

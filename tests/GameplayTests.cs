@@ -133,6 +133,16 @@ public class GameplayTests : SceneTest
 		Assert.Equal(5, PowerCellManager.PowerCellsCollected);
 	}
 
+	/// <summary>O14: the reload loads the track sections again.</summary>
+	[Fact]
+	public void RestartFromThePrototypeOverlayAfterARunPlays()
+	{
+		StartRun();
+		Play("key C", "wait 1", "gui Restart", "wait 7", "click PlayButton", "click CharacterNext", "click StartButton", "wait 9");
+		Assert.Equal(3, PathFinder.Current.CurrentLaneCount);
+		Assert.True(Z > 30);
+	}
+
 	[Fact]
 	public void PauseStopsTimeAndScoreAndResumeGoesOn()
 	{
