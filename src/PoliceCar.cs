@@ -228,6 +228,8 @@ public class PoliceCar : FoxBase, IResetable
         base.enabled = false;
         IsTracking = false;
         IsRunning = false;
+        // A run left within 5 s would otherwise start tracking between runs.
+        base.CancelInvoke();
     }
     #endregion
 }

@@ -180,6 +180,15 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void PoliceCarOfARunLeftEarlyDoesNotChaseTheNext()
+	{
+		StartRun();
+		Play("click PauseButton", "click LeaveButton", "click PlayButton", "click CharacterNext", "click StartButton", "wait 7");
+		// Left 4 s in, before the car tracks: in the next run it keeps its gap behind the vehicle.
+		Assert.True(Vector3.Distance(PoliceCar.Current.transform.position, VehicleAnimation.Current.transform.position) > 0.5f);
+	}
+
+	[Fact]
 	public void RescueForCoinsContinuesTheRun()
 	{
 		StartRun();
