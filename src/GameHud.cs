@@ -599,11 +599,11 @@ public class GameHUD : MenuBase, IAdvancedResetable
             StartCoroutine(ResumeGame(PauseTime));
         }
         if (PowerupManager.IsInSelectionMode) {
-            if (Magnet.State == PowerupBase.PowerupState.Disabled) {
+            if (Magnet.State != PowerupBase.PowerupState.Disabled) {
                 MagnetPointer.enabled = true;
             }
 
-            if (Invincible.State == PowerupBase.PowerupState.Disabled) {
+            if (Invincible.State != PowerupBase.PowerupState.Disabled) {
                 InvinciblePointer.enabled = true;
             }
         }

@@ -320,6 +320,11 @@ public class GameplayTests : SceneTest
 		StartRun("click MagnetCheckbox");
 		Play("wait 3", "swipe down");
 		Assert.True(PowerupManager.IsInSelectionMode);
+		// A pause in the selection: the resume points at the bought Magnet only.
+		Play("click PauseButton", "click ResumeButton");
+		GameHUD hud = (GameHUD)Object.FindObjectOfType(typeof(GameHUD));
+		Assert.True(hud.MagnetPointer.enabled);
+		Assert.False(hud.InvinciblePointer.enabled);
 		Play("click MagnetButton", "wait 3");
 		Assert.Equal(PowerupBase.PowerupState.Running, PowerupManager.Current.Magnet.State);
 		Assert.Equal(1, Time.timeScale, 1);
