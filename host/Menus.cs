@@ -198,9 +198,9 @@ public static partial class Scenes
 		GameObject f = final.gameObject;
 		final.Score = Label(f, "FinalScore", "0");
 		final.Distance = Label(f, "FinalDistance", "0m");
-		final.ScoreBreakdownHeadings = Label(f, "FinalHeadings",
+		final.ScoreBreakdownHeadings = TokenLabel(f, "FinalHeadings",
 			"DISTANCE\nPOWER CELLS\nBEST POWER CELL COMBO\nBEST SPEED PAD COMBO\nNEAR MISSES\nSPEED 1 ({GetTimeStampForSpeedLevel(1)})\nSPEED 2 ({GetTimeStampForSpeedLevel(2)})\nSPEED 3 ({GetTimeStampForSpeedLevel(3)})\nSPEED 4 ({GetTimeStampForSpeedLevel(4)})\nBARRIER DESTRUCTION\nJUMP BONUS");
-		final.ScoreBreakdown = Label(f, "FinalBreakdown",
+		final.ScoreBreakdown = TokenLabel(f, "FinalBreakdown",
 			"{TotalDistanceTravelled} M ({DistancePercentage}%)\n{PowerCellsCollected} ({TotalPowerCellScore})\n{MaxPowerCellComboCount}\n{MaxSpeedPadsComboCount} ({TotalSpeedPadComboScore})\n{NearMissCount} ({TotalNearMissScore})\n{GetScoreForSpeedLevel(1)}\n{GetScoreForSpeedLevel(2)}\n{GetScoreForSpeedLevel(3)}\n{GetScoreForSpeedLevel(4)}\n{BarrierDestructionScore}\n{JumpMegaBonus}");
 		final.Earned = Label(f, "FinalEarned", "0");
 		final.ScorePanelObj = Obj("ScorePanel", f);
@@ -221,6 +221,15 @@ public static partial class Scenes
 		MenuButton(end.gameObject, "EndContinue", "CONTINUE", MenuType.Final);
 	}
 
+	/// <summary>A label of {member} tokens of the score manager, which its screen fills in: the game's label extension, which keeps its text unprocessed.</summary>
+	static UILabel TokenLabel(GameObject parent, string name, string text)
+	{
+		UILabelExtension label = Obj(name, parent).AddComponent<UILabelExtension>();
+		label.text = text;
+		label.Object = (ScoreManager) Object.FindObjectOfType(typeof(ScoreManager));
+		return label;
+	}
+
 	static UITweener Tween(GameObject go)
 	{
 		TweenColor tween = go.AddComponent<TweenColor>();
@@ -238,6 +247,7 @@ public static partial class Scenes
 		hud.TotalScoreLabel = Label(h, "ScoreLabel", "0");
 		hud.RemainingDistanceLabel = Label(h, "DistanceLabel", "");
 		hud.MessageLabel = Label(h, "MessageLabel", "");
+		hud.MessageLabel.gameObject.AddComponent<ResizeLabel>();
 		hud.PowerCellsCollectedLabel = Label(h, "PowerCellsLabel", "0");
 		Button(h, "PauseButton", "PAUSE", h, "Pause");
 		GameObject boost = Button(h, "BoostButton", "BOOST!", h, "BoostActivated");
@@ -254,6 +264,7 @@ public static partial class Scenes
 			UIPanelAlpha alpha = panel.AddComponent<UIPanelAlpha>();
 			Anim(panel, types[i] + "ButtonAlpha", 0.5f);
 			GameObject button = Button(panel, types[i] + "Button", types[i].ToString().ToUpper(), h, "Activate" + types[i]);
+			PowerupLights(button, types[i].ToString());
 			hud.PowerupButtons[i] = new GameHUD.PowerupButtonComponent
 			{
 				Sprite = button.AddComponent<UISprite>(),
@@ -293,6 +304,19 @@ public static partial class Scenes
 		ui.Fade.AddComponent<UISprite>();
 		ui.Fade.AddComponent<WidgetAlpha>();
 		ui.Overlays = new TutorialUI.TutorialOverlayComponent[0];
+	}
+
+	/// <summary>The game's power-up button: pressed, it dims and lights its "on" sprite, and goes "off" five seconds later.</summary>
+	static void PowerupLights(GameObject button, string name)
+	{
+		powerupButton lights = button.AddComponent<powerupButton>();
+		lights.on = Obj(name + "On", button);
+		lights.on.AddComponent<UISprite>();
+		lights.off = Obj(name + "Off", button);
+		lights.off.AddComponent<UISprite>();
+		UIButtonMessageWithParam blink = button.AddComponent<UIButtonMessageWithParam>();
+		blink.Target = button;
+		blink.MethodName = "blink";
 	}
 
 	/// <summary>Menus reached from the main menu: options, leaderboards, badges, store, go pro, about.</summary>
@@ -366,11 +390,50 @@ public static partial class Scenes
 		About about = Menu<About>(mm, "About", MenuType.About, 1, "ABOUT");
 		about.Pages = Pages(about.gameObject, "Credits", "Music", "Help");
 		about.MusicPage = about.Pages[1].Panel;
+		BuildFaq(about.Pages[2].Panel.gameObject);
 		OpenURLButton site = Button(about.gameObject, "WebsiteButton", "OUR WEBSITE").AddComponent<OpenURLButton>();
 		site.Default = new OpenURLButton.URLComponent { URL = "http://www.game.example" };
 		site.Platforms = new[] { new OpenURLButton.URLPlatformComponent { Platform = RuntimePlatform.Android, URL = "http://play.game.example/details" } };
 		Button(about.gameObject, "FacebookPageButton", "LIKE US").AddComponent<OpenFacebookURLButton>().Default = new OpenURLButton.URLComponent { URL = "http://facebook.game.example" };
 		Back(about.gameObject, MenuType.Main);
+	}
+
+	/// <summary>
+	/// The help page's FAQ: its button opens a scrolling list, closed again whenever the page opens; the list
+	/// scrolls back to its top each time it opens, a question folds its answer, and the "more" arrows hide
+	/// while the list is dragged.
+	/// </summary>
+	static void BuildFaq(GameObject page)
+	{
+		GameObject faq = Obj("FaqPanel", page);
+		hidePanel hide = faq.AddComponent<hidePanel>();
+		hide.myPanel = faq.AddComponent<UIPanel>();
+		hide.dragPanel = hide.scrolly = faq.AddComponent<UIDraggablePanel>();
+		hide.dragPanel.scale = new Vector3(0, 1, 0);
+		hide.showHideObject = Obj("FaqContents", faq);
+		Box(hide.showHideObject, Vector3.zero, new Vector3(400, 600, 1), false);
+		FoxForwardEvents forward = faq.AddComponent<FoxForwardEvents>();
+		forward.MainTarget = faq;
+		forward.OnEnableCalls = new[] { new ScriptCallComponent { Method = "refreshHeight" } };
+
+		ShowArrowsOnDrag arrows = hide.showHideObject.AddComponent<ShowArrowsOnDrag>();
+		arrows.Panel = hide.dragPanel;
+		arrows.ShowMoreArrows = Obj("FaqArrows", faq).AddComponent<UIPanel>();
+		Label(arrows.ShowMoreArrows.gameObject, "FaqMore", "MORE");
+		string[] questions = { "HOW DO I JUMP?", "HOW DO I OPEN THE BARRIER?" };
+		string[] answers = { "SWIPE UP.", "COLLECT POWER CELLS ON THE WAY." };
+		for (int i = 0; i < questions.Length; i++)
+		{
+			GameObject answer = Label(hide.showHideObject, "FaqAnswer" + i, answers[i]).gameObject;
+			Button(hide.showHideObject, "FaqQuestion" + i, questions[i]).AddComponent<ButtonObjectToggle>().Main = answer;
+		}
+
+		UIButtonActivate close = Button(faq, "FaqClose", "CLOSE").AddComponent<UIButtonActivate>();
+		close.target = faq;
+		close.state = false;
+		UIButtonActivate open = Button(page, "FaqButton", "FAQ").AddComponent<UIButtonActivate>();
+		open.target = faq;
+		open.hideOnStart = true;
 	}
 
 	/// <summary>An on/off switch: a button playing its own switch animation, which reports back when it has run.</summary>
@@ -427,7 +490,9 @@ public static partial class Scenes
 		Popup<PopupBase>(mm, MenuType.PopupFirstRun, "SWIPE LEFT AND RIGHT TO CHANGE LANES, UP TO JUMP", "GOT IT", null).SupportsBack = false;
 		Popup<PopupBase>(mm, MenuType.PopupHelp, "NEED HELP? TRY THE TUTORIAL", "OK", null);
 		Popup<PopupBase>(mm, MenuType.PopupNotEnoughCoins, "NOT ENOUGH COINS", "STORE", "CANCEL").GetComponentInChildren<PopupButton>().TargetMenu = MenuType.Store;
-		Popup<PopupBase>(mm, MenuType.PopupPowerupInfo, "POWERUPS HELP YOU ESCAPE. SELECT UP TO 3", "OK", null);
+		PopupBase info = Popup<PopupBase>(mm, MenuType.PopupPowerupInfo, "POWERUPS HELP YOU ESCAPE. SELECT UP TO 3", "OK", null);
+		// The power-up screen's help button opens it again.
+		Button(mm.transform.Find("Powerups").gameObject, "PowerupsHelp", "?").AddComponent<PopupTrigger>().Popup = info;
 		PopupBase quick = Popup<PopupBase>(mm, MenuType.PopupQuickStore, "GET MORE COINS", null, "CLOSE");
 		StoreItemButton(quick.gameObject, "QuickBuyCoins", "thejump.coins_small");
 		PopupBase twitter = Popup<PopupBase>(mm, MenuType.PopupTwitter, "", "TWEET", "CANCEL");

@@ -101,6 +101,12 @@ public static class Commands
 			case "gui":
 				EngineHost.PressGuiButton(rest);
 				break;
+			case "hover":
+				Hover(rest);
+				break;
+			case "drag":
+				Drag(rest);
+				break;
 			case "gps":
 				string[] position = rest.Split(' ');
 				EngineHost.SetLocation(Number(position[0]), Number(position[1]));
@@ -173,6 +179,45 @@ public static class Commands
 			default: Console.WriteLine("Swipe left, right, up or down"); return;
 		}
 		EngineHost.Swipe(center - delta * 0.5f, center + delta * 0.5f, 4);
+	}
+
+	static GameObject hovered;
+
+	/// <summary>The mouse rests on NAME (or leaves, with no name): NGUI tells the objects their tooltip shows or goes.</summary>
+	static void Hover(string name)
+	{
+		if (hovered != null)
+		{
+			UICamera.Notify(hovered, "OnTooltip", false);
+		}
+		hovered = name.Length > 0 ? FindActive(name) : null;
+		if (hovered != null)
+		{
+			UICamera.Notify(hovered, "OnTooltip", true);
+		}
+	}
+
+	/// <summary>A finger drags NAME by DX DY and lifts: NGUI sends OnDrag to it and scrolls the draggable panel it sits in.</summary>
+	static void Drag(string rest)
+	{
+		string[] parts = rest.Split(' ');
+		GameObject go = FindActive(parts[0]);
+		if (go == null)
+		{
+			return;
+		}
+		Vector2 delta = new Vector2(Number(parts[1]), Number(parts[2]));
+		UIDraggablePanel panel = null;
+		for (Transform t = go.transform; t != null && panel == null; t = t.parent)
+		{
+			panel = t.GetComponent<UIDraggablePanel>();
+		}
+		UICamera.Notify(go, "OnDrag", delta);
+		if (panel != null)
+		{
+			panel.Drag(delta);
+			panel.Press(false);
+		}
 	}
 
 	static void SetSlider(string rest)

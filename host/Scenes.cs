@@ -33,6 +33,7 @@ public static partial class Scenes
 		EngineHost.RegisterLevel(1, "Game", BuildGame);
 		EngineHost.RegisterLevel(2, "sections", BuildSections);
 		EngineHost.RegisterLevel(3, "PopulateDatabase", BuildPopulateDatabase);
+		EngineHost.RegisterLevel(4, "DeveloperTools", BuildDeveloperTools);
 	}
 
 	/// <summary>The developers' scene that fills the leaderboard service with sample players and scores.</summary>
@@ -53,6 +54,8 @@ public static partial class Scenes
 		root.AddComponent<UIRoot>();
 		UIFilledSprite bar = Obj("ProgressBar", root).AddComponent<UIFilledSprite>();
 		bar.fillAmount = 0;
+		// The game's progress bar component, with its label of seconds.
+		bar.gameObject.AddComponent<ProgressBar>().label = Label(bar.gameObject, "ProgressBarLabel", "");
 		Obj("Lumos", null).AddComponent<Lumos>();
 		Loader loader = root.AddComponent<Loader>();
 		loader.ProgressBar = bar;
@@ -103,6 +106,7 @@ public static partial class Scenes
 		swipe.Player.GetComponent<InvinciblePowerup>().GameCam = mainCamera;
 		Fill(swipe, swipe.gameObject, 0);
 		swipe.Settings.ReferenceDPIMap.Add(new ReferenceDPI { DPI = new Vector2(240, 240) });
+		FollowGameCamera(mainCamera, swipe.Player.GetComponent<MagnetPowerup>().MagnetCamera, swipe.Player.GetComponent<InvinciblePowerup>().GhostRoadCam);
 
 		BuildWorld(vehicle);
 		BuildOutro(managers);
@@ -114,6 +118,17 @@ public static partial class Scenes
 			{
 				FillTree(t.gameObject);
 			}
+		}
+	}
+
+	/// <summary>The power-ups' effect cameras take the game camera's field of view each frame, and follow its pose closely.</summary>
+	static void FollowGameCamera(Camera main, params Camera[] effects)
+	{
+		foreach (Camera effect in effects)
+		{
+			InterpolateTransform follow = effect.gameObject.AddComponent<InterpolateTransform>();
+			follow.Target = main.transform;
+			follow.PosSmoothing = follow.RotSmoothing = 10;
 		}
 	}
 
@@ -365,6 +380,10 @@ public static partial class Scenes
 		intro.CameraAnimation = Anim(introCam, "MenuCameraLoop", 20);
 		// The camera's move to the garage, played from the main menu's PLAY button.
 		intro.CameraAnimation.AddClip(Clip("GarageCam", 2), "GarageCam");
+		// The menu camera drifts through its clips at half speed (the PLAY button's move plays at full speed).
+		AnimationSpeed drift = introCam.AddComponent<AnimationSpeed>();
+		drift.Objects = new[] { introCam };
+		drift.Speed = 0.5f;
 		intro.gameObject.AddComponent<PlayIntroAnimations>();
 		intro.IntroClip = Audio(intro.gameObject, "IntroClip", 30);
 		intro.MenuAudio = Audio(intro.gameObject, "MenuAudio", 60);

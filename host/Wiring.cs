@@ -18,7 +18,7 @@ public static class Wiring
 	{
 		"PopupBase.PopupText", "MenuBase.CameraAnimationClip", "UIMenuMessage.Popup", "UIMenuMessage.PopupInTutorial",
 		"VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
-		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "PlayAnimations.Target",
+		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "PlayAnimations.Target", "ScriptCallComponent.Target",
 	};
 
 	/// <summary>Game components that stand in for art and may be created as placeholders.</summary>

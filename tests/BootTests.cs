@@ -20,7 +20,10 @@ public class BootTests : EngineTest
 		Assert.True(loader.FirstPanel.enabled);
 		Assert.DoesNotContain(loader.RotationPanels, panel => panel.enabled);
 
-		Commands.Execute("wait 1.2");
+		Commands.Execute("wait 0.5");
+		// The bar's own component shows the seconds, rounded, on its label.
+		Assert.Contains("ProgressBarLabel: 0001", Commands.Screen());
+		Commands.Execute("wait 0.7");
 		Assert.InRange(loader.ProgressBar.fillAmount, 0.01f, 0.98f);
 		Commands.Execute("wait 6");
 		Assert.False(loader);

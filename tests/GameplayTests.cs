@@ -157,6 +157,19 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void MenuCameraDriftsAtItsSpeedAndEffectCamerasFollowTheGameCamera()
+	{
+		Play("wait 7");
+		AnimationState drift = GameObject.FindWithTag("IntroCam").animation["MenuCameraLoop"];
+		float time = drift.time;
+		Play("wait 2");
+		Assert.Equal(time + 1, drift.time, 1);
+		StartRun();
+		Play("wait 2");
+		Assert.InRange(Vector3.Distance(GameObject.Find("MagnetCamera").transform.position, Camera.main.transform.position), 0, 1.5f);
+	}
+
+	[Fact]
 	public void ChasersFollowTheVehicle()
 	{
 		StartRun();
@@ -301,8 +314,12 @@ public class GameplayTests : SceneTest
 		Play("click MagnetButton", "wait 3");
 		Assert.Equal(PowerupBase.PowerupState.Running, PowerupManager.Current.Magnet.State);
 		Assert.Equal(1, Time.timeScale, 1);
+		// The pressed button is lit, and goes off five seconds later.
+		Assert.NotNull(GameObject.Find("MagnetOn"));
 		Play("wait 6");
 		Assert.True(PowerCellManager.PowerCellsCollected > 5);
+		Assert.Null(GameObject.Find("MagnetOn"));
+		Assert.NotNull(GameObject.Find("MagnetOff"));
 	}
 
 	/// <summary>The host runs at 30 frames a second: a threshold above that makes it a slow device.</summary>
