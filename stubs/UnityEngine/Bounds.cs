@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		public Vector3 size { get { return boxExtents * 2f; } }
 
+		internal Vector3 center { get { return boxCenter; } }
+
 		public override string ToString()
 		{
 			return "Center: " + boxCenter + ", Extents: " + boxExtents;

@@ -86,6 +86,14 @@ namespace UnityEngine
 			return new Vector3((x + 1f) / 2f * Screen.width, (y + 1f) / 2f * Screen.height, local.z);
 		}
 
+		/// <summary>Whether a point of that layer is on the screen, between the near plane and the far plane or the layer's cull distance.</summary>
+		internal bool Sees(Vector3 position, int layer)
+		{
+			Vector3 point = WorldToScreenPoint(position);
+			float far = layerCullDistances[layer] > 0 ? layerCullDistances[layer] : farClipPlane;
+			return point.z >= nearClipPlane && point.z <= far && point.x >= 0 && point.x <= Screen.width && point.y >= 0 && point.y <= Screen.height;
+		}
+
 		/// <summary>The world point at screen pixels (x, y) and depth z in front of the camera.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{

@@ -1,4 +1,4 @@
-// Host-facing API of the Unity engine stand-in (not Unity's own): input, GPS and OnGUI buttons, and the physics, animation and audio steps.
+// Host-facing API of the Unity engine stand-in (not Unity's own): input, GPS and OnGUI buttons, and the physics, animation, audio and visibility steps.
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The host's input side: key presses, touches, the GPS position and OnGUI button presses, read
-	/// by the next frame; and the per-frame work of physics, animation, audio and input.
+	/// by the next frame; and the per-frame work of physics, animation, audio, visibility and input.
 	/// </summary>
 	public static partial class EngineHost
 	{
@@ -79,6 +79,7 @@ namespace UnityEngine
 		{
 			Animation.AdvanceAll(Time.deltaTime);
 			AudioSource.AdvanceAll(FrameStep);
+			Renderer.UpdateVisibility();
 			Input.Down.Clear();
 			foreach (KeyCode key in PressedOnce)
 			{

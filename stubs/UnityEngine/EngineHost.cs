@@ -57,6 +57,12 @@ namespace UnityEngine
 			levels.Add(new Level { Index = index, Name = name, Build = build });
 		}
 
+		/// <summary>Registers a placeholder asset that Resources.Load finds at the path (below a Resources folder, no extension).</summary>
+		public static void RegisterAsset(string path, Object asset)
+		{
+			Resources.Assets[path] = asset;
+		}
+
 		internal static Level FindLevel(int index, string name)
 		{
 			var level = levels.FirstOrDefault(l => name == null ? l.Index == index : l.Name == name);
@@ -226,6 +232,7 @@ namespace UnityEngine
 					c.destroyed = true;
 			}
 			Object.AllGameObjects.Clear();
+			Resources.Assets.Clear();
 			Object.PendingDestroys.Clear();
 			MonoBehaviour.All.Clear();
 			MonoBehaviour.Running.Clear();
