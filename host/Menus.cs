@@ -34,6 +34,7 @@ public static partial class Scenes
 		{
 			button.gameObject.AddComponent<UISound>();
 		}
+		Layout(root);
 	}
 
 	static T Menu<T>(GameObject parent, string name, MenuType type, int depth, string title) where T : MenuBase

@@ -24,10 +24,11 @@ public static class Program
 		return 0;
 	}
 
-	/// <summary>Registers the scenes, loads the loader scene (or the named one, such as a developer tool's) and runs its first frame.</summary>
+	/// <summary>Takes the device's screen, registers the scenes, loads the loader scene (or the named one, such as a developer tool's) and runs its first frame.</summary>
 	public static void Start(string level = null)
 	{
 		Commands.Finished = false;
+		UseScreen(Environment.GetEnvironmentVariable("GAME_SCREEN"));
 		Scenes.Register();
 		if (level == null)
 		{
@@ -38,6 +39,19 @@ public static class Program
 			Application.LoadLevel(level);
 		}
 		EngineHost.Step();
+	}
+
+	/// <summary>The device's screen from GAME_SCREEN, WIDTHxHEIGHT@DPI (such as 1024x768@132); unset, the engine's 800x480@240 stays.</summary>
+	static void UseScreen(string setting)
+	{
+		if (string.IsNullOrEmpty(setting))
+		{
+			return;
+		}
+		string[] parts = setting.Split('x', '@');
+		Screen.width = int.Parse(parts[0], CultureInfo.InvariantCulture);
+		Screen.height = int.Parse(parts[1], CultureInfo.InvariantCulture);
+		Screen.dpi = float.Parse(parts[2], CultureInfo.InvariantCulture);
 	}
 }
 

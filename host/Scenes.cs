@@ -33,6 +33,7 @@ public static partial class Scenes
 		EngineHost.RegisterLevel(1, "Game", BuildGame);
 		EngineHost.RegisterLevel(2, "sections", BuildSections);
 		EngineHost.RegisterLevel(3, "PopulateDatabase", BuildPopulateDatabase);
+		RegisterArt();
 	}
 
 	/// <summary>The developers' scene that fills the leaderboard service with sample players and scores.</summary>
@@ -63,6 +64,7 @@ public static partial class Scenes
 			Panel(root, "RotationPanel2", "TIP: SPEED PADS KEEP YOU AHEAD OF THE CHASE"),
 			Panel(root, "RotationPanel3", "TIP: COLLECT POWER CELLS TO BREAK THE BARRIER"),
 		};
+		ResolutionSwitch(root);
 	}
 
 	static UIPanel Panel(GameObject parent, string name, string text)
@@ -93,6 +95,7 @@ public static partial class Scenes
 
 		GameObject vehicle = BuildRig();
 		GameCamera camera = BuildCamera();
+		CullingDistances(camera);
 		// A slow device does without the skybox camera.
 		performance.ToDisable = new[] { GameObject.Find("SkyboxCamera") };
 		SwipeDetector swipe = Obj("SwipeDetector", managers).AddComponent<SwipeDetector>();
@@ -502,6 +505,7 @@ public static partial class Scenes
 			section.Content = new[] { Lamp(-4, 10), Lamp(4, 40) };
 		}
 
+		Visuals(root);
 		FillTree(root);
 	}
 

@@ -1,173 +1,89 @@
-using System.Collections.Generic;
+using System;
 using UnityEngine;
 using Xunit;
-using static Wiring;
+using Object = UnityEngine.Object;
 
-/// <summary>B4, B6: the layout helpers adapt the UI to the screen, and the visual helpers change their placeholders.</summary>
+/// <summary>B4, B6: the layout helpers adapt the host's UI to the device's screen, and the visual helpers change the track's placeholders once seen.</summary>
 public class LayoutTests : EngineTest
 {
-	static DeviceResolutionComponent Device(string name, int width, int height, float hud, float menu)
+	/// <summary>Starts the host on a device with that screen (GAME_SCREEN; null: the stand-in's 800x480 phone) and returns the loader's art switch.</summary>
+	static ResolutionSwitchController StartOn(string screen)
 	{
-		return new DeviceResolutionComponent { Name = name, Width = width, Height = height, HUDMultiplier = hud, MenuMultiplier = menu };
+		Environment.SetEnvironmentVariable("GAME_SCREEN", screen);
+		Program.Start();
+		Environment.SetEnvironmentVariable("GAME_SCREEN", null);
+		return (ResolutionSwitchController) Object.FindObjectOfType(typeof(ResolutionSwitchController));
 	}
 
-	/// <summary>A UI root scaled by ScaleGUI, with a clipped scroll panel, a comic page, a label, a stretched bar and a reset anchor.</summary>
-	static UIRoot BuildUI(out GameObject bar)
+	static void Play(params string[] lines)
 	{
-		UIRoot root = null;
-		GameObject stretched = null;
-		EngineHost.Build(() =>
+		foreach (string line in lines)
 		{
-			GameObject go = Obj("UIRoot", null);
-			root = go.AddComponent<UIRoot>();
-			ScaleGUI scale = go.AddComponent<ScaleGUI>();
-			scale.MenuRoot = scale.HUDRoot = root;
-			scale.Settings = new DeviceSettings
-			{
-				DefaultDevice = Device("Default", 480, 320, 1, 1),
-				DeviceResolutions = new List<DeviceResolutionComponent> { Device("Phone", 800, 480, 1.5f, 2), Device("Tablet", 1024, 768, 1, 1.5f) },
-			};
-			GameObject scroll = Obj("Scroll", go);
-			setRootRes res = scroll.AddComponent<setRootRes>();
-			res.myUIRoot = root;
-			res.panel = scroll.AddComponent<UIPanel>();
+			Commands.Execute(line);
+		}
+	}
 
-			UIFactors factors = go.AddComponent<UIFactors>();
-			factors.TopLeft = Obj("TopLeft", go, new Vector3(-400, 240, 0)).transform;
-			factors.BottomRight = Obj("BottomRight", go, new Vector3(400, -240, 0)).transform;
-			factors.Default = new Vector2(800, 480);
-			stretched = Obj("Bar", go);
-			AnchoredComponent anchored = stretched.AddComponent<AnchoredComponent>();
-			anchored.Left = Obj("Left", go, new Vector3(-100, 0, 0)).transform;
-			anchored.Right = Obj("Right", go, new Vector3(150, 0, 0)).transform;
-			anchored.MultiplyBy = AnchoredComponent.StretchMultiplicationMode.ActualPixelSize;
-			anchored.UpdateLocalPosition = false;
-		});
-		bar = stretched;
-		return root;
+	static Transform UI(string path)
+	{
+		return GameObject.Find("UIRoot").transform.Find(path);
 	}
 
 	[Fact]
-	public void LayoutHelpersAdaptTheUIToTheScreen()
+	public void LayoutHelpersAdaptTheUIToThePhoneScreen()
 	{
-		GameObject bar;
-		UIRoot root = BuildUI(out bar);
-		Assert.Equal(960, root.manualHeight);
-		Assert.Equal(new Vector4(0, 0, 700, 960 * 0.65f), GameObject.Find("Scroll").GetComponent<UIPanel>().clipRange);
+		ResolutionSwitchController art = StartOn(null);
+		Assert.Equal("StandardHD", art.ReferenceAtlasStandard.replacement.name);
+		Assert.Equal("BlackBoxxHD", art.ReferenceFontBlackBoxx.replacement.name);
+		Play("wait 7");
+		Assert.Equal(960, GameObject.Find("UIRoot").GetComponent<UIRoot>().manualHeight);
+		Assert.Equal(new Vector4(0, 0, 700, 960 * 0.65f), UI("MenuManager/Badges/BadgesTarget").GetComponent<UIPanel>().clipRange);
 
-		GameObject page = null, caption = null;
-		UILabel label = null;
-		UIAnchor anchor = null;
-		ResetAnchors reset = null;
-		EngineHost.Build(() =>
-		{
-			page = Obj("ComicPage", root.gameObject);
-			ComicPosition comic = page.AddComponent<ComicPosition>();
-			comic.ObjectToMove = page.transform;
-			comic.UIRoot = root;
-			caption = Obj("Caption", root.gameObject);
-			caption.transform.localScale = new Vector3(300, 1, 1);
-			label = Label(caption, "CaptionLabel", "THE CITY IS CLOSING IN");
-			DynamicLineWidth width = label.gameObject.AddComponent<DynamicLineWidth>();
-			width.Target = caption;
-			width.Label = label;
-			anchor = Obj("Anchor", root.gameObject).AddComponent<UIAnchor>();
-			anchor.relativeOffset = new Vector2(0.1f, 0.2f);
-			reset = anchor.gameObject.AddComponent<ResetAnchors>();
-			reset.Anchors = new[] { anchor };
-		});
-		Assert.Equal(270, label.lineWidth);
-		EngineHost.Run(1.1f);
-		Assert.Equal(480f, page.transform.localPosition.y);
-		Assert.Equal(250f, bar.transform.localScale.x, 3);
-
-		anchor.relativeOffset = new Vector2(0.5f, 0.5f);
-		reset.InitializeGame();
-		Assert.Equal(new Vector2(0.1f, 0.2f), anchor.relativeOffset);
+		// The HUD's slide-out animation would leave its pause button anchor moved: the next game puts it back.
+		UIAnchor pause = UI("MenuManager/HUD/PauseButton").GetComponent<UIAnchor>();
+		pause.relativeOffset = new Vector2(0.42f, 1);
+		Play("click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton", "wait 1");
+		Assert.Equal(480f, UI("MenuManager/Comics/ComicPages").localPosition.y);
+		Assert.Equal(1600f, UI("MenuManager/Comics/ComicPages/ComicCaptionBar").localScale.x, 3);
+		Assert.Equal(1440, UI("MenuManager/Comics/ComicPages/ComicPage1").GetComponent<UILabel>().lineWidth);
+		Play("click SkipIntro", "wait 4");
+		Assert.Equal(new Vector2(0.42f, 0.42f), pause.relativeOffset);
 	}
 
 	[Fact]
-	public void ScaleGUIFallsBackToTheNearestAspectRatio()
+	public void ATabletScreenTakesTheSHDArtAndTheNearestDevicesHeight()
 	{
-		Screen.width = 1280;
-		Screen.height = 960;
-		GameObject bar;
-		Assert.Equal(1152, BuildUI(out bar).manualHeight);
-	}
-
-	/// <summary>A placeholder object with a renderer and its own material.</summary>
-	static GameObject Visual(string name)
-	{
-		GameObject go = Obj(name, null);
-		go.AddComponent<Renderer>().sharedMaterial = new Material();
-		return go;
+		ResolutionSwitchController art = StartOn("2048x1536@264");
+		Assert.Equal("MiscSHD", art.ReferenceAtlasMisc.replacement.name);
+		Assert.Equal("Roboto130SHD", art.ReferenceFontRoboto130.replacement.name);
+		Play("wait 7");
+		// No device entry is 2048x1536: the 1024x768 tablet's has its ratio.
+		Assert.Equal(1152, GameObject.Find("UIRoot").GetComponent<UIRoot>().manualHeight);
 	}
 
 	[Fact]
 	public void VisualHelpersChangeTheirPlaceholdersOnceSeen()
 	{
-		GameObject billboard = null, scrolling = null, tiled = null, volume = null, skybox = null, sign = null;
-		Camera culled = null;
-		WidgetAlpha fade = null;
-		EngineHost.Build(() =>
-		{
-			GameObject camera = Obj("MainCamera", null, new Vector3(0, 0, -10));
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			sign = Obj("Sign", null, new Vector3(5, 0, 0));
-			billboard = Visual("SignFace");
-			billboard.transform.parent = sign.transform;
-			billboard.AddComponent<CameraFacing>();
-			scrolling = Visual("Conveyor");
-			scrolling.AddComponent<ScrollingUVs>().uvAnimationRate = new Vector2(0.5f, 0);
-			tiled = Visual("Flames");
-			tiled.AddComponent(typeof(GameManager).Assembly.GetType("DesignPatterns.Observer.AnimateTiledTexture"));
-			volume = Visual("Smoke");
-			volume.transform.localScale = new Vector3(1, 4, 1);
-			volume.AddComponent<VolumeScale>();
-			SetCullingDistances culling = Obj("CullingCameras", null).AddComponent<SetCullingDistances>();
-			culling.Mode = SetCullingDistances.CullingScriptMode.Direct;
-			culling.Settings.Add(new LayerCullSetting { Layer = 1 << 12, CullDistance = 150 });
-			culled = Obj("FarCamera", culling.gameObject).AddComponent<Camera>();
-			culling.gameObject.AddComponent<BatchingManager>().BatchingRoots = new List<GameObject> { sign };
-			skybox = Obj("SkyboxCamera", null);
-			skybox.AddComponent<UpdateSkyboxCam>().Offset = new Vector3(0, 90, 0);
-			fade = Obj("Fade", null).AddComponent<WidgetAlpha>();
-			fade.gameObject.AddComponent<UISprite>();
-			fade.alpha = 0.4f;
-			fade.alphaOnDisable = 0;
-		});
+		StartOn(null);
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton", "wait 1", "click SkipIntro");
+		StepUntil(() => GameObject.Find("Building") != null);
+		Transform building = GameObject.Find("Building").transform;
 		EngineHost.Step();
-		foreach (GameObject seen in new[] { billboard, scrolling, tiled, volume })
-		{
-			seen.SendMessage("OnBecameVisible");
-		}
-		EngineHost.Run(1);
+		Assert.Equal(0.01f, building.localScale.y);
+		Play("wait 4");
+		Assert.InRange(building.localScale.y, 11.9f, 12);
 
-		Assert.Equal(Vector3.back, sign.transform.forward, new VectorComparer());
-		Assert.Equal(0.5f, scrolling.renderer.sharedMaterial.GetTextureOffset("_MainTex").x, 1);
-		Assert.Equal(new Vector2(0.5f, 0.5f), tiled.renderer.sharedMaterial.GetTextureScale("_MainTex"));
-		Assert.True(volume.transform.localScale.y > 3 && volume.transform.localScale.y < 4);
-		Assert.Equal(150, culled.layerCullDistances[12]);
-		Assert.Equal(0.4f, fade.widget.alpha, 3);
-		fade.enabled = false;
-		Assert.Equal(0f, fade.widget.alpha, 3);
+		Transform camera = Camera.main.transform;
+		Assert.True(Vector3.Distance(-camera.forward, GameObject.Find("Billboard").transform.forward) < 0.01f);
+		Assert.True(GameObject.Find("PadArrows").renderer.sharedMaterial.GetTextureOffset("_MainTex").x > 1);
+		Material field = GameObject.Find("BarrierField").renderer.sharedMaterial;
+		Assert.Equal(new Vector2(0.5f, 0.5f), field.GetTextureScale("_MainTex"));
+		Vector2 frame = field.GetTextureOffset("_MainTex");
+		Play("wait 0.2");
+		Assert.NotEqual(frame, field.GetTextureOffset("_MainTex"));
+		Assert.Equal(150, Camera.main.layerCullDistances[Scenes.AreaLayer]);
 
-		skybox.GetComponent<UpdateSkyboxCam>().ImmediateUpdate(sign.transform);
-		Assert.Equal(180f + 90f, skybox.transform.eulerAngles.y, 1);
-		Assert.Equal(0.05f, skybox.transform.position.x, 3);
-	}
-
-	class VectorComparer : IEqualityComparer<Vector3>
-	{
-		public bool Equals(Vector3 a, Vector3 b)
-		{
-			return Vector3.Distance(a, b) < 0.01f;
-		}
-
-		public int GetHashCode(Vector3 v)
-		{
-			return 0;
-		}
+		Transform skybox = GameObject.Find("SkyboxCamera").transform;
+		Assert.Equal(camera.eulerAngles.x, skybox.eulerAngles.x, 0.5);
+		Assert.Equal(camera.position.z * 0.01f, skybox.position.z, 0.05);
 	}
 }
