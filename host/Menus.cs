@@ -29,6 +29,20 @@ public static partial class Scenes
 		BuildRunMenus(mm);
 		BuildInfoMenus(mm);
 		BuildPopups(mm);
+		// The intro camera's clips behind the menus: the city loop behind the main menu and the menus it opens, the garage behind the run's set-up.
+		Animation introCamera = GameObject.FindWithTag("IntroCam").animation;
+		MenuType[] city = { MenuType.Main, MenuType.Options, MenuType.Stats, MenuType.Badges, MenuType.Store, MenuType.GoPro, MenuType.About };
+		foreach (MenuBase menu in mm.GetComponentsInChildren<MenuBase>(true))
+		{
+			if (menu.Type == MenuType.CharacterMusicChoice || menu.Type == MenuType.Powerups)
+			{
+				menu.CameraAnimationClip = introCamera["GarageCam"].clip;
+			}
+			else if (System.Array.IndexOf(city, menu.Type) >= 0)
+			{
+				menu.CameraAnimationClip = introCamera.clip;
+			}
+		}
 		// Menu buttons click with the button sound.
 		foreach (UIMenuMessage button in mm.GetComponentsInChildren<UIMenuMessage>(true))
 		{
@@ -112,9 +126,9 @@ public static partial class Scenes
 	{
 		SelectPowerupsScreen screen = Menu<SelectPowerupsScreen>(mm, "Powerups", MenuType.Powerups, 2, "SELECT POWERUPS");
 		GameObject go = screen.gameObject;
-		string[] names = { "Magnet", "Invincible", "Shield", "Resurrection" };
-		PowerupType[] types = { PowerupType.Magnet, PowerupType.Invincible, PowerupType.Shield, PowerupType.Resurrection };
-		int[] prices = { 2500, 5000, 3000, 7500 };
+		string[] names = { "Magnet", "Invincible", "Shield", "Resurrection", "Boost" };
+		PowerupType[] types = { PowerupType.Magnet, PowerupType.Invincible, PowerupType.Shield, PowerupType.Resurrection, PowerupType.Boost };
+		int[] prices = { 2500, 5000, 3000, 7500, 2000 };
 
 		GameObject slots = Obj("Slots", go);
 		screen.Slots = new List<Transform>();
@@ -171,6 +185,8 @@ public static partial class Scenes
 		comics.TweensRoot = Obj("ComicPages", comics.gameObject);
 		Label(comics.TweensRoot, "ComicPage1", "THE CITY IS CLOSING IN...");
 		Button(comics.gameObject, "SkipIntro", "SKIP", comics.gameObject, "StartGame");
+		// Only SKIP leaves the comic (it stops the intro clip and starts the run): back asks to quit.
+		comics.SupportsBack = false;
 
 		LoadingMenu loading = Menu<LoadingMenu>(mm, "MenuLoader", MenuType.MenuLoader, 3, null);
 		loading.FullyLoadedPanel = Panel(loading.gameObject, "FullyLoadedPanel", "READY");
@@ -182,6 +198,8 @@ public static partial class Scenes
 
 		PauseScreen pause = Menu<PauseScreen>(mm, "Pause", MenuType.Pause, 4, "PAUSED");
 		GameObject p = pause.gameObject;
+		// Only RESUME goes back to the run (the HUD shows itself only on resume): back asks to quit.
+		pause.SupportsBack = false;
 		pause.DistancePassedLabel = Label(p, "PauseDistance", "");
 		pause.CurrentScoreLabel = Label(p, "PauseScore", "");
 		pause.PowerCellsToCollectLabel = Label(p, "PausePowerCells", "");
@@ -191,11 +209,15 @@ public static partial class Scenes
 		Button(p, "ResumeButton", "RESUME", mm.transform.Find("HUD").gameObject, "Resume").AddComponent<UIMenuMessage>().TargetMenu = MenuType.HUD;
 		GameObject restart = Button(p, "RestartButton", "NEW GAME", p, "LeaveGame");
 		pause.RestartLabel = restart.GetComponentInChildren<UILabel>();
-		restart.AddComponent<UIMenuMessage>().TargetMenu = MenuType.Powerups;
+		UIMenuMessage restartMessage = restart.AddComponent<UIMenuMessage>();
+		restartMessage.TargetMenu = MenuType.Powerups;
+		// In the tutorial the button reads RESTART and starts the tutorial run again.
+		restartMessage.TargetMenuInTutorial = MenuType.HUD;
 		Button(p, "LeaveButton", "MAIN MENU", p, "LeaveGame").AddComponent<UIMenuMessage>().TargetMenu = MenuType.Main;
 
 		FinalScreen final = Menu<FinalScreen>(mm, "Final", MenuType.Final, 1, "GAME OVER");
 		GameObject f = final.gameObject;
+		final.TargetMenuOnBack = MenuType.Main;
 		final.Score = Label(f, "FinalScore", "0");
 		final.Distance = Label(f, "FinalDistance", "0m");
 		final.ScoreBreakdownHeadings = Label(f, "FinalHeadings",
@@ -218,6 +240,7 @@ public static partial class Scenes
 		BalanceLabel(f);
 
 		MenuBase end = Menu<MenuBase>(mm, "EndScreen", MenuType.EndScreen, 1, "YOU ESCAPED THE CITY!");
+		end.TargetMenuOnBack = MenuType.Final;
 		MenuButton(end.gameObject, "EndContinue", "CONTINUE", MenuType.Final);
 	}
 
@@ -243,6 +266,12 @@ public static partial class Scenes
 		GameObject boost = Button(h, "BoostButton", "BOOST!", h, "BoostActivated");
 		hud.Boost = Tween(boost);
 		boost.active = false;
+		// The danger sign is lit only at the danger speed level.
+		GameObject sign = Obj("SpeedWarningSign", h);
+		sign.AddComponent<UIPanel>();
+		hud.SpeedWarningSign = sign.AddComponent<UIPanelAlpha>();
+		hud.SpeedWarningSign.alpha = 0;
+		Label(sign, "SpeedWarningSignLabel", "DANGER!");
 
 		PowerupType[] types = { PowerupType.Magnet, PowerupType.Invincible };
 		hud.PowerupButtons = new GameHUD.PowerupButtonComponent[types.Length];
@@ -437,6 +466,8 @@ public static partial class Scenes
 		rescue.Countdown = Obj("RescueCountdown", rescue.gameObject).AddComponent<UIFilledSprite>();
 		rescue.ButtonCollider = rescue.transform.Find("RescueProceed").collider;
 		rescue.SupportsBack = false;
+		// The pop-up stays up through a visit to the quick store: RescueManager hides it once the rescue is paid.
+		rescue.HideOnButtonAction = false;
 
 		PopupManagerComponent.FirstTimeJumpPopup = Popup<PopupBase>(mm, MenuType.None, "PopupFirstJump", "YOU MADE THE JUMP! NOW TRY FOR A MEDAL", "OK", null);
 		PopupManagerComponent.DeathPopupConnections = new List<PopupManager.DeathPopupComponent>

@@ -14,6 +14,7 @@ public static partial class Scenes
 	public const int PlayerLayer = 10;
 	public const int AreaLayer = 11;
 	public const int ObstacleLayer = 12;
+	public const int GapLayer = 13;
 
 	/// <summary>Length of one placeholder track section, in world units.</summary>
 	public const float SectionLength = 60;
@@ -240,7 +241,7 @@ public static partial class Scenes
 		PathFinder finder = Obj("PathFinder", rig, new Vector3(0, 0, 1)).AddComponent<PathFinder>();
 		finder.LaneLayers = 1 << LaneLayer;
 		finder.GroundPlaneMask = 1 << GroundLayer;
-		finder.GapAndGroundMask = 1 << GroundLayer;
+		finder.GapAndGroundMask = 1 << GroundLayer | 1 << GapLayer;
 		finder.GroundRayOrigins = new[] { new Vector3(0, 1, 0), new Vector3(0, 1, -1) };
 
 		PlayerObjectSettings playerSettings = new PlayerObjectSettings { NearMissDistance = 5 };
@@ -250,7 +251,7 @@ public static partial class Scenes
 		body.isKinematic = true;
 		Player player = playerGo.AddComponent<Player>();
 		player.Settings = playerSettings;
-		player.ImpactMask = 1 << ObstacleLayer;
+		player.ImpactMask = 1 << ObstacleLayer | 1 << GapLayer;
 		player.ImpactMaskInvincible = 0;
 		player.Obstacles = 1 << ObstacleLayer;
 		SpeedHandler speed = playerGo.AddComponent<SpeedHandler>();
@@ -287,6 +288,7 @@ public static partial class Scenes
 		Obj("GhostRoadSurface", invincible.GhostRoad.gameObject).AddComponent<Renderer>();
 		invincible.GhostRoadCam = Obj("GhostRoadCamera", playerGo).AddComponent<Camera>();
 		invincible.GhostRoadCam.enabled = false;
+		invincible.MakesPlayerInvincible = true;
 
 		GameObject vehicle = Obj("Vehicle", playerGo);
 		vehicle.layer = PlayerLayer;
@@ -309,6 +311,17 @@ public static partial class Scenes
 			loop.loop = true;
 		}
 		sounds.DeathSounds = new[] { new VehicleSounds.DeathSoundComponent { Status = GameEndStatus.ObstacleHit, Clip = Sound("CrashSound", 2) } };
+		// The effects follow the effects volume; the engine's volume is set by VehicleSounds itself.
+		Fill(sounds, vehicle, 0);
+		foreach (AudioSource source in vehicle.GetComponentsInChildren<AudioSource>(true))
+		{
+			if (source != sounds.Engine)
+			{
+				SoundVolumeUpdater updater = source.gameObject.AddComponent<SoundVolumeUpdater>();
+				updater.VolumeSettingName = "SoundFX";
+				updater.UseGlobalSFXMultiplier = false;
+			}
+		}
 		return vehicle;
 	}
 
@@ -380,6 +393,12 @@ public static partial class Scenes
 		outro.ExplosionSource = Audio(go, "ExplosionSource", 3);
 		outro.BoostSource = Audio(go, "BoostSource", 3);
 		outro.SpeakerSource = Audio(go, "SpeakerSource", 3);
+		// The outro version of each music track of the driver and music choice, matched by the track's name.
+		outro.OutroMusic = new[]
+		{
+			new OutroManager.OutroClipComponent { ParentMusic = Sound("Track1", 180), OutroVersion = Sound("Track1Outro", 30) },
+			new OutroManager.OutroClipComponent { ParentMusic = Sound("Track2", 200), OutroVersion = Sound("Track2Outro", 30) },
+		};
 
 		TutorialManager tutorial = Obj("TutorialManager", managers).AddComponent<TutorialManager>();
 		tutorial.Settings = new TutorialSettings
@@ -413,7 +432,7 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The "sections" scene: the track builder, the pool and a short placeholder course (two game
-	/// sections, a rest section and an End section with the autopilot and barrier triggers).
+	/// sections, each followed by a rest section, and an End section with the autopilot and barrier triggers).
 	/// </summary>
 	public static void BuildSections()
 	{
@@ -424,7 +443,8 @@ public static partial class Scenes
 
 		TrackBuilder builder = Obj("TrackBuilder", root).AddComponent<TrackBuilder>();
 		builder.Mode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
-		builder.RestSectionMode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
+		// Random rest sections follow every game section in both the pre-placed and the Random course.
+		builder.RestSectionMode = TrackBuilder.TrackGenerationMode.Random;
 		builder.WantedSectionCount = 3;
 		// Laid out beside the course (x -100 and 100), where each run's reset puts them back.
 		builder.SectionGroups = new List<TrackSectionGroup>
@@ -463,6 +483,21 @@ public static partial class Scenes
 		obstacle.HitAction = AreaBase.AreaHideType.HideAndReenable;
 		obstacle.ReenableTime = 10;
 		Obj("ObstacleModel", obstacle.gameObject).AddComponent<Renderer>();
+		// Street 2's left lane has a gap (z 10 to 20): the ground holds the two other lanes, and the left lane before and after it.
+		BoxCollider ground = street2.transform.Find("Ground").GetComponent<BoxCollider>();
+		ground.center = new Vector3(1.25f, -0.25f, SectionLength / 2);
+		ground.size = new Vector3(4.5f, 0.5f, SectionLength);
+		Box(ground.gameObject, new Vector3(-2.25f, -0.25f, 5), new Vector3(2.5f, 0.5f, 10), false);
+		Box(ground.gameObject, new Vector3(-2.25f, -0.25f, 40), new Vector3(2.5f, 0.5f, 40), false);
+		// Over the gap only an invincible vehicle finds ground.
+		GameObject gap = Obj("Gap", street2);
+		gap.layer = GapLayer;
+		Box(gap, new Vector3(-2.25f, -0.25f, 15), new Vector3(2.5f, 0.5f, 10), false);
+		// On Street 2 the camera widens its view for a second, and a reset view further on clears any special view.
+		CameraChangeTrigger wide = CameraTrigger(street2, "CameraWide", 5, new CameraSettings { Name = "Wide", FOV = 1.2f });
+		wide.Mode = CameraSettingsBlendMode.Multiply;
+		wide.Duration = 1;
+		CameraTrigger(street2, "CameraReset", 30, new CameraSettings { Name = "Reset", IsResetSettings = true });
 
 		TrackSection end = builder.SectionGroups[1].Sections[0];
 		Area<AreaBase>(end.gameObject, "AutopilotTrigger", 0, 10, "ActivateAutopilot", AreaLayer);
@@ -471,11 +506,8 @@ public static partial class Scenes
 		Anim(door, "BarrierOpen", 2);
 
 		// Past the barrier the camera takes the outro view and the vehicle leaves the track for the jump.
-		CameraChangeTrigger outroTrigger = Area<CameraChangeTrigger>(end.gameObject, "OutroTrigger", 0, SectionLength - 2, "CameraSettingsChanged", AreaLayer);
-		outroTrigger.Target = AreaBase.SendMessageTarget.GameCamera;
-		outroTrigger.SendThisAsParameter = true;
+		CameraChangeTrigger outroTrigger = CameraTrigger(end.gameObject, "OutroTrigger", SectionLength - 2, new CameraSettings { Name = "Outro", Distance = 12, Height = 4, Tilt = 10, FOV = 70 });
 		outroTrigger.OutroView = OutroCamView.view1;
-		outroTrigger.Settings = new CameraSettings { Name = "Outro", Distance = 12, Height = 4, Tilt = 10, FOV = 70 };
 		outroTrigger.VehicleParent = Obj("EndJump", end.gameObject, new Vector3(0, 0, SectionLength)).transform;
 		outroTrigger.ParentAnimation = Anim(outroTrigger.VehicleParent.gameObject, "EndJumpFlight", 4);
 		GameObject outroCam = Obj("OutroCam", end.gameObject, new Vector3(10, 5, SectionLength));
@@ -508,6 +540,16 @@ public static partial class Scenes
 	static SectionContent Lamp(float x, float z)
 	{
 		return new SectionContent { PoolID = "StreetLamp", OriginalMeshName = "StreetLamp", LocalPosition = new Vector3(x, 0, z), LocalRotation = Quaternion.identity };
+	}
+
+	/// <summary>A trigger across the track handing the game camera its settings.</summary>
+	static CameraChangeTrigger CameraTrigger(GameObject section, string name, float z, CameraSettings settings)
+	{
+		CameraChangeTrigger trigger = Area<CameraChangeTrigger>(section, name, 0, z, "CameraSettingsChanged", AreaLayer);
+		trigger.Target = AreaBase.SendMessageTarget.GameCamera;
+		trigger.SendThisAsParameter = true;
+		trigger.Settings = settings;
+		return trigger;
 	}
 
 	static TrackSectionGroup Group(string name, TrackSectionGroupType type, int difficulty, int maxCount, params TrackSection[] sections)
@@ -543,6 +585,8 @@ public static partial class Scenes
 			Box(lane, new Vector3(0, 0.5f, SectionLength / 2), new Vector3(0.1f, 1, SectionLength), false);
 		}
 		GameObject sectionEnd = Obj("SectionEnd", go, new Vector3(0, 0, SectionLength));
+		// A respawn checkpoint at the section's start, where a resurrection or a tutorial retry starts again.
+		Area<AreaBase>(go, "Checkpoint", 0, 2, "RespawnPointHit", AreaLayer).SendThisAsParameter = true;
 
 		TrackSection section = go.AddComponent<TrackSection>();
 		section.ID = id;

@@ -19,6 +19,7 @@ public static class Wiring
 		"PopupBase.PopupText", "MenuBase.CameraAnimationClip", "UIMenuMessage.Popup", "UIMenuMessage.PopupInTutorial",
 		"VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
 		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "PlayAnimations.Target",
+		"CameraChangeTrigger.VehicleParent", "CameraChangeTrigger.ParentAnimation",
 	};
 
 	/// <summary>Game components that stand in for art and may be created as placeholders.</summary>

@@ -14,7 +14,7 @@ public class EconomyTests : SceneTest
 	static readonly string[] ToPowerups = { "wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext" };
 
 	/// <summary>Starts the run, skips the intro, steers clear of the obstacle and rides to the end of the short track.</summary>
-	static readonly string[] RideToEnd = { "click StartButton", "wait 1", "click SkipIntro", "wait 4", "key RightArrow", "wait 30" };
+	static readonly string[] RideToEnd = { "click StartButton", "wait 1", "click SkipIntro", "wait 4", "key RightArrow", "wait 35" };
 
 	static string Label(string name)
 	{

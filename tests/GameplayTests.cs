@@ -27,28 +27,27 @@ public class GameplayTests : SceneTest
 		StartRun();
 		TrackBuilder builder = TrackBuilder.Current;
 		Assert.Equal(0, GameObject.Find("Street1").transform.position.z, 3);
-		Assert.Contains(Object.FindObjectsOfType(typeof(TrackSection)).Cast<TrackSection>(), s => s.IsBetweenSection && s.transform.position.z == Scenes.SectionLength);
+		Assert.Equal(new[] { 1f, 3f }, Object.FindObjectsOfType(typeof(TrackSection)).Cast<TrackSection>().Where(s => s.IsBetweenSection && s.transform.position.x == 0).Select(s => s.transform.position.z / Scenes.SectionLength).OrderBy(z => z));
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
-		Assert.Equal(3 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
-		Assert.Equal(3 * Scenes.SectionLength, builder.TotalTrackLength);
+		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		// Rest sections count in full, the one drawn for after the End section too.
+		Assert.Equal(5 * Scenes.SectionLength, builder.TotalTrackLength);
 		Assert.Equal(10, PowerCellManager.TotalPowerCellsAvailable);
 	}
 
 	[Fact]
 	public void RandomModePlacesTwoGameSectionsAheadAndExtendsOnEntry()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
-		// The sections scene's generation modes, set as it loads.
-		GameManager.Current.SectionsLoaded += (sender, e) =>
-		{
-			TrackBuilder.Current.Mode = TrackBuilder.TrackGenerationMode.Random;
-			TrackBuilder.Current.RestSectionMode = TrackBuilder.TrackGenerationMode.Random;
-		};
-		Play("click StartButton", "wait 1", "click SkipIntro", "wait 4");
+		// Random chosen in the developer overlay; the overlay's Re-generate ends the run for the next one.
+		StartRun();
+		Play("key C", "gui Conf", "gui Random", "gui Re-generate", "key C", "wait 3", "click FinalMenuButton", "wait 2",
+			"click PlayButton", "click CharacterNext", "click StartButton", "wait 5");
+		Assert.Equal(TrackBuilder.TrackGenerationMode.Random, TrackBuilder.Current.Mode);
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
 		Assert.Equal(400, GameObject.Find("End").transform.position.z, 3);
 		Play("wait 7");
 		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		Assert.False(Logged("Exception"));
 	}
 
 	[Fact]
@@ -82,10 +81,12 @@ public class GameplayTests : SceneTest
 	public void SpeedLevelsFollowKeysAndTheDangerLevelTimesOut()
 	{
 		StartRun();
+		Assert.DoesNotContain("DANGER!", Screen);
 		Play("key UpArrow");
 		Assert.Equal(2, SpeedHandler.Current.CurrentSpeedLevelIndex);
 		Play("key DownArrow", "key DownArrow");
 		Assert.Equal(0, SpeedHandler.Current.CurrentSpeedLevelIndex);
+		Assert.Contains("SpeedWarningSignLabel: DANGER!", Screen);
 		Play("wait 9");
 		Assert.Equal(GameEndStatus.GotCaught, RescueManager.PendingStatus);
 	}
@@ -109,11 +110,9 @@ public class GameplayTests : SceneTest
 	[Fact]
 	public void GapInTheGroundEndsTheRunAsAFall()
 	{
+		// Street 2's left lane has a gap: the vehicle drops into it and crashes.
 		StartRun();
-		// The rest section is drawn at random from two: the one on the course loses its ground.
-		TrackSection rest = Object.FindObjectsOfType(typeof(TrackSection)).Cast<TrackSection>().Single(t => t.IsBetweenSection && t.transform.position.z == Scenes.SectionLength);
-		rest.transform.Find("Ground").GetComponent<Collider>().enabled = false;
-		Play("wait 3");
+		Play("key LeftArrow", "wait 6");
 		Assert.Equal(GameEndStatus.Gap, RescueManager.PendingStatus);
 	}
 
@@ -148,6 +147,17 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void CameraTriggerMultipliesTheViewForItsDuration()
+	{
+		// Street 2's trigger widens the preset's 63 degrees by a fifth for a second.
+		StartRun();
+		Play("wait 7.25");
+		Assert.True(GameCamera.Current.AttachedCamera.fieldOfView > 68);
+		Play("wait 1.25");
+		Assert.True(GameCamera.Current.AttachedCamera.fieldOfView < 66);
+	}
+
+	[Fact]
 	public void CameraTakesThePresetOfTheSpeedLevel()
 	{
 		StartRun();
@@ -167,6 +177,22 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void RescueOfferOutlastsAVisitToTheQuickStore()
+	{
+		// All coins spent on power-ups: the resurrection takes the first crash, the rescue offer comes with the second.
+		StartRun("click ResurrectionCheckbox", "click InvincibleCheckbox", "click MagnetCheckbox");
+		Play("wait 18.5", "click RescueProceed");
+		Assert.Contains("QuickStoreCancel: CLOSE", Screen);
+		Play("click QuickStoreCancel", "wait 0.5");
+		Assert.True(RescueManager.IsOfferingRescue);
+		Assert.True(Commands.FindActive("RescueProceed").collider.enabled);
+		GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = "thejump.coins_small" });
+		Play("click RescueProceed", "wait 6");
+		Assert.Equal(9000, CurrencyManager.CurrentAmount);
+		Assert.Equal(GameState.Running, GameManager.State);
+	}
+
+	[Fact]
 	public void RescueForCoinsContinuesTheRun()
 	{
 		StartRun();
@@ -183,6 +209,9 @@ public class GameplayTests : SceneTest
 		StartRun("click ResurrectionCheckbox");
 		Play("wait 9");
 		Assert.True(PowerupManager.IsResurrecting);
+		// Street 2's checkpoint, with the distance ridden up to it.
+		Assert.Equal(2 * Scenes.SectionLength + 2, Z, 0);
+		Assert.InRange(PathFinder.Current.TotalDistance, Z - 5, Z);
 		Play("wait 6");
 		Assert.Equal(GameState.Running, GameManager.State);
 		Assert.NotEqual(Player.PlayerState.Dead, Player.Current.State);
@@ -193,11 +222,12 @@ public class GameplayTests : SceneTest
 	public void EnoughPowerCellsEarnAMedalThroughTheOutro()
 	{
 		StartRun();
-		Play("wait 4", "key RightArrow", "wait 9");
+		Play("wait 4", "key RightArrow", "wait 13");
 		Assert.Equal(Player.PlayerState.Autopilot, Player.Current.State);
 		Assert.Equal(10, PowerCellManager.PowerCellsCollected);
 		Play("wait 13");
 		Assert.Equal(MenuType.EndScreen, MenuManager.CurrentMenu.Type);
+		Assert.Equal("Track1Outro", MusicManager.Current.Music.clip.name);
 		Play("wait 5");
 		Assert.Equal(GameEndStatus.Silver, GameManager.LastGameStatus);
 		Assert.Equal(1, ScoreManager.Current.JumpBonus);
@@ -210,7 +240,7 @@ public class GameplayTests : SceneTest
 	{
 		StartRun();
 		PowerCellManager.Current.NormalThreshold = 20;
-		Play("key RightArrow", "wait 16");
+		Play("key RightArrow", "wait 20");
 		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.Equal(0, ScoreManager.Current.JumpBonus);
 		// The reset moves the vehicle out of the barrier trigger: the run is not ended and paid twice.
@@ -237,6 +267,8 @@ public class GameplayTests : SceneTest
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click TutorialButton", "wait 3", "click FirstRunProceed", "wait 10", "key LeftArrow", "wait 2");
 		Assert.True(PowerupManager.IsResurrecting);
+		// The practise section's checkpoint, before its power cells.
+		Assert.Equal(TrackBuilder.Current.CurrentGameSection.transform.position.z + 2, Z, 0);
 		Play("wait 2");
 		Assert.Contains("TutorialMessageLabel: TRY AGAIN", Screen);
 	}
@@ -290,6 +322,18 @@ public class GameplayTests : SceneTest
 		Assert.Equal(3, SpeedHandler.Current.CurrentSpeedLevelIndex);
 		Assert.Equal(2, ScoreManager.Current.MaxSpeedPadsComboCount);
 		Assert.Equal(3, ScoreManager.Current.TotalSpeedPadComboScore);
+	}
+
+	[Fact]
+	public void BoostFillsThePowerCellsAtTheStartAndInvincibilityRidesThroughTheObstacle()
+	{
+		StartRun("click BoostCheckbox", "click InvincibleCheckbox");
+		Play("wait 1");
+		Assert.Equal(20 + 5, PowerCellManager.PowerCellsCollected);
+		Play("swipe down", "click InvincibleButton", "wait 6");
+		Assert.True(Z > 2 * Scenes.SectionLength + 40);
+		Assert.False(RescueManager.IsOfferingRescue);
+		Assert.Equal(GameState.Running, GameManager.State);
 	}
 
 	[Fact]

@@ -41,6 +41,8 @@ public class MenuTests : SceneTest
 		Assert.Equal(MenuType.CharacterMusicChoice, Current);
 		Play("key Escape");
 		Assert.Equal(MenuType.Main, Current);
+		// The intro camera goes from the garage back to the main menu's loop.
+		Assert.True(GameObject.FindWithTag("IntroCam").animation["MenuCameraLoop"].enabled);
 		Play("key Escape");
 		Assert.Equal(MenuType.PopupQuitGame, Popup);
 		Play("key Escape");
@@ -125,6 +127,9 @@ public class MenuTests : SceneTest
 		Assert.Equal(MenuType.Comics, Current);
 		Assert.True(GameObject.Find("IntroClip").audio.isPlaying);
 		Assert.Equal(IntroEnabledState.Disabled, GameManager.Settings.IntroState);
+		// Back asks to quit; staying goes on with the comic.
+		Play("key Escape", "click QuitGameCancel");
+		Assert.Equal(MenuType.Comics, Current);
 		Play("click SkipIntro");
 		// The first start loads the sections: tips show until they are in.
 		Assert.Equal(MenuType.MenuLoader, Current);
@@ -167,7 +172,10 @@ public class MenuTests : SceneTest
 		Assert.Equal(MenuType.Pause, Current);
 		Assert.Equal(GameState.Paused, GameManager.State);
 		Assert.Contains("RestartButton: NEW GAME", Screen);
-		Play("slide PauseMusicVolume 0.2", "wait 0.5");
+		Play("key Escape");
+		Assert.Equal(MenuType.PopupQuitGame, Popup);
+		Play("click QuitGameCancel", "slide PauseMusicVolume 0.2", "wait 0.5");
+		Assert.Equal(MenuType.Pause, Current);
 		Assert.Equal(0.2f, Reloaded().MusicVolume);
 		Play("click ResumeButton");
 		Assert.Equal(MenuType.HUD, Current);
@@ -226,7 +234,7 @@ public class MenuTests : SceneTest
 		GameHUD hud = MenuManager.GetMenuByType<GameHUD>(MenuType.HUD);
 		Assert.Equal(hud.DisplayedRemaingDistance, hud.RemainingDistanceLabel.text);
 		Play("wait 8");
-		Assert.Contains("MessageLabel: 500m TO GO!", Screen);
+		Assert.Contains("MessageLabel: 1000m TO GO!", Screen);
 	}
 
 	[Fact]
@@ -241,7 +249,8 @@ public class MenuTests : SceneTest
 		Assert.DoesNotContain("IconGotCaughtLabel", Screen);
 		Assert.DoesNotContain("{", Screen);
 		Assert.Contains("FinalHeadings: ACHIEVEMENTS UNLOCKED: | + FIRST STEPS", Screen);
-		Play("click FinalMenuButton");
+		Play("key Escape");
+		Assert.Equal(MenuType.Main, Current);
 		Assert.True(Logged("ChartBoost: showing interstitial"));
 	}
 

@@ -22,6 +22,7 @@ public class SoundTests : SceneTest
 		Assert.Equal(0.5f, Source("UIAudioButton").volume, 3);
 		Assert.Equal(0.5f, SoundMixer.GetSoundEffectVolume("UISounds"), 3);
 		Assert.Equal(0.35f, SoundMixer.GetSoundEffectVolume("Engine"), 3);
+		Assert.Equal(0.5f, VehicleSounds.Current.LaneChange.volume, 3);
 	}
 
 	[Fact]
