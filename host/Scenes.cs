@@ -82,6 +82,9 @@ public static partial class Scenes
 		GameManager gameManager = Obj("GameManager", managers).AddComponent<GameManager>();
 		gameManager.LoadAsync = true;
 		gameManager.gameObject.AddComponent<ThreadedDataHandler>();
+		// The build's kind comes from GAME_BUILD ("release" or "ut"; unset: a development build).
+		gameManager.IsReleaseBuild = System.Environment.GetEnvironmentVariable("GAME_BUILD") == "release";
+		gameManager.IsUTBuild = System.Environment.GetEnvironmentVariable("GAME_BUILD") == "ut";
 
 		BuildSound(managers);
 		BuildEconomy(managers);

@@ -298,10 +298,17 @@ public class GameplayTests : SceneTest
 	[Fact]
 	public void RunLogLineIsSentInReleaseBuilds()
 	{
-		StartRun();
-		GameManager.Current.IsReleaseBuild = true;
-		Play("wait 12");
-		Assert.Contains(EngineHost.LogLines, l => l.StartsWith("ObstacleHit|" + GameManager.UniqueID + "|Street2|"));
+		System.Environment.SetEnvironmentVariable("GAME_BUILD", "release");
+		try
+		{
+			StartRun();
+			Play("wait 12");
+			Assert.Contains(EngineHost.LogLines, l => l.StartsWith("ObstacleHit|" + GameManager.UniqueID + "|Street2|"));
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("GAME_BUILD", null);
+		}
 	}
 
 	[Fact]
