@@ -20,6 +20,7 @@ public static class Wiring
 		"VehicleAnimation.CarShadowProjector", "MainMenu.ProMenuLabel",
 		"UIButtonMessageWithParam.Target", "PopupTrigger.Popup", "PlayAnimations.Target", "ScriptCallComponent.Target",
 		"AnchoredComponent.Top", "AnchoredComponent.Bottom",
+		"CameraChangeTrigger.VehicleParent", "CameraChangeTrigger.ParentAnimation",
 	};
 
 	/// <summary>Game components that stand in for art and may be created as placeholders.</summary>
