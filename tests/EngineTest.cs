@@ -33,6 +33,8 @@ public abstract class EngineTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataPath);
 		EngineHost.LogWriter = null;
 		EngineHost.Reset();
+		// Every test gets the same random sequence.
+		UnityEngine.Random.seed = 12345;
 		ResetGameStatics();
 	}
 

@@ -278,8 +278,9 @@ public class GameplayTests : SceneTest
 		StartRun();
 		Play("wait 8.4");
 		Assert.Equal(5, ScoreManager.Current.MaxPowerCellComboCount);
-		Play("key RightArrow", "wait 1");
+		Play("key RightArrow");
 		Assert.Equal(1, ScoreManager.Current.NearMissCount);
+		Assert.Contains("hud Text: NEAR MISS", Screen);
 	}
 
 	[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Random: a seedable System.Random, so runs repeat (fixed seed until set).
+// Stand-in for Unity's Random: a seedable System.Random, seeded anew at each start as Unity does (a test that wants a sequence sets seed).
 namespace UnityEngine
 {
 	/// <summary>
@@ -6,9 +6,8 @@ namespace UnityEngine
 	/// </summary>
 	public static class Random
 	{
-		const int DefaultSeed = 12345;
-		static int currentSeed = DefaultSeed;
-		static System.Random generator = new System.Random(DefaultSeed);
+		static int currentSeed = System.Guid.NewGuid().GetHashCode();
+		static System.Random generator = new System.Random(currentSeed);
 
 		/// <summary>Restarts the sequence from this seed.</summary>
 		public static int seed
@@ -59,10 +58,10 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Back to the default seed (an engine reset).</summary>
+		/// <summary>A new seed (an engine reset starts anew).</summary>
 		internal static void Reset()
 		{
-			seed = DefaultSeed;
+			seed = System.Guid.NewGuid().GetHashCode();
 		}
 	}
 }

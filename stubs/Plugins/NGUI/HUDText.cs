@@ -5,10 +5,13 @@ using UnityEngine;
 
 /// <summary>
 /// Shows each added text (a number shows with its sign, rounded) for stayDuration seconds of real
-/// time; entries lists the texts shown now, oldest first.
+/// time and then while it fades out; entries lists the texts shown now, oldest first.
 /// </summary>
 public class HUDText : MonoBehaviour
 {
+	/// <summary>Seconds a text stays on after its stay time while it moves up and fades out.</summary>
+	public const float FadeDuration = 1f;
+
 	/// <summary>One shown text.</summary>
 	public class Entry
 	{
@@ -34,7 +37,7 @@ public class HUDText : MonoBehaviour
 
 		Entry entry = new Entry();
 		entry.text = text;
-		entry.expires = Time.realtimeSinceStartup + stayDuration;
+		entry.expires = Time.realtimeSinceStartup + stayDuration + FadeDuration;
 		entries.Add(entry);
 	}
 
