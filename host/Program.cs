@@ -1,9 +1,12 @@
 // The host program: starts the game at its loader scene and plays it from typed commands.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -28,6 +31,7 @@ public static class Program
 	public static void Start(string level = null)
 	{
 		Commands.Finished = false;
+		Commands.OtherWorkers = Commands.BusyWorkers();
 		Scenes.Register();
 		if (level == null)
 		{
@@ -68,6 +72,7 @@ public static class Commands
 			return;
 		}
 		Console.WriteLine("> " + line);
+		OtherWorkers = Math.Min(OtherWorkers, BusyWorkers());
 		string[] words = line.Split(new[] { ' ' }, 2);
 		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
 		switch (words[0].ToLowerInvariant())
@@ -76,21 +81,32 @@ public static class Commands
 				EngineHost.Run(Number(rest));
 				return;
 			case "click":
+				// NGUI's raycast reaches only enabled colliders.
 				GameObject go = FindActive(rest);
-				if (go != null)
+				if (go != null && (go.collider == null || !go.collider.enabled))
+				{
+					Console.WriteLine(rest + " takes no touch: it has no enabled collider");
+				}
+				else if (go != null)
 				{
 					UICamera.Notify(go, "OnClick", null);
 				}
 				break;
 			case "key":
-				EngineHost.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), rest, true));
+				foreach (string key in rest.Split('+'))
+				{
+					EngineHost.PressKey((KeyCode) Enum.Parse(typeof(KeyCode), key, true));
+				}
 				break;
 			case "swipe":
 				Swipe(rest.ToLowerInvariant());
 				break;
 			case "tap":
+			case "hold":
 				string[] xy = rest.Split(' ');
-				EngineHost.Tap(new Vector2(Number(xy[0]), Number(xy[1])));
+				float held = xy.Length > 2 ? Number(xy[2]) : 0;
+				EngineHost.Tap(new Vector2(Number(xy[0]), Number(xy[1])), held);
+				EngineHost.Run(held);
 				break;
 			case "slide":
 				SetSlider(rest);
@@ -115,7 +131,8 @@ public static class Commands
 				Console.Write(Screen());
 				return;
 			case "quit":
-				// Closing the app: the scripts get OnApplicationQuit.
+				// Closing the app once the game's pending saves have landed: the scripts get OnApplicationQuit.
+				LandSaves();
 				Application.Quit();
 				quit = true;
 				return;
@@ -127,6 +144,34 @@ public static class Commands
 		{
 			EngineHost.Step();
 		}
+	}
+
+	/// <summary>The fewest worker threads seen busy since the game started, at its start and before each command (a test runner's): not the game's.</summary>
+	internal static int OtherWorkers;
+
+	/// <summary>
+	/// Gives the worker threads that encrypt saves real time to finish (5 s at most), then steps frames
+	/// until ThreadedDataHandler has written every save they handed it.
+	/// </summary>
+	static void LandSaves()
+	{
+		for (int i = 0; i < 500 && BusyWorkers() > OtherWorkers; i++)
+		{
+			Thread.Sleep(10);
+		}
+		PropertyInfo queue = typeof(ThreadedDataHandler).GetProperty("SaveQueue", BindingFlags.NonPublic | BindingFlags.Static);
+		for (int i = 0; i < 100 && !EngineHost.QuitRequested && ((ICollection) queue.GetValue(null, null) ?? new object[0]).Count > 0; i++)
+		{
+			EngineHost.Step();
+		}
+	}
+
+	internal static int BusyWorkers()
+	{
+		int free, max, io;
+		ThreadPool.GetAvailableThreads(out free, out io);
+		ThreadPool.GetMaxThreads(out max, out io);
+		return max - free;
 	}
 
 	static float Number(string text)
@@ -158,34 +203,43 @@ public static class Commands
 		return found;
 	}
 
-	/// <summary>A swipe across the middle of the screen, over a third of its size, in a few frames.</summary>
-	static void Swipe(string direction)
+	/// <summary>A swipe across the middle of the screen in a few frames: over a third of its smaller side, or the given share of its width or height.</summary>
+	static void Swipe(string rest)
 	{
-		Vector2 center = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
-		float length = Mathf.Min(UnityEngine.Screen.width, UnityEngine.Screen.height) / 3f;
+		string[] words = rest.Split(' ');
+		Vector2 size = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
+		float third = Mathf.Min(UnityEngine.Screen.width, UnityEngine.Screen.height) / 3f;
+		Vector2 length = words.Length > 1 ? size * Number(words[1]) : new Vector2(third, third);
 		Vector2 delta;
-		switch (direction)
+		switch (words[0])
 		{
-			case "left": delta = new Vector2(-length, 0); break;
-			case "right": delta = new Vector2(length, 0); break;
-			case "up": delta = new Vector2(0, length); break;
-			case "down": delta = new Vector2(0, -length); break;
+			case "left": delta = new Vector2(-length.x, 0); break;
+			case "right": delta = new Vector2(length.x, 0); break;
+			case "up": delta = new Vector2(0, length.y); break;
+			case "down": delta = new Vector2(0, -length.y); break;
 			default: Console.WriteLine("Swipe left, right, up or down"); return;
 		}
-		EngineHost.Swipe(center - delta * 0.5f, center + delta * 0.5f, 4);
+		EngineHost.Swipe((size - delta) * 0.5f, (size + delta) * 0.5f, 4);
 	}
 
+	/// <summary>An NGUI slider by its object's name (value 0..1), else an OnGUI slider by the label drawn before it (a value in its range).</summary>
 	static void SetSlider(string rest)
 	{
 		int space = rest.LastIndexOf(' ');
-		GameObject go = space > 0 ? FindActive(rest.Substring(0, space)) : null;
-		UISlider slider = go != null ? go.GetComponent<UISlider>() : null;
-		if (slider == null)
+		string name = rest.Substring(0, Math.Max(space, 0));
+		UISlider slider = Object.FindObjectsOfType(typeof(UISlider)).Cast<UISlider>().FirstOrDefault(s => s.name == name && s.gameObject.activeInHierarchy);
+		if (slider != null)
+		{
+			slider.sliderValue = Number(rest.Substring(space + 1));
+		}
+		else if (space > 0 && EngineHost.GuiTexts.Contains(name))
+		{
+			EngineHost.SetGuiSlider(name, Number(rest.Substring(space + 1)));
+		}
+		else
 		{
 			Console.WriteLine("No slider: " + rest);
-			return;
 		}
-		slider.sliderValue = Number(rest.Substring(space + 1));
 	}
 
 	static void SetText(string rest)

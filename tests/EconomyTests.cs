@@ -57,6 +57,18 @@ public class EconomyTests : SceneTest
 		Assert.Equal((15000 + earned).ToString(), Label("FinalBalance"));
 	}
 
+	[Fact]
+	public void QuitRightAfterAPurchaseKeepsTheBalance()
+	{
+		Play(ToPowerups);
+		Play("click MagnetCheckbox", "click StartButton", "wait 1", "click SkipIntro");
+		StepUntil(() => CurrencyManager.CurrentAmount == 12500);
+		Play("quit");
+		OnlineTests.Restart();
+		Play("wait 7");
+		Assert.Equal("12500", Label("MainMenuBalance"));
+	}
+
 	/// <summary>The old "TotalCoins" balance replaces a missing or a saved one and is then deleted; an implausible one gives the start amount.</summary>
 	[Theory]
 	[InlineData(false, 5000, 5000)]
@@ -146,7 +158,8 @@ public class EconomyTests : SceneTest
 		Assert.Equal(ScoreoidManager.Player.BestScore.ToString(), Label("BestScoreSolo"));
 		Assert.Equal("LOADING DATA...", Label("GlobalNames"));
 		Assert.Equal("", Label("UserRankingGlobal"));
-		Assert.False(Commands.FindActive("SendMailButton").collider.enabled);
+		Play("click SendMailButton");
+		Assert.False(Logged("subject Leaderboard"));
 	}
 
 	[Fact]

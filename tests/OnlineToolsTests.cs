@@ -45,8 +45,8 @@ public class OnlineToolsTests : EngineTest, IDisposable
 		Assert.Contains("[Delete player]", EngineHost.GuiTexts);
 		Assert.True(ScoreoidManager.HasPlayer);
 
-		Play("gui Conf", "wait 1", "gui Conf", "wait 1");
-		Assert.True(File.Exists(Path.Combine(DataPath, "SpeedSettings.xml")));
+		Play("gui Conf", "wait 1", "slide Speed 20", "gui Conf", "wait 1");
+		Assert.Contains("<Speed>20</Speed>", File.ReadAllText(Path.Combine(DataPath, "SpeedSettings.xml")));
 
 		StepUntil(() => PlayerPrefs.HasKey("LocalPlayer"));
 		Play("gui Delete player");

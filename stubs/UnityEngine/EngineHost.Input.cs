@@ -37,10 +37,14 @@ namespace UnityEngine
 			Input.TouchFrames.Enqueue(new Touch[] { touch });
 		}
 
-		/// <summary>Queues a tap: the finger goes down and up at a position in two frames.</summary>
-		public static void Tap(Vector2 position)
+		/// <summary>Queues a tap: the finger goes down at a position, stays still there for the given seconds (a hold) and lifts.</summary>
+		public static void Tap(Vector2 position, float seconds = 0)
 		{
 			TouchScreen(TouchPhase.Began, position);
+			for (int i = 0; i * FrameStep < seconds; i++)
+			{
+				TouchScreen(TouchPhase.Stationary, position);
+			}
 			TouchScreen(TouchPhase.Ended, position);
 		}
 
@@ -68,6 +72,12 @@ namespace UnityEngine
 		public static void PressGuiButton(string text)
 		{
 			GUI.Pressed.Add(text);
+		}
+
+		/// <summary>In the next frame, the OnGUI slider drawn after this label takes the value.</summary>
+		public static void SetGuiSlider(string label, float value)
+		{
+			GUI.SliderValues[label] = value;
 		}
 
 		static partial void PhysicsStep()

@@ -12,6 +12,9 @@ namespace UnityEngine
 	{
 		/// <summary>Texts pressed by the host for the coming frame.</summary>
 		internal static List<string> Pressed = new List<string>();
+
+		/// <summary>Values set by the host for the coming frame, by the label shown before the slider.</summary>
+		internal static Dictionary<string, float> SliderValues = new Dictionary<string, float>();
 		internal static List<string> LastFrameTexts = new List<string>();
 		static List<string> FrameTexts = new List<string>();
 		static GUISkin _skin;
@@ -75,17 +78,27 @@ namespace UnityEngine
 			return enabled && Pressed.Remove(text) ? !value : value;
 		}
 
-		/// <summary>End of frame: this frame's texts become EngineHost.GuiTexts; unused presses lapse.</summary>
+		/// <summary>A slider takes the value that the host set for the text shown just before it (its label).</summary>
+		internal static float Slide(float value)
+		{
+			string label = FrameTexts.Count > 0 ? FrameTexts[FrameTexts.Count - 1] : string.Empty;
+			float set;
+			return enabled && SliderValues.TryGetValue(label, out set) && SliderValues.Remove(label) ? set : value;
+		}
+
+		/// <summary>End of frame: this frame's texts become EngineHost.GuiTexts; unused presses and slider values lapse.</summary>
 		internal static void EndFrame()
 		{
 			LastFrameTexts = FrameTexts;
 			FrameTexts = new List<string>();
 			Pressed.Clear();
+			SliderValues.Clear();
 		}
 
 		internal static void Reset()
 		{
 			Pressed.Clear();
+			SliderValues.Clear();
 			LastFrameTexts = new List<string>();
 			FrameTexts = new List<string>();
 			_skin = null;

@@ -26,9 +26,10 @@ namespace UnityEngine
 			return GUI.Toggle(value, text);
 		}
 
-		/// <summary>Returns the value, kept within the slider's range.</summary>
+		/// <summary>Returns the value (or the one the host set for this slider's label), kept within the slider's range.</summary>
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
 		{
+			value = GUI.Slide(value);
 			return Math.Max(Math.Min(leftValue, rightValue), Math.Min(Math.Max(leftValue, rightValue), value));
 		}
 
