@@ -208,13 +208,13 @@ public static partial class Scenes
 		pause.SFXVolumeSlider = Slider(p, "PauseEffectsVolume", 1);
 		pause.SwipeSensitivitySlider = Slider(p, "PauseSwipeSensitivity", 0.5f);
 		Button(p, "ResumeButton", "RESUME", mm.transform.Find("HUD").gameObject, "Resume").AddComponent<UIMenuMessage>().TargetMenu = MenuType.HUD;
-		GameObject restart = Button(p, "RestartButton", "NEW GAME", p, "LeaveGame");
+		// NEW GAME and MAIN MENU ask first; on YES the pause screen ends the run.
+		PopupBase leave = Popup<PopupBase>(mm, MenuType.None, "PopupLeaveGame", "LEAVE THIS RUN?", "YES", "NO");
+		leave.CallsOnProceed = new[] { new ScriptCallComponent { Target = p, Method = "LeaveGame" } };
+		UIMenuMessage restart = MenuButton(p, "RestartButton", "NEW GAME", MenuType.Powerups);
 		pause.RestartLabel = restart.GetComponentInChildren<UILabel>();
-		UIMenuMessage restartMessage = restart.AddComponent<UIMenuMessage>();
-		restartMessage.TargetMenu = MenuType.Powerups;
-		// In the tutorial the button reads RESTART and starts the tutorial run again.
-		restartMessage.TargetMenuInTutorial = MenuType.HUD;
-		Button(p, "LeaveButton", "MAIN MENU", p, "LeaveGame").AddComponent<UIMenuMessage>().TargetMenu = MenuType.Main;
+		restart.Popup = leave;
+		MenuButton(p, "LeaveButton", "MAIN MENU", MenuType.Main).Popup = leave;
 
 		FinalScreen final = Menu<FinalScreen>(mm, "Final", MenuType.Final, 1, "GAME OVER");
 		GameObject f = final.gameObject;
@@ -516,9 +516,14 @@ public static partial class Scenes
 		name.PopupText = Obj("DisplayNameInput", name.gameObject).AddComponent<UIInput>();
 		Box(name.PopupText.gameObject, Vector3.zero, new Vector3(200, 40, 1), false);
 		PopupBase exit = Popup<PopupBase>(mm, MenuType.PopupExitTutorial, "EXIT THE TUTORIAL?", "YES", "NO");
+		// Pausing a tutorial run shows this pop-up, not the pause screen: its RESTART closes it and starts the tutorial run again.
+		UIMenuMessage restartTutorial = Button(exit.gameObject, "ExitTutorialRestart", "RESTART", exit.gameObject, "Hide").AddComponent<UIMenuMessage>();
+		restartTutorial.TargetMenu = restartTutorial.TargetMenuInTutorial = MenuType.HUD;
 		exit.SupportsBack = false;
 		Popup<PopupBase>(mm, MenuType.PopupFirstRun, "SWIPE LEFT AND RIGHT TO CHANGE LANES, UP TO JUMP", "GOT IT", null).SupportsBack = false;
-		Popup<PopupBase>(mm, MenuType.PopupHelp, "NEED HELP? TRY THE TUTORIAL", "OK", null);
+		// While the tutorial is on, PLAY first points to it.
+		PopupBase help = Popup<PopupBase>(mm, MenuType.PopupHelp, "NEED HELP? TRY THE TUTORIAL", "OK", null);
+		mm.transform.Find("MainMenu/PlayButton").GetComponent<UIMenuMessage>().PopupInTutorial = help;
 		Popup<PopupBase>(mm, MenuType.PopupNotEnoughCoins, "NOT ENOUGH COINS", "STORE", "CANCEL").GetComponentInChildren<PopupButton>().TargetMenu = MenuType.Store;
 		PopupBase info = Popup<PopupBase>(mm, MenuType.PopupPowerupInfo, "POWERUPS HELP YOU ESCAPE. SELECT UP TO 3", "OK", null);
 		// The power-up screen's help button opens it again.

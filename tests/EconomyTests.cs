@@ -11,7 +11,7 @@ using Xunit;
 /// </summary>
 public class EconomyTests : SceneTest
 {
-	static readonly string[] ToPowerups = { "wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext" };
+	static readonly string[] ToPowerups = { "wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext" };
 
 	/// <summary>Starts the run, skips the intro, steers clear of the obstacle and rides to the end of the short track.</summary>
 	static readonly string[] RideToEnd = { "click StartButton", "wait 1", "click SkipIntro", "wait 4", "key RightArrow", "wait 35" };
@@ -24,7 +24,7 @@ public class EconomyTests : SceneTest
 	/// <summary>Approves the leaderboards, rides one run to the end with the online stand-in, and opens the Stats screen.</summary>
 	static void RunOnlineThenOpenStats()
 	{
-		Play("wait 7", "click ApproveConditionsProceed", "wait 3", "click PlayButton", "click CharacterNext");
+		Play("wait 7", "click ApproveConditionsProceed", "wait 3", "click PlayButton", "click HelpProceed", "click CharacterNext");
 		Play(RideToEnd);
 		Play("click FinalMenuButton", "wait 2", "click LeaderboardsButton", "wait 3");
 	}
@@ -103,7 +103,7 @@ public class EconomyTests : SceneTest
 		Assert.Contains("ACHIEVEMENTS UNLOCKED: | + FIRST STEPS | + COLLECTOR", Commands.Screen());
 		Assert.True(StoreTests.SavedShows<AchievementSettings>(s => string.Join(" ", s.Achievements.ConvertAll(a => a.IsCompleted)) == "True True False"));
 
-		Play("click FinalMenuButton", "click PlayButton", "click CharacterNext");
+		Play("click FinalMenuButton", "click PlayButton", "click HelpProceed", "click CharacterNext");
 		Play(RideToEnd);
 		Assert.DoesNotContain("ACHIEVEMENTS UNLOCKED", Commands.Screen());
 		Assert.Empty(AchievementManager.CompletedLastGame);

@@ -11,7 +11,7 @@ public class GameplayTests : SceneTest
 	/// <summary>From the loader to the moment input is on; the vehicle is near z 38 on Street1, lane 2.</summary>
 	static void StartRun(params string[] powerupClicks)
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext");
 		Play(powerupClicks);
 		Play("click StartButton", "wait 1", "click SkipIntro", "wait 4");
 	}
@@ -41,7 +41,7 @@ public class GameplayTests : SceneTest
 		// Random chosen in the developer overlay; the overlay's Re-generate ends the run for the next one.
 		StartRun();
 		Play("key C", "gui Conf", "gui Random", "gui Re-generate", "key C", "wait 3", "click FinalMenuButton", "wait 2",
-			"click PlayButton", "click CharacterNext", "click StartButton", "wait 5");
+			"click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 5");
 		Assert.Equal(TrackBuilder.TrackGenerationMode.Random, TrackBuilder.Current.Mode);
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
 		Assert.Equal(400, GameObject.Find("End").transform.position.z, 3);
@@ -120,7 +120,7 @@ public class GameplayTests : SceneTest
 	public void SecondRunStartsClean()
 	{
 		StartRun();
-		Play("wait 20", "click FinalMenuButton", "wait 2", "click PlayButton", "click CharacterNext", "click StartButton", "wait 1");
+		Play("wait 20", "click FinalMenuButton", "wait 2", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 1");
 		Assert.Equal(GameState.Running, GameManager.State);
 		Assert.Equal(MenuType.HUD, MenuManager.CurrentMenu.Type);
 		Assert.InRange(Z, 1, 30);
@@ -137,7 +137,7 @@ public class GameplayTests : SceneTest
 	public void RestartFromThePrototypeOverlayAfterARunPlays()
 	{
 		StartRun();
-		Play("key C", "wait 1", "gui Restart", "wait 7", "click PlayButton", "click CharacterNext", "click StartButton", "wait 9");
+		Play("key C", "wait 1", "gui Restart", "wait 7", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 9");
 		Assert.Equal(3, PathFinder.Current.CurrentLaneCount);
 		Assert.True(Z > 30);
 	}
@@ -206,7 +206,7 @@ public class GameplayTests : SceneTest
 	public void PoliceCarOfARunLeftEarlyDoesNotChaseTheNext()
 	{
 		StartRun();
-		Play("click PauseButton", "click LeaveButton", "click PlayButton", "click CharacterNext", "click StartButton", "wait 7");
+		Play("click PauseButton", "click LeaveButton", "click LeaveGameProceed", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 7");
 		// Left 4 s in, before the car tracks: in the next run it keeps its gap behind the vehicle.
 		Assert.True(Vector3.Distance(PoliceCar.Current.transform.position, VehicleAnimation.Current.transform.position) > 0.5f);
 	}
@@ -407,7 +407,7 @@ public class GameplayTests : SceneTest
 	[InlineData(40, DevicePerformance.Low)]
 	public void FirstRunMeasuresThePerformance(float threshold, DevicePerformance expected)
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext");
 		((PerformanceManager)Object.FindObjectOfType(typeof(PerformanceManager))).Threshold = threshold;
 		Play("click StartButton", "wait 1", "click SkipIntro", "wait 6");
 		Assert.Equal(expected, GameManager.Settings.Performance);

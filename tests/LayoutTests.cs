@@ -41,7 +41,7 @@ public class LayoutTests : EngineTest
 		// The HUD's slide-out animation would leave its pause button anchor moved: the next game puts it back.
 		UIAnchor pause = UI("MenuManager/HUD/PauseButton").GetComponent<UIAnchor>();
 		pause.relativeOffset = new Vector2(0.42f, 1);
-		Play("click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton", "wait 1");
+		Play("click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 1");
 		Assert.Equal(480f, UI("MenuManager/Comics/ComicPages").localPosition.y);
 		Assert.Equal(1600f, UI("MenuManager/Comics/ComicPages/ComicCaptionBar").localScale.x, 3);
 		Assert.Equal(1440, UI("MenuManager/Comics/ComicPages/ComicPage1").GetComponent<UILabel>().lineWidth);
@@ -64,7 +64,7 @@ public class LayoutTests : EngineTest
 	public void VisualHelpersChangeTheirPlaceholdersOnceSeen()
 	{
 		StartOn(null);
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton", "wait 1", "click SkipIntro");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 1", "click SkipIntro");
 		StepUntil(() => GameObject.Find("Building") != null);
 		Transform building = GameObject.Find("Building").transform;
 		EngineHost.Step();

@@ -22,7 +22,7 @@ public class MenuRulesTests : SceneTest
 		Assert.Equal(MenuType.None, Popup);
 		Assert.Equal("False", PlayerPrefs.GetString("HasApprovedConditions"));
 
-		Play("key Escape", "click PlayButton", "click CharacterNext", "wait 2.5", "click PowerupInfoProceed", "click PowerupsHelp");
+		Play("key Escape", "click PlayButton", "click HelpProceed", "click CharacterNext", "wait 2.5", "click PowerupInfoProceed", "click PowerupsHelp");
 		Assert.Equal(MenuType.PopupPowerupInfo, Popup);
 		Play("click PowerupInfoProceed");
 		Assert.Equal(MenuType.None, Popup);
@@ -32,7 +32,7 @@ public class MenuRulesTests : SceneTest
 	[Fact]
 	public void LoadingMenuRotatesUppercasedTipsUntilLoadedThenSaysGo()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton");
 		// Typed without the base's wait for the sections, so the tips are seen while they load.
 		Commands.Execute("click SkipIntro");
 		LoadingMenu loading = MenuManager.GetMenuByType<LoadingMenu>(MenuType.MenuLoader);

@@ -35,7 +35,11 @@ public class MenuTests : SceneTest
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click OptionsButton", "key Escape");
 		Assert.Equal(MenuType.Main, Current);
-		Play("click PlayButton", "click CharacterNext");
+		// While the tutorial is on, PLAY first points to it.
+		Play("click PlayButton");
+		Assert.Equal(MenuType.PopupHelp, Popup);
+		Assert.Equal(MenuType.Main, Current);
+		Play("click HelpProceed", "click CharacterNext");
 		Assert.Equal(MenuType.Powerups, Current);
 		Play("key Escape");
 		Assert.Equal(MenuType.CharacterMusicChoice, Current);
@@ -86,6 +90,12 @@ public class MenuTests : SceneTest
 		Assert.Equal(MenuType.Stats, Current);
 		Play("key Escape", "click TutorialButton");
 		Assert.True(TutorialManager.IsActive);
+		// Paused, the tutorial run offers to restart: it starts again from the beginning.
+		Play("wait 6.2", "click FirstRunProceed", "wait 8", "click PauseButton", "click ExitTutorialRestart", "wait 2");
+		Assert.Equal(MenuType.None, Popup);
+		Assert.True(TutorialManager.IsActive);
+		Assert.Equal(GameState.Running, GameManager.State);
+		Assert.InRange(PathFinder.Current.transform.position.z, 1, 30);
 	}
 
 	[Fact]
@@ -116,7 +126,7 @@ public class MenuTests : SceneTest
 
 	static void ToPowerups()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext");
 	}
 
 	[Fact]
@@ -144,7 +154,7 @@ public class MenuTests : SceneTest
 		Assert.Equal(MenuType.HUD, Current);
 		Assert.Equal(GameState.Running, GameManager.State);
 		// A second start has no intro and finds the sections loaded: the run starts within a second.
-		Play("key Escape", "click LeaveButton", "wait 2", "click PlayButton", "click CharacterNext", "click StartButton");
+		Play("key Escape", "click LeaveButton", "click LeaveGameProceed", "wait 2", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton");
 		Assert.Equal(MenuType.MenuLoader, Current);
 		Assert.Contains("FullyLoadedPanelLabel: READY", Screen);
 		Assert.DoesNotContain("LOADING", Screen);
@@ -158,7 +168,7 @@ public class MenuTests : SceneTest
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click OptionsButton", "click IntroToggle", "wait 1", "click IntroToggle", "wait 1");
 		Assert.Equal(IntroEnabledState.ManualOn, GameManager.Settings.IntroState);
-		Play("key Escape", "wait 1", "click PlayButton", "click CharacterNext", "click StartButton");
+		Play("key Escape", "wait 1", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton");
 		Assert.Equal(MenuType.Comics, Current);
 		Assert.True(GameObject.Find("IntroClip").audio.isPlaying);
 		Assert.Equal(IntroEnabledState.ManualOn, GameManager.Settings.IntroState);
@@ -184,7 +194,11 @@ public class MenuTests : SceneTest
 		Play("wait 3");
 		Assert.Equal(GameState.Running, GameManager.State);
 		Assert.Equal(1f, Time.timeScale);
-		Play("key Escape", "click LeaveButton", "wait 2");
+		// Leaving asks first: NO stays paused.
+		Play("key Escape", "click LeaveButton", "click LeaveGameCancel");
+		Assert.Equal(MenuType.Pause, Current);
+		Assert.Equal(GameState.Paused, GameManager.State);
+		Play("click LeaveButton", "click LeaveGameProceed", "wait 2");
 		Assert.Equal(MenuType.Main, Current);
 		Assert.Equal(GameEndStatus.Quit, GameManager.LastGameStatus);
 	}
@@ -192,7 +206,7 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void CharacterAndMusicChoiceSetTheDriverAndTrack()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click FemaleCheckbox", "click Track2Checkbox", "click CharacterNext");
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click FemaleCheckbox", "click Track2Checkbox", "click CharacterNext");
 		Assert.Equal(PlayerSex.Female, GameManager.CurrentSex);
 		Assert.Equal("Track2", MusicManager.LastMusicTrack.name);
 	}

@@ -7,7 +7,7 @@ public class OnlineSharingTests : SceneTest
 {
 	static void PlayToEndScreen()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton",
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton",
 			"wait 1", "click SkipIntro", "wait 36");
 		Assert.Equal(MenuType.Final, MenuManager.CurrentMenu.Type);
 	}

@@ -75,7 +75,7 @@ public class OnlineTests : SceneTest, IDisposable
 	public void RunScoreIsSentAndShownOnTheFourBoardsWithTheRank()
 	{
 		Approve();
-		Play("click PlayButton", "click CharacterNext", "click StartButton", "wait 1", "click SkipIntro", "wait 36",
+		Play("click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton", "wait 1", "click SkipIntro", "wait 36",
 			"click FinalMenuButton", "wait 1", "click LeaderboardsButton", "wait 2");
 		Assert.True(server.Served("api/createScore"));
 		string best = string.Format("[FFD800]{0}[-]", ScoreoidManager.Player.BestScore);

@@ -11,7 +11,7 @@ public class SoundTests : SceneTest
 
 	static void StartRun()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click Track2Checkbox", "click CharacterNext",
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click Track2Checkbox", "click CharacterNext",
 			"click StartButton", "click SkipIntro", "wait 4");
 	}
 
@@ -28,7 +28,7 @@ public class SoundTests : SceneTest
 	[Fact]
 	public void ChosenTrackPlaysInTheRunPausesAndDropsPitchIntoSlowMotion()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click Track2Checkbox", "click CharacterNext",
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click Track2Checkbox", "click CharacterNext",
 			"click MagnetCheckbox", "click StartButton", "click SkipIntro", "wait 4");
 		AudioSource music = Source("Music");
 		Assert.Equal("Track2", music.clip.name);
@@ -71,11 +71,11 @@ public class SoundTests : SceneTest
 		Play("wait 7", "click ApproveConditionsCancel", "wait 2");
 		Assert.False(Source("UIAudioButton").isPlaying);
 		Assert.False(Source("UIAudioMenu").isPlaying);
-		UICamera.Notify(Commands.FindActive("PlayButton"), "OnClick", null);
+		UICamera.Notify(Commands.FindActive("AboutButton"), "OnClick", null);
 		EngineHost.Step();
 		Assert.True(Source("UIAudioButton").isPlaying);
 		Assert.True(Source("UIAudioMenu").isPlaying);
-		Play("wait 2", "click FemaleCheckbox");
+		Play("wait 2", "click MusicTab");
 		Assert.True(Source("UIAudioButton").isPlaying);
 	}
 }

@@ -13,7 +13,7 @@ public class StartTests : SceneTest
 	[Fact]
 	public void RunStartsRidesChangesLaneAndEndsOnFinalScreen()
 	{
-		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click CharacterNext", "click StartButton",
+		Play("wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton",
 			"wait 1", "click SkipIntro", "wait 4");
 		Assert.Equal(GameState.Running, GameManager.State);
 		int lane = PathFinder.Current.CurrentLaneIndex;
