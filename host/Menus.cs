@@ -333,6 +333,8 @@ public static partial class Scenes
 		ui.Fade = Obj("TutorialFade", tutorial);
 		ui.Fade.AddComponent<UISprite>();
 		ui.Fade.AddComponent<WidgetAlpha>();
+		// The black screen stays off until the tutorial's end fades it in.
+		ui.Fade.active = false;
 		ui.Overlays = new TutorialUI.TutorialOverlayComponent[0];
 	}
 
