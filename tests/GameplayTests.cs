@@ -273,9 +273,10 @@ public class GameplayTests : SceneTest
 	[Fact]
 	public void TooFewPowerCellsFailAtTheBarrier()
 	{
+		// Street1's five cells only: past Street2's cells, the left lane leads round its obstacle.
 		StartRun();
-		PowerCellManager.Current.NormalThreshold = 20;
-		Play("key RightArrow", "wait 20");
+		Play("wait 8.1", "key LeftArrow", "wait 20");
+		Assert.Equal(5, PowerCellManager.PowerCellsCollected);
 		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.Equal(0, ScoreManager.Current.JumpBonus);
 		// The reset moves the vehicle out of the barrier trigger: the run is not ended and paid twice.
