@@ -385,7 +385,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
                 return;
             }
 
-            if (TrackQueue.Peek() != CurrentGameSection)
+            if (TrackQueue.Count == 0 || TrackQueue.Peek() != CurrentGameSection)
             {
                 CurrentGameSection.Hide();
             }
@@ -416,7 +416,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
                         PlaceRestSection(CurrentGameSection);
                     }
                 }
-                else if (!enteredSection.IsBetweenSection)
+                else if (!enteredSection.IsBetweenSection && TrackQueue.Count > 0)
                 {
                     PlaceRestSection(CurrentGameSection);
                     PlaceNextGameSection();

@@ -47,6 +47,9 @@ public class GameplayTests : SceneTest
 		Assert.Equal(400, GameObject.Find("End").transform.position.z, 3);
 		Play("wait 7");
 		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		// Round the obstacle to the End: the course runs out of sections to place without an error.
+		Play("key RightArrow", "wait 20");
+		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.False(Logged("Exception"));
 	}
 
