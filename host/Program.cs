@@ -170,19 +170,22 @@ public static class Commands
 	internal static int OtherWorkers;
 
 	/// <summary>
-	/// Gives the worker threads that encrypt saves real time to finish (5 s at most), then steps frames
-	/// until ThreadedDataHandler has written every save they handed it.
+	/// Gives the worker threads that encrypt saves real time (5 s at most), stepping frames while
+	/// ThreadedDataHandler holds a save they handed it, until neither has had work for 0.2 s (a save
+	/// handed to the pool may not have started yet).
 	/// </summary>
 	static void LandSaves()
 	{
-		for (int i = 0; i < 500 && BusyWorkers() > OtherWorkers; i++)
+		PropertyInfo queue = typeof(ThreadedDataHandler).GetProperty("SaveQueue", BindingFlags.NonPublic | BindingFlags.Static);
+		for (int i = 0, quiet = 0; i < 500 && quiet < 20 && !EngineHost.QuitRequested; i++)
 		{
 			Thread.Sleep(10);
-		}
-		PropertyInfo queue = typeof(ThreadedDataHandler).GetProperty("SaveQueue", BindingFlags.NonPublic | BindingFlags.Static);
-		for (int i = 0; i < 100 && !EngineHost.QuitRequested && ((ICollection) queue.GetValue(null, null) ?? new object[0]).Count > 0; i++)
-		{
-			EngineHost.Step();
+			bool saving = ((ICollection) queue.GetValue(null, null) ?? new object[0]).Count > 0;
+			if (saving)
+			{
+				EngineHost.Step();
+			}
+			quiet = saving || BusyWorkers() > OtherWorkers ? 0 : quiet + 1;
 		}
 	}
 
