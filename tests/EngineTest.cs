@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
@@ -38,10 +39,10 @@ public abstract class EngineTest : IDisposable
 		ResetGameStatics();
 	}
 
-	/// <summary>The game keeps much of its state in statics: each test starts them as a new process would.</summary>
+	/// <summary>The game and its plug-ins (their events too) keep much of their state in statics: each test starts them as a new process would.</summary>
 	internal static void ResetGameStatics()
 	{
-		foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+		foreach (Type type in typeof(GameManager).Assembly.GetTypes().Concat(typeof(GoogleIABManager).Assembly.GetTypes()))
 		{
 			if (type.ContainsGenericParameters)
 				continue;
