@@ -88,8 +88,9 @@ public static partial class Scenes
 		gameManager.LoadAsync = true;
 		gameManager.gameObject.AddComponent<ThreadedDataHandler>();
 		// The build's kind comes from GAME_BUILD ("release" or "ut"; unset: a development build).
-		gameManager.IsReleaseBuild = System.Environment.GetEnvironmentVariable("GAME_BUILD") == "release";
-		gameManager.IsUTBuild = System.Environment.GetEnvironmentVariable("GAME_BUILD") == "ut";
+		string build = System.Environment.GetEnvironmentVariable("GAME_BUILD");
+		gameManager.IsReleaseBuild = build == "release";
+		gameManager.IsUTBuild = build == "ut";
 
 		BuildSound(managers);
 		BuildEconomy(managers);
