@@ -6,7 +6,7 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// The developers' copy of the game scene with their test and authoring scripts: the log, batching, jump,
-	/// DPI and tooltip tests, the prefs wiper, the swipe calibrator over the game's swipe detector, a stretch
+	/// DPI and tooltip tests, the demo progress bar, the prefs wiper, the swipe calibrator over the game's swipe detector, a stretch
 	/// of track to bend and a streamed sound. Keys, OnGUI buttons, hovers and NGUI buttons drive them.
 	/// </summary>
 	public static void BuildDeveloperTools()
@@ -41,6 +41,10 @@ public static partial class Scenes
 		UILabel tooltip = Label(ui, "Tooltip", "");
 		tooltip.enabled = false;
 		tooltip.gameObject.AddComponent<UITooltip>().text = tooltip;
+		// The developers' demo bar: it empties over twenty seconds under a label of the seconds.
+		GameObject demoBar = Obj("DemoProgressBar", ui);
+		demoBar.AddComponent<UIFilledSprite>();
+		demoBar.AddComponent<ProgressBar>().label = Label(demoBar, "DemoProgressBarLabel", "");
 
 		GameObject warning = Obj("StreamedSound", null);
 		warning.AddComponent<AudioSource>();

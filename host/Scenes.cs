@@ -56,8 +56,6 @@ public static partial class Scenes
 		root.AddComponent<UIRoot>();
 		UIFilledSprite bar = Obj("ProgressBar", root).AddComponent<UIFilledSprite>();
 		bar.fillAmount = 0;
-		// The game's progress bar component, with its label of seconds.
-		bar.gameObject.AddComponent<ProgressBar>().label = Label(bar.gameObject, "ProgressBarLabel", "");
 		Obj("Lumos", null).AddComponent<Lumos>();
 		Loader loader = root.AddComponent<Loader>();
 		loader.ProgressBar = bar;

@@ -20,11 +20,11 @@ public class BootTests : EngineTest
 		Assert.True(loader.FirstPanel.enabled);
 		Assert.DoesNotContain(loader.RotationPanels, panel => panel.enabled);
 
+		// Without a saved load time the bar waits for the level load, started a second in, and fills from it.
 		Commands.Execute("wait 0.5");
-		// The bar's own component shows the seconds, rounded, on its label.
-		Assert.Contains("ProgressBarLabel: 0001", Commands.Screen());
+		Assert.Equal(0, loader.ProgressBar.fillAmount);
 		Commands.Execute("wait 0.7");
-		Assert.InRange(loader.ProgressBar.fillAmount, 0.01f, 0.98f);
+		Assert.InRange(loader.ProgressBar.fillAmount, 0.01f, 0.5f);
 		Commands.Execute("wait 6");
 		Assert.False(loader);
 		Assert.InRange(PlayerPrefs.GetFloat("LastLoadTime"), 0.5f, 7f);

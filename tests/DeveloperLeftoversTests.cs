@@ -33,6 +33,8 @@ public class DeveloperLeftoversTests : EngineTest
 		Assert.Equal(20 * Mathf.Cos(angle) * t, Position("JumpDebug").z, 3);
 		Assert.Contains("240", EngineHost.GuiTexts);
 		Assert.Null(GameObject.Find("StreamedSound").audio.clip);
+		Assert.Contains("DemoProgressBarLabel: 0001", Commands.Screen());
+		Assert.Equal(1 - Time.time * 0.05f, GameObject.Find("DemoProgressBar").GetComponent<UIFilledSprite>().fillAmount, 3);
 
 		Commands.Execute("key M");
 		Assert.Equal(10f, Position("BatchingTest").x, 3);
