@@ -189,6 +189,28 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>
+	/// The speed effects before the game camera: a placeholder particle effect for each speed level (the
+	/// boost level too, as SpeedEffects looks them up by level index) and additive lights, whose opacity
+	/// SpeedEffects sets from the speed.
+	/// </summary>
+	static void SpeedVisuals(GameCamera camera, SpeedSettings settings)
+	{
+		GameObject root = Obj("SpeedEffects", camera.CameraTransform.gameObject);
+		SpeedEffects effects = root.AddComponent<SpeedEffects>();
+		effects.Effects = new SpeedLevelEffect[settings.SpeedLevels.Length];
+		for (int i = 0; i < effects.Effects.Length; i++)
+		{
+			string name = settings.SpeedLevels[i].Name;
+			GameObject particles = Obj(name + "Effect", root, new Vector3(0, 0, 3));
+			particles.AddComponent<ParticleSystem>();
+			effects.Effects[i] = new SpeedLevelEffect { Name = name, Objects = new List<GameObject> { particles } };
+		}
+		effects.LightsMaterial = new Material();
+		effects.LightsMaterial.SetColor("_TintColor", new Color(1, 1, 1, effects.LightEffectRange.MinValue / 255));
+		Visual(root, "SpeedLights", effects.LightsMaterial);
+	}
+
 	/// <summary>The game camera's per-layer culling: the pick-ups and pads are drawn only within 150 units.</summary>
 	static void CullingDistances(GameCamera camera)
 	{

@@ -104,6 +104,7 @@ public static partial class Scenes
 		GameObject vehicle = BuildRig();
 		GameCamera camera = BuildCamera();
 		CullingDistances(camera);
+		SpeedVisuals(camera, vehicle.transform.parent.GetComponent<SpeedHandler>().Settings);
 		// A slow device does without the skybox camera.
 		performance.ToDisable = new[] { GameObject.Find("SkyboxCamera") };
 		SwipeDetector swipe = Obj("SwipeDetector", managers).AddComponent<SwipeDetector>();

@@ -372,6 +372,20 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void SpeedEffectsShowTheLevelsEffectAndTheLightsFollowTheSpeed()
+	{
+		StartRun();
+		SpeedEffects effects = (SpeedEffects) Object.FindObjectOfType(typeof(SpeedEffects));
+		Assert.Equal(new[] { "Cruise" }, effects.Effects.Where(e => e.Objects[0].activeInHierarchy).Select(e => e.Name));
+		float alpha = effects.LightsMaterial.GetColor("_TintColor").a;
+		Play("key LeftArrow", "wait 1.5");
+		Assert.Equal(new[] { "Faster" }, effects.Effects.Where(e => e.Objects[0].activeInHierarchy).Select(e => e.Name));
+		float expected = (7 + SpeedHandler.Current.CurrentSpeedFactorNormalized * 63) / 255;
+		Assert.InRange(effects.LightsMaterial.GetColor("_TintColor").a, expected - 0.002f, expected + 0.002f);
+		Assert.True(expected > alpha + 0.05f);
+	}
+
+	[Fact]
 	public void BoostFillsThePowerCellsAtTheStartAndInvincibilityRidesThroughTheObstacle()
 	{
 		StartRun("click BoostCheckbox", "click InvincibleCheckbox");
