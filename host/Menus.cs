@@ -240,9 +240,8 @@ public static partial class Scenes
 		}
 		BalanceLabel(f);
 
-		MenuBase end = Menu<MenuBase>(mm, "EndScreen", MenuType.EndScreen, 1, "YOU ESCAPED THE CITY!");
-		end.TargetMenuOnBack = MenuType.Final;
-		MenuButton(end.gameObject, "EndContinue", "CONTINUE", MenuType.Final);
+		// The outro moves on from the end screen to Final by itself, with the run's result: back asks to quit.
+		Menu<MenuBase>(mm, "EndScreen", MenuType.EndScreen, 1, "YOU ESCAPED THE CITY!").SupportsBack = false;
 	}
 
 	/// <summary>A label of {member} tokens of the score manager, which its screen fills in: the game's label extension, which keeps its text unprocessed.</summary>
