@@ -456,8 +456,8 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The "sections" scene: the track builder, the pool and a short placeholder course (two game
-	/// sections, each followed by a rest section, and an End section with the autopilot and barrier triggers).
+	/// The "sections" scene: the track builder, the pool and a short placeholder course (three game
+	/// sections, each followed by a rest section, and a longer End section with the autopilot and barrier triggers).
 	/// </summary>
 	public static void BuildSections()
 	{
@@ -470,15 +470,17 @@ public static partial class Scenes
 		builder.Mode = TrackBuilder.TrackGenerationMode.UniqueAndPrePlaced;
 		// Random rest sections follow every game section in both the pre-placed and the Random course.
 		builder.RestSectionMode = TrackBuilder.TrackGenerationMode.Random;
-		builder.WantedSectionCount = 3;
+		builder.WantedSectionCount = 4;
 		// Laid out beside the course (x -100 and 100), where each run's reset puts them back.
 		builder.SectionGroups = new List<TrackSectionGroup>
 		{
 			Group("City", TrackSectionGroupType.Default, 0, -1,
 				Section(root, "Street1", 1, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 1000)),
-				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 200))),
+				Section(root, "Street2", 2, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 200)),
+				Section(root, "Street3", 9, TrackSection.TrackSectionLevel.Normal, false, new Vector3(-100, 0, 1200))),
+			// The End section is long enough that the outro's music fades out before its outro song starts.
 			Group("Exit", TrackSectionGroupType.Default, 1, 1,
-				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(-100, 0, 400))),
+				Section(root, "End", 3, TrackSection.TrackSectionLevel.End, false, new Vector3(-100, 0, 400), 160)),
 			Group("Rest", TrackSectionGroupType.RestSections, 0, -1,
 				Section(root, "Rest1", 4, TrackSection.TrackSectionLevel.Normal, true, new Vector3(-100, 0, 600)),
 				Section(root, "Rest2", 5, TrackSection.TrackSectionLevel.Normal, true, new Vector3(-100, 0, 800))),
@@ -523,19 +525,24 @@ public static partial class Scenes
 		wide.Mode = CameraSettingsBlendMode.Multiply;
 		wide.Duration = 1;
 		CameraTrigger(street2, "CameraReset", 30, new CameraSettings { Name = "Reset", IsResetSettings = true });
+		// Street 3's left lane has a raised stretch (z 20 to 50, half a unit high): a grounded vehicle hits its front as an
+		// obstacle, one that jumps onto it rides on, and its far end is a step down onto the lower ground.
+		GameObject raised = Obj("RaisedStretch", builder.SectionGroups[0].Sections[2].gameObject);
+		raised.layer = GroundLayer;
+		Box(raised, new Vector3(-LaneWidth, 0.25f, 35), new Vector3(LaneWidth, 0.5f, 30), false);
 
 		TrackSection end = builder.SectionGroups[1].Sections[0];
 		Area<AreaBase>(end.gameObject, "AutopilotTrigger", 0, 10, "ActivateAutopilot", AreaLayer);
-		Area<AreaBase>(end.gameObject, "BarrierTrigger", 0, SectionLength - 5, "BarrierHit", AreaLayer);
-		GameObject door = Obj("barrierDoor", end.gameObject, new Vector3(0, 0, SectionLength));
+		Area<AreaBase>(end.gameObject, "BarrierTrigger", 0, end.SectionLength - 5, "BarrierHit", AreaLayer);
+		GameObject door = Obj("barrierDoor", end.gameObject, new Vector3(0, 0, end.SectionLength));
 		Anim(door, "BarrierOpen", 2);
 
 		// Past the barrier the camera takes the outro view and the vehicle leaves the track for the jump.
-		CameraChangeTrigger outroTrigger = CameraTrigger(end.gameObject, "OutroTrigger", SectionLength - 2, new CameraSettings { Name = "Outro", Distance = 12, Height = 4, Tilt = 10, FOV = 70 });
+		CameraChangeTrigger outroTrigger = CameraTrigger(end.gameObject, "OutroTrigger", end.SectionLength - 2, new CameraSettings { Name = "Outro", Distance = 12, Height = 4, Tilt = 10, FOV = 70 });
 		outroTrigger.OutroView = OutroCamView.view1;
-		outroTrigger.VehicleParent = Obj("EndJump", end.gameObject, new Vector3(0, 0, SectionLength)).transform;
+		outroTrigger.VehicleParent = Obj("EndJump", end.gameObject, new Vector3(0, 0, end.SectionLength)).transform;
 		outroTrigger.ParentAnimation = Anim(outroTrigger.VehicleParent.gameObject, "EndJumpFlight", 4);
-		GameObject outroCam = Obj("OutroCam", end.gameObject, new Vector3(10, 5, SectionLength));
+		GameObject outroCam = Obj("OutroCam", end.gameObject, new Vector3(10, 5, end.SectionLength));
 		outroCam.AddComponent<OutroCam>().View = OutroCamView.view1;
 		Anim(outroCam, "OutroCamFlight", 8);
 
@@ -593,24 +600,24 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// One straight placeholder section: pivot at its entry, a ground box and four lane boundaries
-	/// named as PathFinder reads them ("Lane_index_count"), and its SectionEnd at the far end.
+	/// One straight placeholder section (SectionLength long unless given): pivot at its entry, a ground box and
+	/// four lane boundaries named as PathFinder reads them ("Lane_index_count"), and its SectionEnd at the far end.
 	/// </summary>
-	static TrackSection Section(GameObject parent, string name, int id, TrackSection.TrackSectionLevel level, bool isRest, Vector3 position)
+	static TrackSection Section(GameObject parent, string name, int id, TrackSection.TrackSectionLevel level, bool isRest, Vector3 position, float length = SectionLength)
 	{
 		GameObject go = Obj(name, parent, position);
 		float lanes = 3;
 		GameObject ground = Obj("Ground", go);
 		ground.layer = GroundLayer;
-		Box(ground, new Vector3(0, -0.25f, SectionLength / 2), new Vector3(lanes * LaneWidth + 1, 0.5f, SectionLength), false);
+		Box(ground, new Vector3(0, -0.25f, length / 2), new Vector3(lanes * LaneWidth + 1, 0.5f, length), false);
 		string[] names = { "Lane_1_3", "Lane_2_3", "Lane_3_3", "Lane_R" };
 		for (int i = 0; i < names.Length; i++)
 		{
 			GameObject lane = Obj(names[i], go, new Vector3((i - 1.5f) * LaneWidth, 0, 0));
 			lane.layer = LaneLayer;
-			Box(lane, new Vector3(0, 0.5f, SectionLength / 2), new Vector3(0.1f, 1, SectionLength), false);
+			Box(lane, new Vector3(0, 0.5f, length / 2), new Vector3(0.1f, 1, length), false);
 		}
-		GameObject sectionEnd = Obj("SectionEnd", go, new Vector3(0, 0, SectionLength));
+		GameObject sectionEnd = Obj("SectionEnd", go, new Vector3(0, 0, length));
 		// A respawn checkpoint at the section's start, where a resurrection or a tutorial retry starts again.
 		Area<AreaBase>(go, "Checkpoint", 0, 2, "RespawnPointHit", AreaLayer).SendThisAsParameter = true;
 
@@ -619,7 +626,7 @@ public static partial class Scenes
 		section.Level = level;
 		section.IsBetweenSection = isRest;
 		section.MaxCount = -1;
-		section.SectionLength = SectionLength;
+		section.SectionLength = length;
 		section.SectionEnd = sectionEnd.transform;
 		section.PivotOffset = Vector3.zero;
 		return section;

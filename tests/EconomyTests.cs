@@ -14,7 +14,7 @@ public class EconomyTests : SceneTest
 	static readonly string[] ToPowerups = { "wait 7", "click ApproveConditionsCancel", "click PlayButton", "click HelpProceed", "click CharacterNext" };
 
 	/// <summary>Starts the run, skips the intro, steers clear of the obstacle and rides to the end of the short track.</summary>
-	static readonly string[] RideToEnd = { "click StartButton", "wait 1", "click SkipIntro", "wait 4", "key RightArrow", "wait 35" };
+	static readonly string[] RideToEnd = { "click StartButton", "wait 1", "click SkipIntro", "wait 4", "key RightArrow", "wait 48" };
 
 	static string Label(string name)
 	{
@@ -45,7 +45,7 @@ public class EconomyTests : SceneTest
 	}
 
 	[Fact]
-	public void ShortRunRefundsUnusedPowerupWhenThePopupCloses()
+	public void ShortRunRefundsUnusedPowerupWhenThePopupClosesAndAFinishedRunDoesNot()
 	{
 		Play(ToPowerups);
 		Play("click MagnetCheckbox", "click StartButton", "wait 1", "click SkipIntro", "wait 25");
@@ -55,6 +55,12 @@ public class EconomyTests : SceneTest
 		Assert.Equal((12500 + earned).ToString(), Label("FinalBalance"));
 		Play("click CoinRefundProceed", "wait 1");
 		Assert.Equal((15000 + earned).ToString(), Label("FinalBalance"));
+
+		// A run to the end of the course passes more than two sections: no refund.
+		Play("click FinalMenuButton", "click PlayButton", "click HelpProceed", "click CharacterNext", "click MagnetCheckbox");
+		Play(RideToEnd);
+		Assert.DoesNotContain("YOUR COINS WERE REFUNDED", Commands.Screen());
+		Assert.Equal((12500 + earned + CurrencyManager.LastEarnings).ToString(), Label("FinalBalance"));
 	}
 
 	[Fact]

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// G1-G18, E1-E4, E6, B5: runs on the host's placeholder course (Street1, Rest, Street2, Rest, End; 60 units
-/// each), from the main menu as a player starts them.
+/// G1-G18, E1-E4, E6, B5: runs on the host's placeholder course (Street1, Rest, Street2, Rest, Street3, Rest, End; 60 units
+/// each, the End 160), from the main menu as a player starts them.
 /// </summary>
 public class GameplayTests : SceneTest
 {
@@ -29,9 +29,10 @@ public class GameplayTests : SceneTest
 		Assert.Equal(0, GameObject.Find("Street1").transform.position.z, 3);
 		Assert.Equal(new[] { 1f, 3f }, Object.FindObjectsOfType(typeof(TrackSection)).Cast<TrackSection>().Where(s => s.IsBetweenSection && s.transform.position.x == 0).Select(s => s.transform.position.z / Scenes.SectionLength).OrderBy(z => z));
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
-		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
-		// Rest sections count in full, the one drawn for after the End section too.
-		Assert.Equal(5 * Scenes.SectionLength, builder.TotalTrackLength);
+		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("Street3").transform.position.z, 3);
+		Assert.Equal(6 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		// Game sections but the End count, and rest sections in full, the one drawn for after the End section too.
+		Assert.Equal(7 * Scenes.SectionLength, builder.TotalTrackLength);
 		Assert.Equal(10, PowerCellManager.TotalPowerCellsAvailable);
 	}
 
@@ -46,9 +47,11 @@ public class GameplayTests : SceneTest
 		Assert.Equal(2 * Scenes.SectionLength, GameObject.Find("Street2").transform.position.z, 3);
 		Assert.Equal(400, GameObject.Find("End").transform.position.z, 3);
 		Play("wait 7");
-		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		Assert.Equal(4 * Scenes.SectionLength, GameObject.Find("Street3").transform.position.z, 3);
 		// Round the obstacle to the End: the course runs out of sections to place without an error.
-		Play("key RightArrow", "wait 20");
+		Play("key RightArrow", "wait 8");
+		Assert.Equal(6 * Scenes.SectionLength, GameObject.Find("End").transform.position.z, 3);
+		Play("wait 25");
 		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.False(Logged("Exception"));
 	}
@@ -117,6 +120,27 @@ public class GameplayTests : SceneTest
 		StartRun();
 		Play("key LeftArrow", "wait 6");
 		Assert.Equal(GameEndStatus.Gap, RescueManager.PendingStatus);
+	}
+
+	[Fact]
+	public void RaisedStretchIsJumpedOntoLeftByAFallOrHitAsAnObstacle()
+	{
+		// Street 3's left lane, past Street 2's obstacle: a jump lands on the raised stretch, its end drops the vehicle.
+		StartRun();
+		Play("wait 8.1", "key LeftArrow", "wait 7.3", "key Space", "wait 1.5");
+		Assert.Equal(0.5f, PathFinder.Current.transform.position.y, 3);
+		Assert.Equal(Player.PlayerState.Normal, Player.Current.State);
+		Play("wait 0.6");
+		Assert.Equal(0, PathFinder.Current.transform.position.y, 3);
+		Assert.True(VehicleAnimation.Current.IsJumping);
+		Assert.True(VehicleAnimation.Current.transform.localPosition.y > 0.3f);
+		Assert.Equal(GameState.Running, GameManager.State);
+
+		// Ridden into on the ground, its front is an obstacle.
+		Play("wait 20", "click FinalMenuButton", "wait 2", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton");
+		Play("wait 12.5", "key LeftArrow", "wait 8");
+		Assert.Equal(GameEndStatus.ObstacleHit, RescueManager.PendingStatus);
+		Assert.InRange(Z, 4 * Scenes.SectionLength + 20, 4 * Scenes.SectionLength + 21);
 	}
 
 	[Fact]
@@ -260,13 +284,16 @@ public class GameplayTests : SceneTest
 	public void EnoughPowerCellsEarnAMedalThroughTheOutro()
 	{
 		StartRun();
-		Play("wait 4", "key RightArrow", "wait 13");
+		Play("wait 4", "key RightArrow", "wait 21");
 		Assert.Equal(Player.PlayerState.Autopilot, Player.Current.State);
 		Assert.Equal(10, PowerCellManager.PowerCellsCollected);
-		Play("wait 13");
+		Play("wait 22");
 		Assert.Equal(MenuType.EndScreen, MenuManager.CurrentMenu.Type);
+		// The outro song starts once the run's music has faded out, and plays on.
 		Assert.Equal("Track1Outro", MusicManager.Current.Music.clip.name);
-		Play("wait 5");
+		Assert.Equal(0.8f, MusicManager.Current.Music.volume, 3);
+		// Back on the end screen only asks to quit; the outro goes on to Final with the medal.
+		Play("key Escape", "click QuitGameCancel", "wait 6");
 		Assert.Equal(GameEndStatus.Silver, GameManager.LastGameStatus);
 		Assert.Equal(1, ScoreManager.Current.JumpBonus);
 		Assert.Equal(2, ScoreManager.Current.ExcessBoostScore);
@@ -276,9 +303,9 @@ public class GameplayTests : SceneTest
 	[Fact]
 	public void TooFewPowerCellsFailAtTheBarrier()
 	{
-		// Street1's five cells only: past Street2's cells, the left lane leads round its obstacle.
+		// Street1's five cells only: past Street2's cells, the left lane leads round its obstacle, then back to the middle.
 		StartRun();
-		Play("wait 8.1", "key LeftArrow", "wait 20");
+		Play("wait 8.1", "key LeftArrow", "wait 1.5", "key RightArrow", "wait 30");
 		Assert.Equal(5, PowerCellManager.PowerCellsCollected);
 		Assert.Equal(GameEndStatus.BarrierFail, GameManager.LastGameStatus);
 		Assert.Equal(0, ScoreManager.Current.JumpBonus);

@@ -247,7 +247,7 @@ public class MenuTests : SceneTest
 		Assert.Contains("ScoreLabel: " + ScoreManager.Current.DisplayedTotalScore, Screen);
 		GameHUD hud = MenuManager.GetMenuByType<GameHUD>(MenuType.HUD);
 		Assert.Equal(hud.DisplayedRemaingDistance, hud.RemainingDistanceLabel.text);
-		Play("wait 8");
+		Play("key RightArrow", "wait 10");
 		Assert.Contains("MessageLabel: 1000m TO GO!", Screen);
 	}
 

@@ -19,7 +19,7 @@ public class StartTests : SceneTest
 		int lane = PathFinder.Current.CurrentLaneIndex;
 		Play("key RightArrow", "wait 1");
 		Assert.Equal(lane + 1, PathFinder.Current.CurrentLaneIndex);
-		Play("wait 35");
+		Play("wait 47");
 		Assert.Equal(MenuType.Final, MenuManager.CurrentMenu.Type);
 		Assert.Equal(GameState.Idle, GameManager.State);
 	}
