@@ -6,8 +6,8 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// The developers' copy of the game scene with their test and authoring scripts: the log, batching, jump,
-	/// DPI and tooltip tests, the demo progress bar, the prefs wiper, the swipe calibrator over the game's swipe detector, a stretch
-	/// of track to bend and a streamed sound. Keys, OnGUI buttons, hovers and NGUI buttons drive them.
+	/// DPI and tooltip tests, the demo progress bar, the prefs wiper, the swipe calibrator over the game's swipe
+	/// detector, a stretch of track to bend and a streamed sound. Keys, OnGUI buttons, hovers and NGUI buttons drive them.
 	/// </summary>
 	public static void BuildDeveloperTools()
 	{
