@@ -135,9 +135,9 @@ public static partial class Scenes
 		screen.Slots = new List<Transform>();
 		for (int i = 1; i <= 3; i++)
 		{
-			// A free slot has no active child (a child named "<empty>" would count as used);
-			// each slot has its own frame, since emptying a slot empties every slot under its parent.
-			GameObject slot = Obj("Slot" + i + "Items", Obj("Slot" + i, slots));
+			// A free slot shows its "<empty>" marker.
+			GameObject slot = Obj("Slot" + i, slots);
+			Label(slot, "<empty>", "EMPTY");
 			foreach (string name in names)
 			{
 				Label(slot, name + "Large", name.ToUpper()).gameObject.active = false;

@@ -308,8 +308,8 @@ public class SelectPowerupsScreen : MenuBase, IResetable
     {
         foreach (Transform slot in Slots)
         {
-            // Empties every slot sharing the clicked slot's parent, refunding whatever it held.
-            if (slot.parent == obj.transform.parent)
+            // Empties the given slot, refunding whatever it held.
+            if (slot == obj.transform)
             {
                 string activeChild = GetActive(slot);
                 if (!string.IsNullOrEmpty(activeChild))
@@ -338,8 +338,7 @@ public class SelectPowerupsScreen : MenuBase, IResetable
     }
 
     /// <summary>
-    /// A slot counts as used if any child is active, the "&lt;empty&gt;" marker included, so the
-    /// caller must clear a slot before it is free.
+    /// A slot counts as used if any child other than the "&lt;empty&gt;" marker is active.
     /// </summary>
     private Transform GetNextUnusedSlot()
     {
@@ -351,7 +350,7 @@ public class SelectPowerupsScreen : MenuBase, IResetable
             {
                 Transform child = slot.GetChild(i);
 
-                if (child.gameObject.active)
+                if (child.gameObject.active && !child.name.ToLower().Contains("<empty>"))
                 {
                     slotUsed = true;
                     break;

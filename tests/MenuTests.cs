@@ -221,12 +221,16 @@ public class MenuTests : SceneTest
 		Play("click PowerupInfoProceed", "click ResurrectionCheckbox", "click InvincibleCheckbox", "click ShieldCheckbox", "wait 1");
 		Assert.Contains("TotalCost: 15 500", Screen);
 		Assert.Contains("ShieldLarge: SHIELD", Screen);
+		Assert.DoesNotContain("<empty>", Screen);
 		Play("click StartButton");
 		Assert.Equal(MenuType.PopupNotEnoughCoins, Popup);
 		Assert.Equal(MenuType.Powerups, Current);
 		Play("click NotEnoughCoinsCancel", "click ShieldCheckbox", "wait 1");
+		// Only Shield's slot is emptied; the others keep their power-ups.
 		Assert.Contains("TotalCost: 12 500", Screen);
 		Assert.DoesNotContain("ShieldLarge", Screen);
+		Assert.Contains("InvincibleLarge: INVINCIBLE", Screen);
+		Assert.Contains("<empty>: EMPTY", Screen);
 		Assert.Equal(15000, CurrencyManager.CurrentAmount);
 		Play("click StartButton", "click SkipIntro", "wait 2");
 		Assert.Equal(2500, CurrencyManager.CurrentAmount);
