@@ -118,7 +118,7 @@ public class PrototypeConfig : FoxBase
             return;
         }
 
-        if (GUI.Button(new Rect(65, Screen.height - 40, 80, 40), "Reset prefs"))
+        if (GUI.Button(new Rect(65, Screen.height - 40, 60, 40), "Reset prefs"))
         {
             // Clears both stored prefs and in-memory settings before reloading.
             PlayerPrefs.DeleteAll();
