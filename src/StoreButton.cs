@@ -40,6 +40,26 @@ public class StoreButton : FoxBase {
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (StoreManager.Current != null)
+		{
+			StoreManager.Current.ItemsConfirmed -= ItemsConfirmed;
+			StoreManager.Current.ItemsLoaded -= StoreItemsLoaded;
+		}
+
+		if (Item != null)
+		{
+			Item.PurchaseConfirmed -= PurchaseConfirmed;
+			Item.ConsumptionConfirmed -= ConsumptionConfirmed;
+
+			if (Item.IsPartOfBundle && StoreManager.Items.ContainsKey(Item.BundleID))
+			{
+				StoreManager.Items[Item.BundleID].PurchaseConfirmed -= PurchaseConfirmed;
+			}
+		}
+	}
+
     void StoreItemsLoaded(object sender, EventArgs e)
     {
         bool itemIDOK = StoreManager.Items.ContainsKey(StoreItemID);

@@ -17,6 +17,14 @@ public class UpdateCurrentBalance : FoxBase
         }
 	}
 
+	private void OnDestroy()
+	{
+		if (CurrencyManager.Current != null)
+		{
+			CurrencyManager.Current.CoinBalanceChanged -= CoinsChanged;
+		}
+	}
+
     void OnEnable()
     {
         // The label reads the balance 0.1 s after enabling, not at once.
