@@ -21,6 +21,8 @@ public class Badges : MenuBase
 
 	void Awake()
 	{
+        BadgeComponents = new List<BadgeComponent>();
+
         if (AchievementManager.Current != null)
         {
             AchievementManager.Current.AchievementsLoaded += new System.EventHandler(AchievementsLoaded);
@@ -50,7 +52,7 @@ public class Badges : MenuBase
         Grid.repositionNow = true;
         base.RefreshContent();
 
-        // BadgeComponents stays null until AchievementsLoaded has run.
+        // BadgeComponents stays empty until AchievementsLoaded has run.
         foreach (BadgeComponent comp in BadgeComponents)
         {
             comp.Refresh();

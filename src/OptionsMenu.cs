@@ -97,7 +97,10 @@ public class OptionsMenu : MenuBase
             // changed and leads to a save on hide.
             MusicVolumeSlider.sliderValue = Settings.MusicVolume;
             SFXVolumeSlider.sliderValue = Settings.SoundFXVolume;
-            SwipeSensitivitySlider.sliderValue = Settings.SwipeSensitivity;
+            if (SwipeSensitivitySlider)
+            {
+                SwipeSensitivitySlider.sliderValue = Settings.SwipeSensitivity;
+            }
         }
 
         UpdateDisplayName();

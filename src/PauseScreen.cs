@@ -39,7 +39,10 @@ public class PauseScreen : MenuBase
     {
         MusicVolumeSlider.sliderValue = Settings.MusicVolume;
         SFXVolumeSlider.sliderValue = Settings.SoundFXVolume;
-        SwipeSensitivitySlider.sliderValue = Settings.SwipeSensitivity;
+        if (SwipeSensitivitySlider)
+        {
+            SwipeSensitivitySlider.sliderValue = Settings.SwipeSensitivity;
+        }
         DistancePassedLabel.text = HUD.DisplayedRemaingDistance;
         CurrentScoreLabel.text = ScoreManager.Current.TotalScore.ToString();
         PowerCellsToCollectLabel.text = PowerCellManager.PowerCellsRemaining + " TO COLLECT";
