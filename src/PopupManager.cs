@@ -57,6 +57,7 @@ public class PopupManager : FoxBase
         if(GameManager.DidJumpLastTime && ScoreoidManager.HasPlayer && ScoreoidManager.Player.TotalEscapes == 1)
         {
             FirstTimeJumpPopup.Show(cancelMenu, cancelMenu);
+            CurrentPopup = FirstTimeJumpPopup;
             return true;
         }
 
@@ -74,10 +75,10 @@ public class PopupManager : FoxBase
             if (comp.DeathReason == status)
             {
                 result = comp.TryActivate(cancelMenu);
-                CurrentPopup = comp.Popup;
 
                 if (result)
                 {
+                    CurrentPopup = comp.Popup;
                     break;
                 }
             }
@@ -138,6 +139,7 @@ public class PopupManager : FoxBase
 
             if (result)
             {
+                CurrentPopup = comp.Popup;
                 break;
             }
         }
@@ -163,7 +165,7 @@ public class PopupManager : FoxBase
 
         for (int i = 0; i < temp.Length - 1; i++)
         {
-            int j = r.Next(i + 1, temp.Length);
+            int j = r.Next(i, temp.Length);
 
             T value = temp[i];
             temp[i] = temp[j];

@@ -286,6 +286,21 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
+	public void AnAdAfterTheFifthGameClosesWhenTheMenuSwitches()
+	{
+		ToPowerups();
+		Play("click StartButton", "click SkipIntro");
+		for (int game = 1; game <= 5; game++)
+		{
+			Play(game == 1 ? "wait 0" : "click StartButton", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton", game == 1 ? "click FirstJumpProceed" : "wait 0");
+		}
+		Assert.Contains("AdProceed: SHOW ME", Screen);
+		Play("click FinalMenuButton");
+		Assert.Equal(MenuType.Main, Current);
+		Assert.DoesNotContain("AdProceed", Screen);
+	}
+
+	[Fact]
 	public void AboutTabsFadeTheirPagesAndRememberTheMusicPage()
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click AboutButton", "wait 1");
