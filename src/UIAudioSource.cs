@@ -92,9 +92,9 @@ public class UIAudioSource : FoxBase
     }
 
     /// <summary>
-    /// Disabling any one source drops the whole shared registry.
+    /// Destroying any one source (as a scene change does) drops the whole shared registry.
     /// </summary>
-    void OnDisable()
+    void OnDestroy()
     {
         // Clear the registry so that it is rebuilt on the next start
         //
