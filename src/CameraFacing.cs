@@ -62,8 +62,8 @@ public class CameraFacing : MonoBehaviour
 	
 	void OnBecameVisible()
 	{
-
-		enabled = true;
+		// Stays off when Awake found no camera to face.
+		enabled = cachedCamTransform != null;
 	}
 	
 	void OnBecameInvisible()
