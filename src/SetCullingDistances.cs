@@ -39,8 +39,12 @@ public class SetCullingDistances : FoxBase
 				foreach (var setting in Settings)
 				{
 					// from http://answers.unity3d.com/questions/16155/camera-render-distance-per-object-layer-e.html
-					int layerIndex = (int) (Mathf.Log((float) setting.Layer.value) / Mathf.Log(2));
-					CullDistances[layerIndex] = setting.CullDistance;
+					// Every layer the mask selects takes the distance.
+					for (int layerIndex = 0; layerIndex < CullDistances.Length; layerIndex++)
+					{
+						if ((setting.Layer.value & (1 << layerIndex)) != 0)
+							CullDistances[layerIndex] = setting.CullDistance;
+					}
 				}
 
 				// The whole array is assigned to each camera, which is what applies the values.
@@ -69,7 +73,7 @@ public class LayerCullSetting
 	{
 		get
 		{
-			return (int) (Mathf.Log((float) Layer.value) / Mathf.Log(2));
+			return Mathf.RoundToInt(Mathf.Log((float) Layer.value) / Mathf.Log(2));
 		}
 	}
 
