@@ -17,7 +17,8 @@ public class powerUpScript : MonoBehaviour
 	private void invincibilitySelected()
 	{
 		// AddChild instantiates a new copy under the slot on every call, so repeated selection
-		// adds more copies.
+		// adds more copies. The slot is shown again after invincibilityClear hid it.
+		NGUITools.SetActive(this.selection1, true);
 		NGUITools.AddChild(this.selection1, this.invincibility);
 		this.powerUpName.text = "INVINCIBILITY";
 		this.powerUpDesc.text = "BLA BLA BLA";
