@@ -92,9 +92,12 @@ namespace DesignPatterns.Observer
 				return;
 			
 			ActiveMaterials[AnimatedMaterial].Remove(this);
-			// Stops only once no visible instance still uses this material.
+			// Stops only once no visible instance still uses this material, on whichever instance
+			// runs the loop.
 			if(ActiveMaterials[AnimatedMaterial].Count == 0) {
-				StopAllCoroutines();
+				foreach (AnimateTiledTexture user in FindObjectsOfType(typeof(AnimateTiledTexture)))
+					if (user.AnimatedMaterial == AnimatedMaterial)
+						user.StopAllCoroutines();
 				enabled = false;
 			} 
 			
