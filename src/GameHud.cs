@@ -596,6 +596,8 @@ public class GameHUD : MenuBase, IAdvancedResetable
             ShowCountdown();
 
             StopCoroutine("ResumeGame");
+            // A new stamp also invalidates a countdown started by an earlier Resume.
+            PauseTime = Time.realtimeSinceStartup;
             StartCoroutine(ResumeGame(PauseTime));
         }
         if (PowerupManager.IsInSelectionMode) {
