@@ -125,8 +125,8 @@ public class AnchoredComponent : FoxBase {
 
 			// just scale our bar to match the anchor points
 			case StretchTarget.LocalScale:
-				// Assigning a Vector2 to localScale sets z to 0.
-				CachecdTransform.localScale = scale;
+				// The depth scale is kept.
+				CachecdTransform.localScale = new Vector3( scale.x, scale.y, CachecdTransform.localScale.z );
 				break;
 			case StretchTarget.Clipping:
 			
