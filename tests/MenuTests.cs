@@ -288,11 +288,12 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void AnAdAfterTheFifthGameClosesWhenTheMenuSwitches()
 	{
+		// Five finished runs: the first earns the first-jump pop-up, the fifth the first ad.
 		ToPowerups();
-		Play("click StartButton", "click SkipIntro");
-		for (int game = 1; game <= 5; game++)
+		Play("click StartButton", "click SkipIntro", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton", "click FirstJumpProceed");
+		for (int game = 2; game <= 5; game++)
 		{
-			Play(game == 1 ? "wait 0" : "click StartButton", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton", game == 1 ? "click FirstJumpProceed" : "wait 0");
+			Play("click StartButton", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton");
 		}
 		Assert.Contains("AdProceed: SHOW ME", Screen);
 		Play("click FinalMenuButton");
