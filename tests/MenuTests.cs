@@ -290,6 +290,22 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
+	public void AnAdAfterTheFifthGameClosesWhenTheMenuSwitches()
+	{
+		// Five finished runs: the first earns the first-jump pop-up, the fifth the first ad.
+		ToPowerups();
+		Play("click StartButton", "click SkipIntro", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton", "click FirstJumpProceed");
+		for (int game = 2; game <= 5; game++)
+		{
+			Play("click StartButton", "wait 8", "key RightArrow", "wait 48", "click PlayAgainButton");
+		}
+		Assert.Contains("AdProceed: SHOW ME", Screen);
+		Play("click FinalMenuButton");
+		Assert.Equal(MenuType.Main, Current);
+		Assert.DoesNotContain("AdProceed", Screen);
+	}
+
+	[Fact]
 	public void AboutTabsFadeTheirPagesAndRememberTheMusicPage()
 	{
 		Play("wait 7", "click ApproveConditionsCancel", "click AboutButton", "wait 1");
