@@ -191,6 +191,8 @@ public class Player : FoxBase, IAdvancedResetable, IResetable
     private void GameResumed(object sender, EventArgs e)
     {
         State = StateBeforePause;
+        // Taken once, so a later pause while idle resumes idle.
+        StateBeforePause = PlayerState.Idle;
     }
 
     private void DeathSpeedTimedOut(object sender, EventArgs e)

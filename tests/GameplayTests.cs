@@ -281,6 +281,15 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void PauseInTheResurrectionResumesIdleAfterAnEarlierPause()
+	{
+		StartRun("click ResurrectionCheckbox");
+		Play("click PauseButton", "click ResumeButton", "wait 13", "click PauseButton", "click ResumeButton");
+		Assert.True(PowerupManager.IsResurrecting);
+		Assert.Equal(Player.PlayerState.Idle, Player.Current.State);
+	}
+
+	[Fact]
 	public void EnoughPowerCellsEarnAMedalThroughTheOutro()
 	{
 		StartRun();
