@@ -172,9 +172,12 @@ public class PoolSourceObject {
 	/// <param name="obj"></param>
 	public void ReturnObject(PoolObjectData obj)
 	{
-		// Null is ignored. Only the queue changes, and renderer state is left as it is.
+		// Null is ignored.
 		if(obj != null)
+		{
+			obj.SetRendererState(false);
 			this.Pool.Enqueue(obj);
+		}
 	}
 
 	/// <summary>

@@ -185,7 +185,6 @@ public class TrackSection : FoxBase
 
 		foreach (KeyValuePair<string, PoolObjectData> placed in PoolObjects)
 		{
-			placed.Value.SetRendererState(false);
 			PoolManager.Current.ReturnObject(placed.Key, placed.Value);
 		}
 

@@ -366,7 +366,10 @@ public class GameplayTests : SceneTest
 		Play("wait 3");
 		PoolObjectData[] lamps = Object.FindObjectsOfType(typeof(PoolObjectData)).Cast<PoolObjectData>().Where(d => d.name.StartsWith("StreetLamp_pooled_")).ToArray();
 		Assert.Contains(lamps, l => l.CachedRenderers[0].enabled && l.transform.position.z == 2 * Scenes.SectionLength + 10);
-		Play("wait 12");
+		// Round Street 2's obstacle into the rest section after Street 3: Street 3's lamps are back in the pool, hidden.
+		Play("wait 1", "key RightArrow", "wait 18");
+		Assert.DoesNotContain(lamps, l => l.CachedRenderers[0].enabled && l.transform.position.z < 5 * Scenes.SectionLength);
+		Play("click PauseButton", "click LeaveButton", "click LeaveGameProceed", "wait 2");
 		Assert.DoesNotContain(lamps, l => l.CachedRenderers[0].enabled);
 	}
 
