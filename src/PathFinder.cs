@@ -743,8 +743,8 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 		int changesDone = 0;
 		while(changesDone < Mathf.Abs(count)) {
 			changesDone++;
-			ChangingLanes = true;
-			TargetLane = lTmp;
+			// Refused, as a player's change is, where the lane ray misses or past the outer lane.
+			TryChangeLane(lTmp.Side);
 			// One change per frame, so each request is consumed by the next Update.
 			yield return new WaitForEndOfFrame();
 		}
