@@ -160,7 +160,7 @@ public class SwipeDetector : FoxBase {
                     NumberOfFingersDown -= 1;
                     // A touch that already fired a hold produces no tap or swipe when it lifts.
                     if (currentTouch.LongHoldFired || !currentTouch.CouldBeSwipe) {
-                        return;
+                        break;
                     }
                     //SWIPE ENDPOINT
                     Vector2 endPos = touch.position;
