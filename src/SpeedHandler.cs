@@ -234,7 +234,7 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 			if (mode == SpeedChangeMode.Decrease)
 			{
 				float num2 = 0f;
-				num2 = ((num <= 1) ? (DangerLevel.Speed - Settings.DangerLevelSpeedDrop) : NormalLevels[num - 1].Speed);
+				num2 = ((num < 1) ? (DangerLevel.Speed - Settings.DangerLevelSpeedDrop) : NormalLevels[num - 1].Speed);
 				float num3 = NormalLevels[num].Speed - num2;
 				speed = num2 + num3 * CurrentSpeedLevelFactor;
 			}
