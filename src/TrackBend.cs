@@ -219,7 +219,7 @@ public class TrackBend : FoxBase
 			if (CurveRadius == 0)
 			{
 				child.rotation = Quaternion.identity;
-				child.position = new Vector3(0, 0, j);
+				child.position = new Vector3(0, 0, j + straightDivCount);
 			}
 			else
 			{
@@ -297,9 +297,9 @@ public class TrackBend : FoxBase
 
 			float elevation = ElevationAngle;
 			// The pitch rises towards the middle and falls back, as a multiple of ElevationAngle.
-			// For example, 6 pieces get multipliers 0,1,2,2,1,0.
+			// For example, 6 pieces get multipliers 0,1,2,2,1,0 and 5 pieces 0,1,2,1,0.
 			int offset = (children.Count / 2) - (i2 + 1);
-			int multiplier = offset >= 0 ? i2 : (children.Count / 2) + offset;
+			int multiplier = offset >= 0 ? i2 : children.Count - 1 - i2;
 
 			// Rotate adds to the current pitch, so running this again stacks the elevation.
 			child.Rotate(elevation * multiplier, 0, 0);
