@@ -26,6 +26,12 @@ public class InputCalibrator : FoxBase {
 		LastEvent.EndPosition = new Vector2( 100, 100 );
 	}
 	
+	void OnDestroy( ) {
+		if( SwipeDetector.Current != null ) {
+			SwipeDetector.Current.MobileInputDetected -= InputDetected;
+		}
+	}
+	
 	void LateUpdate( ) {
 		
 		// The game camera is used when present, and the main camera otherwise.
@@ -48,7 +54,7 @@ public class InputCalibrator : FoxBase {
 	
 	void OnGUI( ) {
 
-		if( SwipeDetector.Current.Settings == null ) {
+		if( SwipeDetector.Current == null || SwipeDetector.Current.Settings == null ) {
 			return;
 		}
 	

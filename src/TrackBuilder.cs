@@ -757,6 +757,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
     public void ReadFromPrefs()
     {
         WantedSectionCount = PlayerPrefs.GetInt("TrackBuilder_SectionCount", WantedSectionCount);
+        Mode = (TrackGenerationMode)Enum.Parse(typeof(TrackGenerationMode), PlayerPrefs.GetString("TrackBuilder_Mode", Mode.ToString()));
     }
 
     #region IResettable members

@@ -374,8 +374,8 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
                     // Angle 0 and speed 0 give a pure fall under gravity.
                     InitJump(0, 0);
                 }
-                // Raises the arc by the drop so the fall starts from the old ground height. This
-                // replaces any earlier offset rather than adding to it.
+                // Raises the arc by the drop so the fall starts from the old ground height, on top
+                // of any earlier offset of this jump.
                 AddJumpOffset(Mathf.Abs(diff));
                 break;
             case PathFinder.GroundLevelType.LevelUp:
@@ -472,7 +472,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         float num3 = num2 - num;
         // Height is divided by the 0.8 span (-0.2 to 0.6) and clamped to ±1. For example, a height
         // of 0.4 gives 0.5, which is half of GlowChange added.
-        float a = Mathf.Clamp(GetCurrentOffset().y / num3, -1f, 1f);
+        float a = Mathf.Clamp(LocalPositionOffset.y / num3, -1f, 1f);
         Color color = GlowMaterial.GetColor("_TintColor");
         color.a = Mathf.Clamp01(OriginalGlow + GlowChange * a);
         GlowMaterial.SetColor("_TintColor", color);
@@ -496,8 +496,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
 
     public void AddJumpOffset(float adj)
     {
-        // Replaces the offset; it does not add to it.
-        JumpAdjustment = adj;
+        JumpAdjustment += adj;
     }
 
     public void ResetJump()
@@ -574,8 +573,13 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         {
             return 0f;
         }
-        float y = Speed.CurrentSpeedLevel.Gravity.y;
+        float y = Speed.CurrentSpeedLevel.Gravity.y * GravityMultiplier;
         float num = Time.time - JumpStartTime;
+        // A pause during the jump is left out, as in GetCurrentOffset.
+        if (PauseStartTime > JumpStartTime)
+        {
+            num -= PauseDuration;
+        }
         // Vertical speed of the arc; a negative value means descending. It is 0 when not jumping.
         return InitialJumpSpeed.y * Mathf.Sin(InitialJumpAngle * 0.0174532924f) - y * num;
     }
