@@ -425,7 +425,12 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
                 break;
             case TrackGenerationMode.Unique:
                 PlaceRestSection(CurrentGameSection);
-                PlaceNextGameSection();
+
+                // As in Random mode, a course whose sections are all placed places no more.
+                if (TrackQueue.Count > 0)
+                {
+                    PlaceNextGameSection();
+                }
                 break;
             case TrackGenerationMode.UniqueAndPrePlaced:
                 // Only game sections reach here, since rest entries return early outside Random
