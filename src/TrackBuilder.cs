@@ -425,7 +425,12 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
                 break;
             case TrackGenerationMode.Unique:
                 PlaceRestSection(CurrentGameSection);
-                PlaceNextGameSection();
+
+                // As in Random mode, a course whose sections are all placed places no more.
+                if (TrackQueue.Count > 0)
+                {
+                    PlaceNextGameSection();
+                }
                 break;
             case TrackGenerationMode.UniqueAndPrePlaced:
                 // Only game sections reach here, since rest entries return early outside Random
@@ -757,6 +762,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
     public void ReadFromPrefs()
     {
         WantedSectionCount = PlayerPrefs.GetInt("TrackBuilder_SectionCount", WantedSectionCount);
+        Mode = (TrackGenerationMode)Enum.Parse(typeof(TrackGenerationMode), PlayerPrefs.GetString("TrackBuilder_Mode", Mode.ToString()));
     }
 
     #region IResettable members
