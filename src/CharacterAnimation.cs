@@ -119,9 +119,8 @@ public class CharacterAnimation : FoxBase
 
     private void PlayerJumpEnded(object sender, System.EventArgs e)
     {
-        // CancelInvoke with no arguments drops every pending Invoke on this component, including a
-        // pending InitDelayed.
-        this.CancelInvoke();
+        // Only the portrait timer is dropped; a pending InitDelayed still starts the noise loop.
+        this.CancelInvoke("SetRandomDefaultChar");
         this.SetRandomDefaultChar();
     }
 
@@ -150,7 +149,7 @@ public class CharacterAnimation : FoxBase
 
     private void ShowSpecialChar(float duration)
     {
-        this.CancelInvoke();
+        this.CancelInvoke("SetRandomDefaultChar");
 
         this.CharacterSprite.spriteName = this.CurrentSpecialChar;
         this.Invoke("SetRandomDefaultChar", duration);

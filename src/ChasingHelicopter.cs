@@ -172,11 +172,10 @@ public class ChasingHelicopter : FoxBase, IResetable
 		// Rotate towards target rotation
 		Vector3 newRot = CurrentHeliRotation;
 		// The step is deltaTime * RotationAdaptSpeed / PositionFrequency, so rarer target changes
-		// also mean slower turning. With the defaults at 60 fps t is 0.01, which SmoothStep's
-		// curve turns into a weight of about 0.0003 per frame.
-		newRot.x = Mathf.SmoothStep(newRot.x, TargetHeliRotation.x, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
-		newRot.y = Mathf.SmoothStep(newRot.y, TargetHeliRotation.y, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
-		newRot.z = Mathf.SmoothStep(newRot.z, TargetHeliRotation.z, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
+		// also mean slower turning. With the defaults at 60 fps each frame closes 1% of the gap.
+		newRot.x = Mathf.Lerp(newRot.x, TargetHeliRotation.x, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
+		newRot.y = Mathf.Lerp(newRot.y, TargetHeliRotation.y, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
+		newRot.z = Mathf.Lerp(newRot.z, TargetHeliRotation.z, Time.deltaTime * RotationAdaptSpeed / PositionFrequency);
 		CurrentHeliRotation = newRot;
 
 		// Angles are blended as plain numbers, not quaternions. All targets come from
@@ -226,7 +225,7 @@ public class ChasingHelicopter : FoxBase, IResetable
 		// Follow distance tracks player speed within 8..25, e.g. speed 3 gives 8 and speed 40
 		// gives 25. It scales a direction already multiplied by MinMaxScale.
 		float distance = Mathf.Clamp(Player.Current.CurrentSpeed, 8, 25);
-		Vector3 helicopterTarget = VehicleSmoothPosition + CurrentHeliTargetDirection * distance;
+		Vector3 helicopterTarget = VehicleSmoothPosition + CurrentHeliTargetDirection * distance + CurrentOffset;
 		// Smoothing time is 1 / PositionAdaptSpeed, about 0.33 s with the default of 3.
 		CachedTransform.position = Vector3.SmoothDamp(CachedTransform.position, helicopterTarget, ref CurrentVelocityMovement, 1 / PositionAdaptSpeed);
 	}

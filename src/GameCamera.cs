@@ -653,8 +653,8 @@ public class GameCamera : FoxBase, IAdvancedResetable
                 foreach(AnimationState state in trigger.ParentAnimation)
                 {
                     // Sets each clip's speed so that it plays in 8 seconds. For example, a 4 s
-                    // clip gets speed 2.
-                    state.speed = 8f/state.length;
+                    // clip gets speed 0.5.
+                    state.speed = state.length/8f;
                 }
                 trigger.ParentAnimation.Play();
             }

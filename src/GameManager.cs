@@ -289,8 +289,7 @@ public class GameManager : FoxBase {
     }
 
     public void EndGame(GameEndStatus status, bool immediateReset) {
-        // This reads the previous run's status, because LastGameStatus is overwritten below.
-        if (LastGameStatus != GameEndStatus.Tutorial && LastGameStatus != GameEndStatus.Quit) {
+        if (status != GameEndStatus.Tutorial && status != GameEndStatus.Quit) {
             RaceDistances.Add(ScoreManager.Current.TotalDistanceTravelled);
         }
 
@@ -360,6 +359,7 @@ public class GameManager : FoxBase {
 	private void ResetDebugMode() {
 		Reset();
 		PostReset();
+		HasReset = true;
 		SendLumosLog(LastGameStatus, false, false);
 		if (Lumos.instance != null) {
 			Lumos.instance.SendQueued();
@@ -396,7 +396,7 @@ public class GameManager : FoxBase {
 	public void InitGame() {
 		// Ignores calls while a start is in progress, and any call within 3 s of the last accepted
 		// one. Example: a start accepted at t=10 blocks a call at t=12.
-		if (IsInitializing || (Time.time - LastInitTime) < 3f) {
+		if (IsInitializing || (LastInitTime > 0 && (Time.time - LastInitTime) < 3f)) {
 			return;
 		}
 		LastInitTime = Time.time;

@@ -210,7 +210,10 @@ public class OutroManager : FoxBase, IResetable
 
 			ExplosionSource.Play();
 
-			BarrierAnimation.Play();
+			if( BarrierAnimation != null )
+			{
+				BarrierAnimation.Play();
+			}
 
 			HUD.Hide();
 		}
@@ -273,8 +276,6 @@ public class OutroManager : FoxBase, IResetable
 
 	private IEnumerator EndJumpFlow()
 	{
-		GameCamera.Current.AttachedCamera.enabled = false;
-
 		// Cameras that were on are remembered and re-enabled at the end. Meanwhile only this
 		// object's camera renders.
 		List<Camera> enabled = new List<Camera>();
@@ -288,6 +289,8 @@ public class OutroManager : FoxBase, IResetable
 
 			cam.enabled = false;
 		}
+
+		GameCamera.Current.AttachedCamera.enabled = false;
 
 		base.camera.enabled = true;
 
@@ -361,6 +364,11 @@ public class OutroManager : FoxBase, IResetable
 
 	void ResetBarrierAnimation()
 	{
+		if( BarrierAnimation == null )
+		{
+			return;
+		}
+
 		BarrierAnimation.Stop();
 
 		// Each state is sampled at time 0 so the door returns to its start pose, then left

@@ -91,9 +91,9 @@ public class PowerCell : AreaBase
 
     public void DeactivateMagnet()
     {
-        // Reattaches the visual to the cell's parent and resets its local position; the start
-        // position was recorded as a local position.
-        VisualTransform.parent = CachedTransform.parent;
+        // Reattaches the visual to the cell and resets its local position; the start position was
+        // recorded as a local position.
+        VisualTransform.parent = CachedTransform;
         VisualTransform.localPosition = InitialChildPosition;
 
         CheckLaneIndex = true;

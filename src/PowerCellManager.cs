@@ -57,7 +57,7 @@ public class PowerCellManager : FoxBase, IResetable
     public static int DisplayedPowerCellsCollected { get; set; }
     public static int PowerCellsRemaining { get { return Mathf.Clamp(PowerCellsToCollect - DisplayedPowerCellsCollected, 0, int.MaxValue); } }
 
-    public static float PowerCellsCollectedPercentage { get { return (float) DisplayedPowerCellsCollected / (float)TotalPowerCellsAvailable; } }
+    public static float PowerCellsCollectedPercentage { get { return TotalPowerCellsAvailable > 0 ? (float) DisplayedPowerCellsCollected / (float)TotalPowerCellsAvailable : 0; } }
     public static int PowerCellExcessCount { get { return Mathf.Clamp(ActualPowerCellsCollected - PowerCellsToCollect, 0, int.MaxValue); } }
 
     #region Built-in methods

@@ -197,9 +197,9 @@ public class PowerupBase : FoxBase, IPurchasableContent, IResetable
 		
 		// Enabling lets the subclass Update and LateUpdate run.
 		base.enabled = true;
-		SetState(PowerupState.Running);
-		// Set after SetState, so StateChanged handlers still see the previous StartTime.
+		// Set before SetState, so StateChanged handlers see this session's StartTime.
 		StartTime = Time.time;
+		SetState(PowerupState.Running);
 	}
 
 	/// <summary>

@@ -658,7 +658,7 @@ public class ResurrectionPowerup : PowerupBase
         // again.
         if (State == PowerupState.Running)
         {
-            StartCoroutine(ScreenFlow(false));
+            StartCoroutine("ScreenFlow", false);
         }
     }
 
@@ -692,7 +692,7 @@ public class ResurrectionPowerup : PowerupBase
         {
             resetable.InitResurrection(Player.Current.LastRespawnPoint);
         }
-        StartCoroutine(ScreenFlow(true));
+        StartCoroutine("ScreenFlow", true);
     }
 
     IEnumerator ScreenFlow(bool showWhite)

@@ -215,6 +215,7 @@ public class RescueManager : FoxBase, IResetable
 
     private void StoreButtonClicked(PopupButton button)
     {
+        CancelInvoke("PrepareForStore");
         Time.timeScale = SlomoSpeed + 0.01f;
         StartCoroutine(CheckForRescue(0.65f));
 

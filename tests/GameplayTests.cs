@@ -255,6 +255,15 @@ public class GameplayTests : SceneTest
 	}
 
 	[Fact]
+	public void RescueOfferRenewedByClosingTheQuickStoreRunsOutAndEndsTheRun()
+	{
+		StartRun("click ResurrectionCheckbox", "click InvincibleCheckbox", "click MagnetCheckbox");
+		Play("wait 18.5", "click RescueProceed", "click QuickStoreCancel", "wait 6");
+		Assert.Equal(MenuType.Final, MenuManager.CurrentMenu.Type);
+		Assert.Equal(GameState.Idle, GameManager.State);
+	}
+
+	[Fact]
 	public void RescueForCoinsContinuesTheRun()
 	{
 		StartRun();
@@ -274,7 +283,10 @@ public class GameplayTests : SceneTest
 		// Street 2's checkpoint, with the distance ridden up to it.
 		Assert.Equal(2 * Scenes.SectionLength + 2, Z, 0);
 		Assert.InRange(PathFinder.Current.TotalDistance, Z - 5, Z);
-		Play("wait 6");
+		// A pause in the countdown stops it: the vehicle waits out the countdown restarted by the last resume.
+		Play("click PauseButton", "click ResumeButton", "wait 2", "click PauseButton", "click ResumeButton", "wait 1.5");
+		Assert.Equal(Player.PlayerState.Idle, Player.Current.State);
+		Play("wait 2");
 		Assert.Equal(GameState.Running, GameManager.State);
 		Assert.NotEqual(Player.PlayerState.Dead, Player.Current.State);
 		Assert.Equal(MenuType.HUD, MenuManager.CurrentMenu.Type);
@@ -287,13 +299,19 @@ public class GameplayTests : SceneTest
 		Play("wait 4", "key RightArrow", "wait 21");
 		Assert.Equal(Player.PlayerState.Autopilot, Player.Current.State);
 		Assert.Equal(10, PowerCellManager.PowerCellsCollected);
-		Play("wait 22");
+		// The vehicle's 4 s end jump flight is played over 8 s.
+		Play("wait 10");
+		Assert.True(GameObject.Find("EndJump").animation.isPlaying);
+		Play("wait 12");
 		Assert.Equal(MenuType.EndScreen, MenuManager.CurrentMenu.Type);
 		// The outro song starts once the run's music has faded out, and plays on.
 		Assert.Equal("Track1Outro", MusicManager.Current.Music.clip.name);
 		Assert.Equal(0.8f, MusicManager.Current.Music.volume, 3);
 		// Back on the end screen only asks to quit; the outro goes on to Final with the medal.
-		Play("key Escape", "click QuitGameCancel", "wait 6");
+		Play("key Escape", "click QuitGameCancel", "wait 1.7");
+		// The end jump's cameras are back on, the game camera too, until the reset.
+		Assert.True(GameCamera.Current.AttachedCamera.enabled);
+		Play("wait 4.3");
 		Assert.Equal(GameEndStatus.Silver, GameManager.LastGameStatus);
 		Assert.Equal(1, ScoreManager.Current.JumpBonus);
 		Assert.Equal(2, ScoreManager.Current.ExcessBoostScore);
@@ -442,6 +460,8 @@ public class GameplayTests : SceneTest
 		Assert.NotNull(GameObject.Find("MagnetOn"));
 		Play("wait 6");
 		Assert.True(PowerCellManager.PowerCellsCollected > 5);
+		// Collected cells take their visual back.
+		Assert.All(Object.FindObjectsOfType(typeof(PowerCell)).Cast<PowerCell>(), c => Assert.Same(c.transform, c.VisualTransform.parent));
 		Assert.Null(GameObject.Find("MagnetOn"));
 		Assert.NotNull(GameObject.Find("MagnetOff"));
 	}

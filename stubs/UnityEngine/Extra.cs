@@ -31,6 +31,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, PropertyInfo> isDoneProperties = new Dictionary<Type, PropertyInfo>();
 
 		internal readonly MonoBehaviour Owner;
+		internal string MethodName;
 		internal bool Done;
 		internal WaitKind Kind;
 		readonly IEnumerator routine;

@@ -232,6 +232,16 @@ namespace UnityEngine
 			return Begin(routine);
 		}
 
+		/// <summary>Starts a coroutine by name with its one argument: only these can be stopped with StopCoroutine(string).</summary>
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			var method = FindMethods(GetType(), methodName).First(m => m.GetParameters().Length == 1);
+			var c = Begin((IEnumerator)method.Invoke(this, new[] { value }));
+			if (c != null)
+				c.MethodName = methodName;
+			return c;
+		}
+
 		/// <summary>Runs the routine to its first yield now; the engine resumes it later.</summary>
 		internal Coroutine Begin(IEnumerator routine)
 		{
@@ -248,9 +258,12 @@ namespace UnityEngine
 			return c;
 		}
 
-		/// <summary>Stops the coroutines started by that name: none are (each starts from an IEnumerator), so none stop.</summary>
+		/// <summary>Stops the coroutines started by that name.</summary>
 		public void StopCoroutine(string methodName)
 		{
+			foreach (var c in Running)
+				if (c.Owner == (object)this && c.MethodName == methodName)
+					c.Done = true;
 		}
 
 		public void StopAllCoroutines()
