@@ -87,8 +87,7 @@ public class SettingsBase {
 			returnValue = ( T ) xml.Deserialize( stream );
 		}
 
-		// Only the first instance per type is registered, so a later load of the same type returns
-		// an object that SaveAllSettings will not save.
+		// The latest instance per type is registered, so SaveAllSettings saves what was loaded last.
 		AddToLoaded( returnValue );
 		return returnValue;
 	}
@@ -170,9 +169,8 @@ public class SettingsBase {
 			
 			ThreadedDataHandler.SendSettingsCallbackFromMainThread( deserializedObject, LoadedCallback );
 		} catch( Exception ) {
-			// Any decrypt or XML failure reports (null, false) from the worker thread, not through
-			// the main-thread handler.
-			LoadedCallback( null, false );
+			// Any decrypt or XML failure reports (null, false) through the main-thread handler too.
+			ThreadedDataHandler.SendSettingsCallbackFromMainThread( null, LoadedCallback );
 		}
 	}
 	
@@ -192,9 +190,9 @@ public class SettingsBase {
 			LoadedSettings = new Dictionary<Type, SettingsBase>( );	
 		}
 		
-		// Later instances of an already registered type are ignored.
+		// A later instance of an already registered type replaces it.
 		if( LoadedSettings.ContainsKey( settings.GetType( ) ) ) {
-			return;	
+			LoadedSettings.Remove( settings.GetType( ) );
 		}
 		
 		LoadedSettings.Add( settings.GetType( ), settings );

@@ -47,6 +47,7 @@ public class SettingsStorageTests : EngineTest
 
 		called = false;
 		existed = true;
+		EngineHost.Build(() => new GameObject("GameManager").AddComponent<ThreadedDataHandler>());
 		PlayerPrefs.SetString("GameOptions", "<GameOptions>not encrypted</GameOptions>");
 		new GameOptions().LoadFromPrefs(Loaded);
 		StepUntil(() => called);
@@ -71,5 +72,17 @@ public class SettingsStorageTests : EngineTest
 		SettingsBase.ClearAllSettings();
 		SettingsBase.SaveAllSettings();
 		Assert.Empty(Directory.GetFiles(DataPath, "*.xml"));
+	}
+
+	[Fact]
+	public void SaveAllSettingsWritesTheLatestLoadOfAType()
+	{
+		new SoundSettings { VolumeSettings = new List<VolumeSetting> { new VolumeSetting { Name = "Music", Value = 0.3f } } }.Save();
+		new SoundSettings().Load<SoundSettings>();
+		var second = new SoundSettings().Load<SoundSettings>();
+		second.VolumeSettings[0].Value = 0.8f;
+		second.Save();
+		SettingsBase.SaveAllSettings();
+		Assert.Equal(0.8f, new SoundSettings().Load<SoundSettings>().VolumeSettings[0].Value);
 	}
 }
