@@ -45,45 +45,56 @@ public class ThreadedDataHandler : FoxBase
 
 	private static Queue<PrefsSaveData> SaveQueue { get; set; }
 	private static Queue<PrefsCallbackData> CallbackQueue { get; set; }
+	// Worker threads enqueue while the main thread dequeues, so both queues are used under this lock.
+	private static readonly object QueueLock = new object();
 
 	private void Update()
 	{
-		if (SaveQueue != null && SaveQueue.Count > 0)
+		lock (QueueLock)
 		{
-			var qd = SaveQueue.Dequeue();
-
-			PlayerPrefs.SetString(qd.Key, qd.Data);
-		}
-
-		if (CallbackQueue != null && CallbackQueue.Count > 0)
-		{
-			var cq = CallbackQueue.Dequeue();
-
-			if(cq.Callback != null)
+			if (SaveQueue != null && SaveQueue.Count > 0)
 			{
-			cq.Callback(cq.Settings, cq.Settings != null);
+				var qd = SaveQueue.Dequeue();
+
+				PlayerPrefs.SetString(qd.Key, qd.Data);
+			}
+
+			if (CallbackQueue != null && CallbackQueue.Count > 0)
+			{
+				var cq = CallbackQueue.Dequeue();
+
+				if(cq.Callback != null)
+				{
+				cq.Callback(cq.Settings, cq.Settings != null);
+				}
 			}
 		}
 	}
 
 	public static void SavePrefsOnMainThread(string key, string data)
 	{
-		if(SaveQueue == null)
+		lock (QueueLock)
 		{
-			SaveQueue = new Queue<PrefsSaveData>();
-		}
+			if(SaveQueue == null)
+			{
+				SaveQueue = new Queue<PrefsSaveData>();
+			}
 
-		SaveQueue.Enqueue(new PrefsSaveData(key, data));
+			SaveQueue.Enqueue(new PrefsSaveData(key, data));
+		}
 	}
 
 	public static void SendSettingsCallbackFromMainThread(SettingsBase settings, Action<SettingsBase, bool> callback)
 	{
-		if (CallbackQueue == null)
+		lock (QueueLock)
 		{
-			CallbackQueue = new Queue<PrefsCallbackData>();
-		}
+			if (CallbackQueue == null)
+			{
+				CallbackQueue = new Queue<PrefsCallbackData>();
+			}
 
-		CallbackQueue.Enqueue(new PrefsCallbackData(settings, callback));
+			CallbackQueue.Enqueue(new PrefsCallbackData(settings, callback));
+		}
 	
 	}
 }
