@@ -1027,9 +1027,13 @@ public class ScoreoidManager : FoxBase
         {
             UpdateUserRank();
         }
-        PendingScore.HasBeenReportedOnScoreoid = true;
+        // An earlier answer of two postings in flight has already marked and cleared PendingScore.
+        if (PendingScore != null)
+        {
+            PendingScore.HasBeenReportedOnScoreoid = true;
+        }
         // Score entries are matched by timestamp, not by value.
-        if (Player.HasBestScore && PendingScore.TimeStamp == Player.BestScoreData.TimeStamp)
+        if (Player.HasBestScore && PendingScore != null && PendingScore.TimeStamp == Player.BestScoreData.TimeStamp)
         {
             Player.BestScoreData.HasBeenReportedOnScoreoid = true;
         }

@@ -111,6 +111,18 @@ public class OnlineTests : SceneTest, IDisposable
 	}
 
 	[Fact]
+	public void TwoScoresPostedBeforeEitherAnswerBothFinish()
+	{
+		Approve();
+		ScoreoidManager.AddScore(new ScoreData { Score = 1234 });
+		ScoreoidManager.AddScore(new ScoreData { Score = 1500 });
+		Play("wait 2");
+		Assert.False(Logged("NullReferenceException"));
+		Assert.Equal(1500, ScoreoidManager.Player.BestScore);
+		Assert.Null(ScoreoidManager.Player.PendingScore);
+	}
+
+	[Fact]
 	public void DisplayNameIsSentAndShownOnTheBoards()
 	{
 		Approve();
