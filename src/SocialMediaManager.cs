@@ -229,6 +229,7 @@ public class SocialMediaManager : FoxBase
 		}
 		else if (FacebookAndroid.isSessionValid() && !HasWritePermissions)
 		{
+			PendingFacebookScore = score;
 			Current.FacebookReadPermissionsGranted();
 		}
 		else

@@ -20,6 +20,11 @@ public class OnlineSharingTests : SceneTest
 		Assert.True(Logged("Facebook: login with read permissions user_games_activity, email"));
 		Assert.True(Logged("Facebook: reauthorize with publish permissions publish_actions, publish_stream"));
 		Assert.True(Logged("caption=I scored " + ScoreManager.Current.TotalScore + " points escaping the city!"));
+
+		// After a restart the session is still open while the game starts its login state anew.
+		Play("key C", "wait 1", "gui Restart", "wait 7", "click PlayButton", "click HelpProceed", "click CharacterNext", "click StartButton",
+			"wait 48", "click FacebookButton", "wait 1");
+		Assert.Equal(2, EngineHost.LogLines.Count(l => l.EndsWith(" points escaping the city!}")));
 	}
 
 	[Fact]
