@@ -191,7 +191,8 @@ public static class SKPlayerHandler
 			}
 			catch (Exception ex)
 			{
-				failed(new SKError(ex));
+				if (failed != null)
+					failed(new SKError(ex));
 			}
 		},
 		delegate(string error)
@@ -227,7 +228,8 @@ public static class SKPlayerHandler
 			}
 			catch (Exception ex)
 			{
-				failed(new SKError(ex));
+				if (failed != null)
+					failed(new SKError(ex));
 			}
 		},
 		delegate(string error)

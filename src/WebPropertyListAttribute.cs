@@ -29,7 +29,7 @@ public class WebPropertyListAttribute : WebPropertyAttribute
     }
 
     public IEnumerable TranslateFromRemote(string value){
-        // The trailing ';' yields an empty last entry: "1;2;" gives "1", "2", "".
-        return value.Split(STRING_SEPERATOR);
+        // Empty entries are dropped, so the trailing ';' adds none: "1;2;" gives "1", "2".
+        return value.Split(new char[] { STRING_SEPERATOR }, StringSplitOptions.RemoveEmptyEntries);
     }
 }

@@ -2,7 +2,7 @@ namespace Scoreoid.Kit
 {
     public class SKError    
     {
-        public SKError(int errorCode){
+        public SKError(int errorCode) : this(errorCode.ToString(), string.Empty, errorCode){
         }
 
         /// <summary>
@@ -20,6 +20,7 @@ namespace Scoreoid.Kit
         public SKError(string description, string stackTrace, int errorCode){
             Message = description;
             StackTrace = stackTrace;
+            ErrorCode = errorCode.ToString();
         }
 
         public string Message {get; private set;}
