@@ -71,8 +71,6 @@ public class PerformanceManager : FoxBase, IAdvancedResetable, IResetable
 		// Example: 60 frames over 3 s is 20 fps, below 25, so the device is marked Low.
 		float fps = (float)TotalFrames / Duration;
 
-		Debug.Log( string.Format( "Detected performance level: {0}  |  FPS: {1}  |  Model name: {2}", GameManager.Settings.Performance, fps, GameManager.DeviceModel ) );
-
 		if( GameManager.Settings.Performance == DevicePerformance.Low )
 		{
 			GameManager.Settings.HaveLoggedLowQualityFPS = true;
@@ -96,6 +94,8 @@ public class PerformanceManager : FoxBase, IAdvancedResetable, IResetable
 		{
 			GameManager.Settings.Performance = DevicePerformance.High;
 		}
+
+		Debug.Log( string.Format( "Detected performance level: {0}  |  FPS: {1}  |  Model name: {2}", GameManager.Settings.Performance, fps, GameManager.DeviceModel ) );
 
 		GameManager.SaveSettings();
 	}

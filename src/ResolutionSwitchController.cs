@@ -99,7 +99,7 @@ public class ResolutionSwitchController : MonoBehaviour
 		}
 		
 		int selectRes = 0;
-		// Portrait uses the height and LandscapeLeft the width. Any other orientation leaves 0,
+		// Portrait uses the height and landscape the width. Any other orientation leaves 0,
 		// which is below a positive cutoff and so picks HD. Portrait 1080x1920 gives 1920, which
 		// is SHD at the default cutoff.
 		switch(Screen.orientation)
@@ -109,6 +109,7 @@ public class ResolutionSwitchController : MonoBehaviour
 			selectRes = Screen.height;
 			break;
 		case(ScreenOrientation.LandscapeLeft):
+		case(ScreenOrientation.LandscapeRight):
 			selectRes = Screen.width;
 			break;
 		}

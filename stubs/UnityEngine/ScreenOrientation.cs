@@ -6,6 +6,7 @@ namespace UnityEngine
 	{
 		Portrait = 1,
 		PortraitUpsideDown = 2,
-		LandscapeLeft = 3
+		LandscapeLeft = 3,
+		LandscapeRight = 4
 	}
 }
