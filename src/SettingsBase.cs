@@ -139,12 +139,12 @@ public class SettingsBase {
 	/// </param>
 	public void LoadFromPrefs( Action<SettingsBase, bool> loadedCallback ) {
 		if( PlayerPrefs.HasKey( PrefsKey ) ) {
-			// The callback is kept in a field, so a second load started before the first finishes
-			// replaces it.
+			// The callback also travels with its own load, so a second load started before the first
+			// finishes answers each caller once.
 			LoadedCallback = loadedCallback;
 			var aes = new SimpleAES();
 			var thread = new ThreadedEncryptionHandler( aes.DecryptString );
-			thread.BeginInvoke( PlayerPrefs.GetString( PrefsKey ), DecryptionFinished, null );
+			thread.BeginInvoke( PlayerPrefs.GetString( PrefsKey ), DecryptionFinished, loadedCallback );
 		} else {
 			// A missing key reports (null, false) at once, on the calling thread.
 			loadedCallback( null, false );	
@@ -167,10 +167,10 @@ public class SettingsBase {
 			var mem = new MemoryStream( System.Text.Encoding.UTF8.GetBytes(returnValue) );
 			var deserializedObject = ( SettingsBase ) xml.Deserialize( mem );
 			
-			ThreadedDataHandler.SendSettingsCallbackFromMainThread( deserializedObject, LoadedCallback );
+			ThreadedDataHandler.SendSettingsCallbackFromMainThread( deserializedObject, ( Action<SettingsBase, bool> ) result.AsyncState );
 		} catch( Exception ) {
 			// Any decrypt or XML failure reports (null, false) through the main-thread handler too.
-			ThreadedDataHandler.SendSettingsCallbackFromMainThread( null, LoadedCallback );
+			ThreadedDataHandler.SendSettingsCallbackFromMainThread( null, ( Action<SettingsBase, bool> ) result.AsyncState );
 		}
 	}
 	
