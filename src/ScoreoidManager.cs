@@ -1031,11 +1031,11 @@ public class ScoreoidManager : FoxBase
         if (PendingScore != null)
         {
             PendingScore.HasBeenReportedOnScoreoid = true;
-        }
-        // Score entries are matched by timestamp, not by value.
-        if (Player.HasBestScore && PendingScore != null && PendingScore.TimeStamp == Player.BestScoreData.TimeStamp)
-        {
-            Player.BestScoreData.HasBeenReportedOnScoreoid = true;
+            // Score entries are matched by timestamp, not by value.
+            if (Player.HasBestScore && PendingScore.TimeStamp == Player.BestScoreData.TimeStamp)
+            {
+                Player.BestScoreData.HasBeenReportedOnScoreoid = true;
+            }
         }
         LastScoreWasPersonalBest = false;
         // Clearing both copies keeps InternetReturned and the WaitingForPlayer step from sending

@@ -14,11 +14,6 @@ using System.Xml.Serialization;
 public class SettingsBase {
         
 	/// <summary>
-	/// This is the callback for the currently loading settings.
-	/// </summary>
-	Action<SettingsBase, bool> LoadedCallback;
-	
-	/// <summary>
 	/// Keeps track of all the unique settings files we have created.
 	/// </summary>
 	private static Dictionary<Type, SettingsBase> LoadedSettings { get; set; }
@@ -139,9 +134,8 @@ public class SettingsBase {
 	/// </param>
 	public void LoadFromPrefs( Action<SettingsBase, bool> loadedCallback ) {
 		if( PlayerPrefs.HasKey( PrefsKey ) ) {
-			// The callback also travels with its own load, so a second load started before the first
+			// The callback travels with its own load, so a second load started before the first
 			// finishes answers each caller once.
-			LoadedCallback = loadedCallback;
 			var aes = new SimpleAES();
 			var thread = new ThreadedEncryptionHandler( aes.DecryptString );
 			thread.BeginInvoke( PlayerPrefs.GetString( PrefsKey ), DecryptionFinished, loadedCallback );
