@@ -37,7 +37,7 @@ public class AnchoredComponent : FoxBase {
 	public StretchMode Mode { get; set; }
 	public bool ScaleChanged { get; set; }
 	private UIRoot Root { get; set; }
-	private Transform CachecdTransform { get; set; }
+	private Transform CachedTransform { get; set; }
 	private UIPanel Panel { get; set; }
 	private UIDraggablePanel DragPanel { get; set; }
 	
@@ -45,7 +45,7 @@ public class AnchoredComponent : FoxBase {
 	void Start () 	{
 		
 		Root = GetComponentInTree< UIRoot >( );
-		CachecdTransform = transform;
+		CachedTransform = transform;
 		
 		// determine if we are allowed to stretch for the given properties
 		if( Top && Right && Bottom && Left ) {
@@ -75,8 +75,8 @@ public class AnchoredComponent : FoxBase {
 			enabled = false;
 			return;
 		}
-		var currentPos = CachecdTransform.localPosition;
-		var scale = ( Vector2 ) CachecdTransform.localScale;
+		var currentPos = CachedTransform.localPosition;
+		var scale = ( Vector2 ) CachedTransform.localScale;
 		var newLeft = currentPos;
 		var newRight = currentPos;
 		
@@ -126,7 +126,7 @@ public class AnchoredComponent : FoxBase {
 			// just scale our bar to match the anchor points
 			case StretchTarget.LocalScale:
 				// The depth scale is kept.
-				CachecdTransform.localScale = new Vector3( scale.x, scale.y, CachecdTransform.localScale.z );
+				CachedTransform.localScale = new Vector3( scale.x, scale.y, CachedTransform.localScale.z );
 				break;
 			case StretchTarget.Clipping:
 			
@@ -150,7 +150,7 @@ public class AnchoredComponent : FoxBase {
 			var centerPos = ( newLeft + newRight ) / 2f;
 			// The world midpoint is converted to UI pixels for the root.
 			var newPos = new Vector3( UIFactors.GetPixelWidth( centerPos.x, Root ), UIFactors.GetPixelHeight( centerPos.y, Root ), 0 );
-			CachecdTransform.localPosition = newPos;
+			CachedTransform.localPosition = newPos;
 		}
 	}
 	
