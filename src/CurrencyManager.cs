@@ -21,7 +21,7 @@ public class CurrencyManager : FoxBase {
 	public static List<PowerupPurchaseItem> LastBoughtItems { get; private set; }
 	public static int LastEarnings { get; set; }
 
-	public delegate void CoinBalanceChangedHandler(int oldBalance, int newBalane);
+	public delegate void CoinBalanceChangedHandler(int oldBalance, int newBalance);
 	public event CoinBalanceChangedHandler CoinBalanceChanged;
 
 	public static CurrencyManager Current {

@@ -36,7 +36,7 @@ public class UpdateCurrentBalance : FoxBase
         Label.text = CurrencyManager.CurrentAmount.ToString();
     }
 
-    private void CoinsChanged(int oldBalance, int newBalane)
+    private void CoinsChanged(int oldBalance, int newBalance)
     {
         // The coin sound is skipped while inactive and during the first 5 seconds after a level
         // load.
@@ -47,10 +47,10 @@ public class UpdateCurrentBalance : FoxBase
      
         if (gameObject.active)
         {
-            StartCoroutine(AnimateDisplayedBalance(oldBalance, newBalane));
+            StartCoroutine(AnimateDisplayedBalance(oldBalance, newBalance));
         }
         else {
-            Label.text = newBalane.ToString(); 
+            Label.text = newBalance.ToString(); 
         }
     }
 
