@@ -73,8 +73,7 @@ public class ScaleGUI : FoxBase
 
             foreach (DeviceResolutionComponent Resolution in Settings.DeviceResolutions)
             {
-                float toRatio = Mathf.Abs(ratio - Resolution.Ratio);
-                float tmpDiff = toRatio;
+                float tmpDiff = Mathf.Abs(ratio - Resolution.Ratio);
                 if(tmpDiff < diff)
                 {
                     diff = tmpDiff;
