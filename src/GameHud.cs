@@ -217,7 +217,7 @@ public class GameHUD : MenuBase, IAdvancedResetable
     /// or Resume, which call base.Show directly.
     /// </summary>
     public override void Show() {
-        if (!(GameManager.Current != null)) {
+        if (GameManager.Current == null) {
             base.Show();
         }
     }
