@@ -135,7 +135,7 @@ public class FinalScreen : MenuBase
 
         // Placeholder names are replaced as plain text anywhere in the template, so they must not
         // occur in ordinary label text.
-        scoreText = scoreText.Replace("TotalDistanceTravelled", ScoreManager.Current.TotalDistanceTravelled.ToString()) + String.Empty;
+        scoreText = scoreText.Replace("TotalDistanceTravelled", ScoreManager.Current.TotalDistanceTravelled.ToString());
         scoreText = scoreText.Replace("DistancePercentage", ScoreManager.Current.DistancePercentage.ToString());
         scoreText = scoreText.Replace("PowerCellsCollected", ScoreManager.Current.PowerCellsCollected.ToString());
         scoreText = scoreText.Replace("MaxPowerCellComboCount", ScoreManager.Current.MaxPowerCellComboCount.ToString());
