@@ -331,7 +331,7 @@ public class SelectPowerupsScreen : MenuBase, IResetable
                 powerup.Checkbox.isChecked = true;
                 TotalCost -= powerup.Price;
                 UpdateDetails(powerup);
-                Selected.Remove(powerup); ;
+                Selected.Remove(powerup);
                 break;
             }
         }
