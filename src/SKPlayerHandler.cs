@@ -309,21 +309,21 @@ public static class SKPlayerHandler
 
 		if (HasSavedPlayer)
 		{
-			SKPlayer sKPlayer = null;
+			SKPlayer player = null;
 			try
 			{
 				XmlSerializer deserializer = new XmlSerializer(typeof(SKPlayer));
 				string profile = simpleAES.DecryptString(PlayerPrefs.GetString(PrefsKey));
 
 				MemoryStream memoryStream = new MemoryStream(Encoding.UTF8.GetBytes(profile));
-				sKPlayer = (SKPlayer)deserializer.Deserialize(memoryStream);
+				player = (SKPlayer)deserializer.Deserialize(memoryStream);
 
-				if (!sKPlayer.IsVerifiedByScoreoid && ScoreoidManager.HasInternet && ScoreoidManager.HasApprovedConditions)
+				if (!player.IsVerifiedByScoreoid && ScoreoidManager.HasInternet && ScoreoidManager.HasApprovedConditions)
 				{
-					InsertNewPlayer(sKPlayer, ProfileCreated, ProfileCreationFailed);
+					InsertNewPlayer(player, ProfileCreated, ProfileCreationFailed);
 				}
 
-				AssignAndSavePlayer(sKPlayer);
+				AssignAndSavePlayer(player);
 			}
 			catch (Exception ex)
 			{
@@ -331,13 +331,13 @@ public static class SKPlayerHandler
 				return;
 			}
 
-			if (ScoreoidManager.HasInternet && sKPlayer.IsVerifiedByScoreoid)
+			if (ScoreoidManager.HasInternet && player.IsVerifiedByScoreoid)
 			{
-				Authenticate(sKPlayer, LoadMode.LocalStorage, profileFound, loginFailed);
+				Authenticate(player, LoadMode.LocalStorage, profileFound, loginFailed);
 			}
 			else
 			{
-				profileFound(sKPlayer, LoadMode.LocalStorage);
+				profileFound(player, LoadMode.LocalStorage);
 			}
 		}
 		else
