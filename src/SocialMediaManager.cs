@@ -250,9 +250,7 @@ public class SocialMediaManager : FoxBase
 
 		PendingFacebookScore = -1;
 
-		Dictionary<string, string> parameters;
-
-		parameters = new Dictionary<string, string>
+		Dictionary<string, string> parameters = new Dictionary<string, string>
 		{
 			{"link", Settings.FacebookLinkURL},
 			{"name", Settings.FacebookLinkText},
