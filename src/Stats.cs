@@ -174,7 +174,7 @@ public class Stats : SlidedPage {
         StoreManager.AskForReview();
         // The assignment sets both at once: the mail sprite and its collider are enabled only
         // while the player is in a leaderboard.
-        SendMailCollider.enabled = ((SendMailSprite.enabled = ScoreoidManager.PlayerIsInLeaderboards));
+        SendMailCollider.enabled = SendMailSprite.enabled = ScoreoidManager.PlayerIsInLeaderboards;
     }
 
     SlidePageComponent PendingPage {
@@ -239,7 +239,7 @@ public class Stats : SlidedPage {
             if(ScoreoidManager.HasRemotePlayer && ScoreoidManager.Player.HasCountry) {
                 UserCountry.text = ScoreoidManager.Player.Country.ToUpper();
             }
-            SendMailCollider.enabled = ((SendMailSprite.enabled = ScoreoidManager.PlayerIsInLeaderboards));
+            SendMailCollider.enabled = SendMailSprite.enabled = ScoreoidManager.PlayerIsInLeaderboards;
             var leaderboard = PendingLeaderboards.Dequeue();
             ScoreoidManager.Current.SyncResultsAndPlayer(leaderboard);
             for (int i = 0; i < Leaderboards.Length; i++) {
