@@ -452,8 +452,8 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         float jumpSpeed = GetJumpSpeed();
         // When descending below ArcFlatteningHeight the nose levels out for landing. Otherwise the
         // pitch follows vertical speed, clamped to ±20 degrees.
-        float num = (jumpSpeed < 0f && LocalPositionOffset.y < Settings.ArcFlatteningHeight) ? 0f : (-jumpSpeed * Settings.JumpRotationFactor * Multiplier);
-        CurrentJumpRotation = Mathf.SmoothDamp(CurrentJumpRotation, Mathf.Clamp(num, -20f, 20f), ref RefSpeedJumpRot, Settings.JumpRotationSmoothing);
+        float targetJumpRotation = (jumpSpeed < 0f && LocalPositionOffset.y < Settings.ArcFlatteningHeight) ? 0f : (-jumpSpeed * Settings.JumpRotationFactor * Multiplier);
+        CurrentJumpRotation = Mathf.SmoothDamp(CurrentJumpRotation, Mathf.Clamp(targetJumpRotation, -20f, 20f), ref RefSpeedJumpRot, Settings.JumpRotationSmoothing);
         CachedTransform.Rotate(CurrentJumpRotation, 0f, 0f, Space.Self);
         CachedTransform.Rotate(Settings.DefaultLocalRotation, Space.Self);
         CachedTransform.Rotate(0f, GetSkid(), 0f, Space.Self);
@@ -524,21 +524,21 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
             localPosition.z = Mathf.SmoothDamp(localPosition.z, 0f, ref ResetRefSpeed.z, Settings.OffsetResetTimes.z);
             return localPosition;
         }
-        float num = Speed.CurrentSpeedLevel.Gravity.y * GravityMultiplier;
-        float num2 = 0f;
+        float gravity = Speed.CurrentSpeedLevel.Gravity.y * GravityMultiplier;
+        float pauseTime = 0f;
         if (PauseStartTime > JumpStartTime)
         {
-            num2 = PauseDuration;
+            pauseTime = PauseDuration;
         }
-        float num3 = Time.time - JumpStartTime - num2;
-        float num4 = InitialJumpSpeed.z * Mathf.Cos(InitialJumpAngle * 0.0174532924f) * num3;
+        float jumpTime = Time.time - JumpStartTime - pauseTime;
+        float forward = InitialJumpSpeed.z * Mathf.Cos(InitialJumpAngle * Mathf.Deg2Rad) * jumpTime;
         // Projectile motion in degrees: y = vy·sin(θ)·t − g·t²/2. For example, vy 10, θ 30°, g 20
         // and t 0.5 give 2.5 − 2.5 = 0.
-        float num5 = InitialJumpSpeed.y * Mathf.Sin(InitialJumpAngle * 0.0174532924f) * num3 - num * Mathf.Pow(num3, 2f) / 2f;
-        num5 += JumpAdjustment;
+        float height = InitialJumpSpeed.y * Mathf.Sin(InitialJumpAngle * Mathf.Deg2Rad) * jumpTime - gravity * Mathf.Pow(jumpTime, 2f) / 2f;
+        height += JumpAdjustment;
         // The crash fires once, and only if there is a subscriber. After that the car holds its
         // current local position.
-        if (num5 < Settings.MinimumThreshhold && VehicleCrashed != null && !CrashEventFired)
+        if (height < Settings.MinimumThreshhold && VehicleCrashed != null && !CrashEventFired)
         {
             VehicleCrashed(this, null);
             CrashEventFired = true;
@@ -549,22 +549,22 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         }
         Vector3 position = CachedTransform.position;
         // Probe point 0.2 above the car and half its length ahead, in the car's own axes.
-        Vector3 b = new Vector3(0f, 0.2f, SearchRayZOffset);
-        position += CachedTransform.TransformDirection(b);
+        Vector3 probeOffset = new Vector3(0f, 0.2f, SearchRayZOffset);
+        position += CachedTransform.TransformDirection(probeOffset);
         bool groundPresent = PathFinder.Current.GetGroundPresent(position);
         // Solid ground under a connected car floors the arc at -HoverHeight, which is where it
         // lands.
         if (groundPresent && !IsDisconnected)
         {
-            num5 = Mathf.Clamp(num5, -Player.Settings.HoverHeight, float.MaxValue);
+            height = Mathf.Clamp(height, -Player.Settings.HoverHeight, float.MaxValue);
         }
-        if (!groundPresent && num5 < -Player.Settings.HoverHeight)
+        if (!groundPresent && height < -Player.Settings.HoverHeight)
         {
             // Falling below hover height with no ground disconnects the car, which removes the
             // floor, so it keeps falling.
             IsDisconnected = true;
         }
-        return new Vector3(0f, num5 + PathFinder.Current.LaneChangeHeightAdjustment, num4);
+        return new Vector3(0f, height + PathFinder.Current.LaneChangeHeightAdjustment, forward);
     }
 
     private float GetJumpSpeed()
@@ -573,15 +573,15 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         {
             return 0f;
         }
-        float y = Speed.CurrentSpeedLevel.Gravity.y * GravityMultiplier;
-        float num = Time.time - JumpStartTime;
+        float gravity = Speed.CurrentSpeedLevel.Gravity.y * GravityMultiplier;
+        float jumpTime = Time.time - JumpStartTime;
         // A pause during the jump is left out, as in GetCurrentOffset.
         if (PauseStartTime > JumpStartTime)
         {
-            num -= PauseDuration;
+            jumpTime -= PauseDuration;
         }
         // Vertical speed of the arc; a negative value means descending. It is 0 when not jumping.
-        return InitialJumpSpeed.y * Mathf.Sin(InitialJumpAngle * 0.0174532924f) - y * num;
+        return InitialJumpSpeed.y * Mathf.Sin(InitialJumpAngle * Mathf.Deg2Rad) - gravity * jumpTime;
     }
 
     private float GetSkid()
