@@ -467,14 +467,14 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
 
     private void SetGlowLevel()
     {
-        float num = -0.2f;
-        float num2 = 0.6f;
-        float num3 = num2 - num;
+        float minHeight = -0.2f;
+        float maxHeight = 0.6f;
+        float heightRange = maxHeight - minHeight;
         // Height is divided by the 0.8 span (-0.2 to 0.6) and clamped to ±1. For example, a height
         // of 0.4 gives 0.5, which is half of GlowChange added.
-        float a = Mathf.Clamp(LocalPositionOffset.y / num3, -1f, 1f);
+        float heightShare = Mathf.Clamp(LocalPositionOffset.y / heightRange, -1f, 1f);
         Color color = GlowMaterial.GetColor("_TintColor");
-        color.a = Mathf.Clamp01(OriginalGlow + GlowChange * a);
+        color.a = Mathf.Clamp01(OriginalGlow + GlowChange * heightShare);
         GlowMaterial.SetColor("_TintColor", color);
     }
 
@@ -637,21 +637,21 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
 
     private void RandomizeNoise()
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 noise = Vector3.zero;
         // A new random offset per axis, in ±NoiseLevel and scaled by speed. LateUpdate eases
         // toward it.
-        zero.x += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
-        zero.y += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
-        zero.z += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
-        TargetNoise = zero;
+        noise.x += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
+        noise.y += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
+        noise.z += UnityEngine.Random.Range(-Settings.NoiseLevel, Settings.NoiseLevel) * Multiplier;
+        TargetNoise = noise;
     }
 
     private void RandomizeWobble()
     {
-        Vector3 zero = Vector3.zero;
+        Vector3 wobble = Vector3.zero;
         // Wobble is roll only.
-        zero.z += UnityEngine.Random.Range(-Settings.WobbleLevel, Settings.WobbleLevel) * Multiplier;
-        TargetWobble = zero;
+        wobble.z += UnityEngine.Random.Range(-Settings.WobbleLevel, Settings.WobbleLevel) * Multiplier;
+        TargetWobble = wobble;
     }
 
     private void RandomizeModulation()
@@ -695,7 +695,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         IsDisconnected = true;
         // Zero launch speed with four times gravity makes a fast straight drop.
         InitJump(0f, 0f, 0f, 4f);
-        if ((bool)CarShadowProjector)
+        if (CarShadowProjector)
         {
             CarShadowProjector.enabled = false;
         }
@@ -705,7 +705,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
     {
         ResetJump();
         IsDisconnected = false;
-        if (!PerformanceManager.IsOptimized && (bool)CarShadowProjector)
+        if (!PerformanceManager.IsOptimized && CarShadowProjector)
         {
             CarShadowProjector.enabled = true;
         }
@@ -716,7 +716,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
         // Stops LateUpdate until EndResurrection; the pose is reset half a second later.
         enabled = false;
         Invoke("ResetGame", 0.5f);
-        if (!PerformanceManager.IsOptimized && (bool)CarShadowProjector)
+        if (!PerformanceManager.IsOptimized && CarShadowProjector)
         {
             CarShadowProjector.enabled = true;
         }
@@ -734,7 +734,7 @@ public class VehicleAnimation : FoxBase, IAdvancedResetable
 
     public void InitializeGame()
     {
-        if (!PerformanceManager.IsOptimized && (bool)CarShadowProjector)
+        if (!PerformanceManager.IsOptimized && CarShadowProjector)
         {
             CarShadowProjector.enabled = true;
         }
