@@ -40,9 +40,9 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 		{
 			// Each normal level owns a 1/N slice; e.g. N=4, index 1 gives 0.5 at the level's speed
 			// and 0.25 at its target.
-			float f = 1f / (float)NormalLevels.Count;
-			float num = (float)(CurrentSpeedLevelIndex + 1) / (float)NormalLevels.Count;
-			return num - f + CurrentSpeedLevelFactor * f;
+			float slice = 1f / NormalLevels.Count;
+			float sliceEnd = (float)(CurrentSpeedLevelIndex + 1) / NormalLevels.Count;
+			return sliceEnd - slice + CurrentSpeedLevelFactor * slice;
 		}
 	}
 
@@ -71,7 +71,7 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 			// No normal level lies below danger, so the target is a fixed drop under it.
 			if (IsOnDangerSpeed)
 			{
-				return 0f - Settings.DangerLevelSpeedDrop;
+				return -Settings.DangerLevelSpeedDrop;
 			}
 			return TargetSpeedLevel.Speed - CurrentSpeedLevel.Speed;
 		}
@@ -131,8 +131,7 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 		// Levels are read before Load replaces Settings.
 		AllLevels = new List<SpeedLevel>(Settings.SpeedLevels);
 		NormalLevels = new List<SpeedLevel>();
-		SpeedLevel[] speedLevels = Settings.SpeedLevels;
-		foreach (SpeedLevel speedLevel in speedLevels)
+		foreach (SpeedLevel speedLevel in Settings.SpeedLevels)
 		{
 			if (speedLevel.Type == SpeedLevelType.Normal)
 			{
@@ -199,13 +198,13 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 			TimeOutWarningLevel();
 			return false;
 		}
-		int num = Mathf.Clamp(CurrentSpeedLevelIndex + steps, 0, NormalLevels.Count - 1);
+		int newIndex = Mathf.Clamp(CurrentSpeedLevelIndex + steps, 0, NormalLevels.Count - 1);
 		if (IsOnMaxSpeed)
 		{
 			// At max, an increase leaves the level unchanged but pins speed to it.
 			CurrentSpeed = CurrentSpeedLevel.Speed;
 		}
-		return SetSpeedLevel(NormalLevels[num], triggered);
+		return SetSpeedLevel(NormalLevels[newIndex], triggered);
 	}
 
 	public void SetSpeedLevel(int levelIndex)
@@ -219,7 +218,7 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 		{
 			return false;
 		}
-		int num = AllLevels.IndexOf(newLevel);
+		int newIndex = AllLevels.IndexOf(newLevel);
 		// Equal speeds count as a decrease.
 		SpeedChangeMode mode = SpeedChangeMode.Decrease;
 		if (newLevel.Speed > CurrentSpeedLevel.Speed)
@@ -233,16 +232,15 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 		{
 			if (mode == SpeedChangeMode.Decrease)
 			{
-				float num2 = 0f;
-				num2 = ((num < 1) ? (DangerLevel.Speed - Settings.DangerLevelSpeedDrop) : NormalLevels[num - 1].Speed);
-				float num3 = NormalLevels[num].Speed - num2;
-				speed = num2 + num3 * CurrentSpeedLevelFactor;
+				float lowerSpeed = ((newIndex < 1) ? (DangerLevel.Speed - Settings.DangerLevelSpeedDrop) : NormalLevels[newIndex - 1].Speed);
+				float span = NormalLevels[newIndex].Speed - lowerSpeed;
+				speed = lowerSpeed + span * CurrentSpeedLevelFactor;
 			}
 			else
 			{
-				float speed2 = CurrentSpeedLevel.Speed;
-				float num4 = NormalLevels[num].Speed - speed2;
-				speed = speed2 + num4 * CurrentSpeedLevelFactor;
+				float lowerSpeed = CurrentSpeedLevel.Speed;
+				float span = NormalLevels[newIndex].Speed - lowerSpeed;
+				speed = lowerSpeed + span * CurrentSpeedLevelFactor;
 			}
 			CurrentSpeed = speed;
 		}
@@ -250,7 +248,7 @@ public class SpeedHandler : FoxBase, IAdvancedResetable, IResetable
 		{
 			CurrentSpeed = newLevel.Speed;
 		}
-		CurrentSpeedLevelIndex = num;
+		CurrentSpeedLevelIndex = newIndex;
 		// Raised after speed and index are updated.
 		if (this.SpeedChanged != null)
 		{
