@@ -122,7 +122,7 @@ public class VehicleSounds : FoxBase, IAdvancedResetable
         GameManager.Current.GameEnded += GameEnded;
         GameManager.Current.GamePaused += GamePaused;
         GameManager.Current.GameResumed += GameResumed;
-        RescueManager.Current.RescueStarted += RescureStarted;
+        RescueManager.Current.RescueStarted += RescueStarted;
     }
 
     private void GamePaused(object sender, EventArgs e)
@@ -147,14 +147,13 @@ public class VehicleSounds : FoxBase, IAdvancedResetable
 
     public void DistanceToGoChanged(int dist)
     {
-        CountdownSoundComponent[] distanceCountdownClips = DistanceCountdownClips;
         // Every entry matching the distance plays, overlapping through PlayOneShot; no match plays
         // nothing.
-        foreach (CountdownSoundComponent countdownSoundComponent in distanceCountdownClips)
+        foreach (CountdownSoundComponent countdown in DistanceCountdownClips)
         {
-            if (countdownSoundComponent.DistanceLeft == dist)
+            if (countdown.DistanceLeft == dist)
             {
-                DistanceCountdown.PlayOneShot(countdownSoundComponent.Clip);
+                DistanceCountdown.PlayOneShot(countdown.Clip);
             }
         }
     }
@@ -167,13 +166,12 @@ public class VehicleSounds : FoxBase, IAdvancedResetable
     private void PlayEndSounds(GameEndStatus status, bool wasRescue)
     {
         AudioClip clip = DefaultDeathSound;
-        DeathSoundComponent[] deathSounds = DeathSounds;
         // The last matching entry wins; if none matches, the default death clip plays.
-        foreach (DeathSoundComponent deathSoundComponent in deathSounds)
+        foreach (DeathSoundComponent deathSound in DeathSounds)
         {
-            if (deathSoundComponent.Status == status)
+            if (deathSound.Status == status)
             {
-                clip = deathSoundComponent.Clip;
+                clip = deathSound.Clip;
             }
         }
         Death.clip = clip;
@@ -185,7 +183,7 @@ public class VehicleSounds : FoxBase, IAdvancedResetable
         }
     }
 
-    private void RescureStarted(object sender, EventArgs e)
+    private void RescueStarted(object sender, EventArgs e)
     {
         // The crash sound plays as soon as a rescue is offered.
         PlayEndSounds(RescueManager.PendingStatus, true);
@@ -218,8 +216,8 @@ public class VehicleSounds : FoxBase, IAdvancedResetable
             case SpeedPad.SpeedPadMode.SpeedUp:
                 // Pitch step per combo hit. With the defaults (2 − 1) / 5 = 0.2, so combo 1 gives
                 // 1.0, combo 3 gives 1.4, and combo 6 or more gives 2.0. Combo 0 is clamped to 1.
-                float num = (MaxSpeedPadPitch - 1f) / MaxSpeedPadComboCount;
-                SpeedPadFast.pitch = Mathf.Clamp(1f + (float)(ScoreManager.Current.CurrentSpeedPadsComboCount - 1) * num, 1f, MaxSpeedPadPitch);
+                float pitchStep = (MaxSpeedPadPitch - 1f) / MaxSpeedPadComboCount;
+                SpeedPadFast.pitch = Mathf.Clamp(1f + (ScoreManager.Current.CurrentSpeedPadsComboCount - 1) * pitchStep, 1f, MaxSpeedPadPitch);
                 SpeedPadFast.Play();
                 break;
             case SpeedPad.SpeedPadMode.SlowDown:
