@@ -333,19 +333,18 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 		LaneChangeHeightAdjustment = 0;
 
 		if(ChangingLanes) {
-			Vector3 height, position;
+			Vector3 groundPoint, groundNormal;
 			// Half a unit back from the target lane's surface along its normal, so the ground
 			// probe starts beside the lane rather than inside it.
-			Vector3 hitPoint = TargetLane.Hit.point - (TargetLane.Hit.normal * 0.5f);
-			Vector3 targetPos = hitPoint;
+			Vector3 targetPos = TargetLane.Hit.point - (TargetLane.Hit.normal * 0.5f);
 			//Grab current transforms properties.
-			if(GetGroundDataAtPosition(targetPos, out height, out position)) {
+			if(GetGroundDataAtPosition(targetPos, out groundPoint, out groundNormal)) {
 				// The vertical jump from snapping onto the target lane's ground. It is reset above
 				// every frame, so it is non-zero only on the frame a lane change is applied.
-				LaneChangeHeightAdjustment = CachedTransform.position.y - height.y;
-				CachedTransform.position = height;
+				LaneChangeHeightAdjustment = CachedTransform.position.y - groundPoint.y;
+				CachedTransform.position = groundPoint;
 				// The second out value is the ground normal, used here as up.
-				CachedTransform.rotation = Quaternion.LookRotation(CachedTransform.forward, position);
+				CachedTransform.rotation = Quaternion.LookRotation(CachedTransform.forward, groundNormal);
 			}
 
 			// Cleared so the following AdjustDirection casts fresh instead of restoring the
@@ -385,14 +384,14 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 				string name = LeftLane.Name;
 
 				if(name.Length - 3 > 0) {
-					int lIndex;
-					if(int.TryParse(name.Substring(name.Length - 3, 1), out lIndex)) {
-						CurrentLaneIndex = lIndex;
+					int laneIndex;
+					if(int.TryParse(name.Substring(name.Length - 3, 1), out laneIndex)) {
+						CurrentLaneIndex = laneIndex;
 					}
 
-					int tIndex;
-					if(int.TryParse(name.Substring(name.Length - 1, 1), out tIndex)) {
-						CurrentLaneCount = tIndex;
+					int laneCount;
+					if(int.TryParse(name.Substring(name.Length - 1, 1), out laneCount)) {
+						CurrentLaneCount = laneCount;
 					}
 				}
 			}
@@ -407,9 +406,9 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 		// InverseTransformDirection only rotates, so both positions are put on the vehicle's
 		// current axes and the z difference is this frame's travel along forward. The absolute
 		// value means backward motion also adds.
-		Vector3 lastPos = CachedTransform.InverseTransformDirection(CachedTransform.position);
-		Vector3 tmpPos = CachedTransform.InverseTransformDirection(LastPosition);
-		this.TotalDistance += Mathf.Abs((lastPos - tmpPos).z);
+		Vector3 currentPos = CachedTransform.InverseTransformDirection(CachedTransform.position);
+		Vector3 lastPos = CachedTransform.InverseTransformDirection(LastPosition);
+		this.TotalDistance += Mathf.Abs((currentPos - lastPos).z);
 		LastPosition = CachedTransform.position;
 
 		//When both lanes are found ready for operation.
@@ -567,11 +566,11 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 		Vector3 origin = GroundRayOrigins[0];
 		Vector3 pos = CachedTransform.position;
 		pos += CachedTransform.TransformDirection(origin);
-		Vector3 directon = -CachedTransform.up;
+		Vector3 direction = -CachedTransform.up;
 		
 		// Once ground is lost, the vehicle's tilt is not used and the probe casts world down.
 		if(!HasGroundPresent) {
-			directon = Vector3.down;
+			direction = Vector3.down;
 		}
 
 		// Assumed changed until a primary hit proves otherwise, which blocks level detection on
@@ -579,7 +578,7 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 		GroundNormalChanged = true;
 		IsAirborn = false;
 
-		if(Physics.Raycast(pos, directon, out hit, TrackRayLength.y, CurrentGroundMask)) {
+		if(Physics.Raycast(pos, direction, out hit, TrackRayLength.y, CurrentGroundMask)) {
 			Debug.DrawRay(hit.point, hit.normal * hit.distance, Color.green);
 			LastKnownYPos = hit.point.y;
 			CachedTransform.position = hit.point;
@@ -593,7 +592,7 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 			hasGround = true;
 			CurrentGroundHit = hit;
 
-		} else if(Physics.Raycast(pos, -directon, out hit, TrackRayLength.y, CurrentGroundMask)) {
+		} else if(Physics.Raycast(pos, -direction, out hit, TrackRayLength.y, CurrentGroundMask)) {
 			// The reverse cast finds ground above the probe. Its normal faces the downward side,
 			// so it is negated to stay an up vector.
 			Debug.DrawRay(hit.point, hit.normal * hit.distance, Color.green);
@@ -622,9 +621,9 @@ public class PathFinder : FoxBase, IAdvancedResetable {
 				origin = GroundRayOrigins[i];
 				pos = CachedTransform.position;
 				pos += CachedTransform.TransformDirection(origin);
-				directon = -CachedTransform.up;
+				direction = -CachedTransform.up;
 
-				if(Physics.Raycast(pos, directon, out hit, TrackRayLength.y, CurrentGroundMask)) {
+				if(Physics.Raycast(pos, direction, out hit, TrackRayLength.y, CurrentGroundMask)) {
 					CurrentGroundHit = hit;
 					hasGround = true;
 					break;
