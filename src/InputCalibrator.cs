@@ -59,31 +59,31 @@ public class InputCalibrator : FoxBase {
 		}
 	
 		var xBox = LastEvent.StartGUIPosition.x;
-		var xPos = SwipeDetector.Current.Settings.AdjustedMinSwipeLengths.x;
+		var boxWidth = SwipeDetector.Current.Settings.AdjustedMinSwipeLengths.x;
 		// The box is anchored at the swipe start and reaches toward the swipe. A negative x
 		// translation shifts it left by its width, and a positive y translation shifts it up by
 		// its height.
 		var flickLeft = LastEvent.Translation.x < 0;
 		if( flickLeft ) {
-			xBox -= xPos;	
+			xBox -= boxWidth;	
 		}
 
 		var yBox = LastEvent.StartGUIPosition.y;
-		var yPos = SwipeDetector.Current.Settings.AdjustedMinSwipeLengths.y;
+		var boxHeight = SwipeDetector.Current.Settings.AdjustedMinSwipeLengths.y;
 		var flickDown = LastEvent.Translation.y > 0;
 		if( flickDown ) {
-			yBox -= yPos;	
+			yBox -= boxHeight;	
 		}
 	
 	
 		var prevCol = GUI.color;
 		// Green when the last event has a non-zero type, gray otherwise, drawn at 30% alpha.
-		var prevCol1 = LastEvent.Type != 0 ? Color.green : Color.gray;
-		prevCol1.a = 0.3f;
-		GUI.color = prevCol1;
+		var boxCol = LastEvent.Type != 0 ? Color.green : Color.gray;
+		boxCol.a = 0.3f;
+		GUI.color = boxCol;
 
-		GUI.Box( new Rect( xBox, yBox, xPos, yPos ), string.Empty, DeadZone );
-		prevCol1.a = 1;
+		GUI.Box( new Rect( xBox, yBox, boxWidth, boxHeight ), string.Empty, DeadZone );
+		boxCol.a = 1;
 		// The previous color is restored so later controls are not tinted.
 		GUI.color = prevCol;
 		
@@ -153,7 +153,7 @@ public class InputCalibrator : FoxBase {
 		GUILayout.Label(label, GUILayout.Width(150));
 
 		// Stores a whole number in the float.
-		valueToChange = Mathf.RoundToInt( ( float ) GUILayout.HorizontalSlider(valueToChange, min, max, GUILayout.Width(Screen.width - 230) ));
+		valueToChange = Mathf.RoundToInt( GUILayout.HorizontalSlider(valueToChange, min, max, GUILayout.Width(Screen.width - 230) ));
 		GUILayout.Label(valueToChange.ToString(), GUILayout.Width(80));
 		GUILayout.EndHorizontal( );
 		return !( val == valueToChange );
