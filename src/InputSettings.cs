@@ -104,9 +104,9 @@ public class InputSettings : SettingsBase {
     /// </summary>
     public float SwipeSensitivityFactor {
         get {
-            float adjsust = 0.5f - GameManager.Settings.SwipeSensitivity;
-            float sign = Mathf.Sign(adjsust);
-            float value = Mathf.Abs(adjsust / 0.5f);
+            float adjust = 0.5f - GameManager.Settings.SwipeSensitivity;
+            float sign = Mathf.Sign(adjust);
+            float value = Mathf.Abs(adjust / 0.5f);
             return 1 + this.MaxSwipeAdjustment * value * sign;
         }
     }
