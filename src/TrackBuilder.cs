@@ -149,13 +149,13 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
     {
         var groups = new List<TrackSectionGroup>();
         TrackSectionGroup restSectionGroup = null;
-        TrackSectionGroup group2 = null;
+        TrackSectionGroup tutorialGroup = null;
 
         foreach (var group in SectionGroups)
         {
             if (group.Type == TrackSectionGroupType.TutorialSections)
             {
-                group2 = group;
+                tutorialGroup = group;
                 groups.Add(group);
             }
             else if (group.Type == TrackSectionGroupType.TutorialRestSections)
@@ -166,7 +166,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
 
         // The count comes from the last TutorialSections group found, so every tutorial section is
         // used.
-        PrepareAndGenerate(groups, restSectionGroup, group2.Sections.Count);
+        PrepareAndGenerate(groups, restSectionGroup, tutorialGroup.Sections.Count);
     }
 
     private void PrepareAndGenerate(List<TrackSectionGroup> gameSectionGroups, TrackSectionGroup restSectionGroup, int wantedCount)
@@ -669,7 +669,7 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
     {
         // Holds the previous pick's index, so the same rest section never appears twice in a row.
         // It starts at -1, so the first pick is free.
-        int reset = -1;
+        int lastPick = -1;
         // One rest section per game section. Repeats are allowed, just not back to back.
         for (int i = 0; i < TrackStructure.Count; i++)
         {
@@ -701,10 +701,10 @@ public class TrackBuilder : FoxBase, IAdvancedResetable
                     restrictedHorDirection = nextSection.IsNonStraight && nextSection.HorizontalDirection == LastHorDir;
                     restrictedVertDirection = nextSection.IsNonFlat && nextSection.VerticalDirection == LastVertDir;
                 }
-                while (random == reset || restrictedHorDirection || restrictedVertDirection);
+                while (random == lastPick || restrictedHorDirection || restrictedVertDirection);
             }
 
-            reset = random;
+            lastPick = random;
 
             var section = available[random];
 
