@@ -279,7 +279,7 @@ public class TrackBend : FoxBase
 				break;
 		}
 		
-		int i2 = 0;
+		int pieceIndex = 0;
 		Transform previous = null;
 
 		foreach (Transform child in children)
@@ -298,12 +298,12 @@ public class TrackBend : FoxBase
 			float elevation = ElevationAngle;
 			// The pitch rises towards the middle and falls back, as a multiple of ElevationAngle.
 			// For example, 6 pieces get multipliers 0,1,2,2,1,0 and 5 pieces 0,1,2,1,0.
-			int offset = (children.Count / 2) - (i2 + 1);
-			int multiplier = offset >= 0 ? i2 : children.Count - 1 - i2;
+			int offset = (children.Count / 2) - (pieceIndex + 1);
+			int multiplier = offset >= 0 ? pieceIndex : children.Count - 1 - pieceIndex;
 
 			// Rotate adds to the current pitch, so running this again stacks the elevation.
 			child.Rotate(elevation * multiplier, 0, 0);
-			i2++;
+			pieceIndex++;
 		}
 	}
 		
