@@ -179,7 +179,7 @@ public class SwipeDetector : FoxBase {
                     absAngle = Mathf.Abs(angle);
                     // Vertical length as a percentage of screen height, e.g. 300 px on a 1920 px
                     // screen gives about 15.6.
-                    float swipeLengthVertPercentage = (float)absDifY / Screen.height * 100;
+                    float swipeLengthVertPercentage = absDifY / Screen.height * 100;
 
                     //TRY INTERPRET IT AS TAP, IF NOT RECOGNIZED AS SWIPE
                     if (absDifX < this.Settings.AdjustedMinSwipeLengths.x && absDifY < this.Settings.AdjustedMinSwipeLengths.y) {
