@@ -287,42 +287,28 @@ public class ScoreManager : FoxBase, IAdvancedResetable, IPurchasableContent, IR
     public void InitializeGame()
     {
         // Int
-        int intZero = -1;
-
-        LastSpeedPadIndex = intZero;
-        LastPowerCellIndex = intZero;
+        LastSpeedPadIndex = -1;
+        LastPowerCellIndex = -1;
         
-        intZero = 0;
+        MaxSpeedPadsComboCount = 0;
+        MaxPowerCellComboCount = 0;
 
-        MaxSpeedPadsComboCount = intZero;
-        MaxPowerCellComboCount = intZero;
-
-        intZero = 0;
-
-        CurrentPowerCellComboCount = intZero;
-        CurrentSpeedPadsComboCount = intZero;
+        CurrentPowerCellComboCount = 0;
+        CurrentSpeedPadsComboCount = 0;
 
         // Float
-        var floatZero = 0.0f;
-
-        JumpBonus = floatZero;
-        ExcessBoostScore = floatZero;
+        JumpBonus = 0f;
+        ExcessBoostScore = 0f;
 
         NearMissCount = 0;
 
         ScoresPerSpeedLevel = new Dictionary<SpeedLevel, float>();
 
-        floatZero = 0;
+        TotalSpeedScore = 0f;
+        TotalSpeedPadComboScore = 0f;
 
-        TotalSpeedScore = floatZero;
-        floatZero = floatZero;
-        TotalSpeedPadComboScore = floatZero;
-        floatZero = floatZero;
-        TotalSpeedPadComboScore = floatZero;
-        floatZero = floatZero;
-
-        TotalPowerCellScore = floatZero;
-        TotalNearMissScore = floatZero;
+        TotalPowerCellScore = 0f;
+        TotalNearMissScore = 0f;
 
         StartCounting();
     }
