@@ -111,11 +111,9 @@ public class PowerCellManager : FoxBase, IResetable
 
     public void InitializeGame()
     {     
-        int zero = 0;
-
-        ActualPowerCellsCollected = zero;  // For tutorial and excess powercell points
-        DisplayedPowerCellsCollected = zero; // For the boost display
-        PowerCellsCollected = zero; // For entering a new mode
+        ActualPowerCellsCollected = 0;  // For tutorial and excess powercell points
+        DisplayedPowerCellsCollected = 0; // For the boost display
+        PowerCellsCollected = 0; // For entering a new mode
     }
 
     public void ResetGame()
