@@ -323,7 +323,7 @@ public class PowerupManager : FoxBase, IAdvancedResetable
         // roughly linear in real time. With SlomoSpeed 0.05 the drop is 0.95, which over 0.4 s is
         // about 2.375 per real second. Over the 1 s fade-up it rises 0.95 per second.
         float totalDrop = 1f - SlomoSpeed; //1 minus target slomo speed
-        float step = (float)totalDrop / (float)SlomoFadeDownDuration;
+        float step = totalDrop / SlomoFadeDownDuration;
 
         SlomoSound.Play();
         while (Time.timeScale > SlomoSpeed)
@@ -363,7 +363,7 @@ public class PowerupManager : FoxBase, IAdvancedResetable
         }
         ActivatedPowerup = false;
 
-        step = (float)totalDrop / (float)SlomoFadeUpDuration;
+        step = totalDrop / SlomoFadeUpDuration;
         Player.Current.SetInputState(true);
         MusicManager.Resume();
         while (Time.timeScale < 1f)
