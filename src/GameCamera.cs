@@ -416,12 +416,12 @@ public class GameCamera : FoxBase, IAdvancedResetable
             // Rotates the world positions into the target's axes without translating them. Only x
             // and y are damped; z is copied, so the camera never lags along the direction of
             // travel.
-            Vector3 t = Target.InverseTransformDirection(Target.position);
-            Vector3 x = Target.InverseTransformDirection(CurrentPosition);
-            x.x = Mathf.SmoothDamp(x.x, t.x, ref RefTargetPos.x, Settings.PositionSmoothing.x);
-            x.y = Mathf.SmoothDamp(x.y, t.y, ref RefTargetPos.y, Settings.PositionSmoothing.y);
-            x.z = t.z;
-            CurrentPosition = Target.TransformDirection(x);
+            Vector3 targetPos = Target.InverseTransformDirection(Target.position);
+            Vector3 currentPos = Target.InverseTransformDirection(CurrentPosition);
+            currentPos.x = Mathf.SmoothDamp(currentPos.x, targetPos.x, ref RefTargetPos.x, Settings.PositionSmoothing.x);
+            currentPos.y = Mathf.SmoothDamp(currentPos.y, targetPos.y, ref RefTargetPos.y, Settings.PositionSmoothing.y);
+            currentPos.z = targetPos.z;
+            CurrentPosition = Target.TransformDirection(currentPos);
         }
         else
         {
@@ -497,8 +497,8 @@ public class GameCamera : FoxBase, IAdvancedResetable
         CachedTransform.rotation = CurrentRotation;
 		// Blends world up with the camera's own up. At 0 the horizon stays level, at 1 the camera
 		// rolls with the track, and 0.5 lands halfway.
-		Vector3 forward=Vector3.Lerp(Vector3.up,CachedTransform.up,Settings.GroundAlignmentFactor);
-		CachedTransform.rotation = Quaternion.LookRotation(CachedTransform.forward, forward);
+		Vector3 up=Vector3.Lerp(Vector3.up,CachedTransform.up,Settings.GroundAlignmentFactor);
+		CachedTransform.rotation = Quaternion.LookRotation(CachedTransform.forward, up);
 		// Tilt is applied last, around the local x axis, so the up alignment above does not undo
 		// it.
 		CachedTransform.Rotate(CurrentTilt, 0, 0);
@@ -568,10 +568,10 @@ public class GameCamera : FoxBase, IAdvancedResetable
 
 			// The same sine offset is applied to x and y. freq is in radians per second, and the
 			// last frame may run slightly past duration.
-			float x=Mathf.Sin(elapsed* freq)*scale;
+			float offset=Mathf.Sin(elapsed* freq)*scale;
             Vector3 pos=CachedTransform.localPosition;
-			pos.y=x+org.y;
-            pos.x=x+org.x;
+			pos.y=offset+org.y;
+            pos.x=offset+org.x;
 			CachedTransform.localPosition=pos;
 			yield return new WaitForEndOfFrame();
 		}
