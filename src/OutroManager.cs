@@ -278,13 +278,13 @@ public class OutroManager : FoxBase, IResetable
 	{
 		// Cameras that were on are remembered and re-enabled at the end. Meanwhile only this
 		// object's camera renders.
-		List<Camera> enabled = new List<Camera>();
+		List<Camera> enabledCameras = new List<Camera>();
 
 		foreach( Camera cam in Camera.allCameras )
 		{
 			if( cam.enabled )
 			{
-				enabled.Add( cam );
+				enabledCameras.Add( cam );
 			}
 
 			cam.enabled = false;
@@ -338,7 +338,7 @@ public class OutroManager : FoxBase, IResetable
 
 		yield return new WaitForSeconds( 2 );
 
-		foreach( Camera cam in enabled )
+		foreach( Camera cam in enabledCameras )
 		{
 			cam.enabled = true;
 		}
