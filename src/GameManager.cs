@@ -296,7 +296,7 @@ public class GameManager : FoxBase {
         LastGameStatus = status;
 		// Stops a pending debug restart from firing after this end.
 		Current.CancelInvoke("InitGame");
-        MusicManager.Stop((status == GameEndStatus.Tutorial)); // If it's tutorial, just stop the music as we will put on the menu music later
+        MusicManager.Stop(status == GameEndStatus.Tutorial); // If it's tutorial, just stop the music as we will put on the menu music later
         State = GameState.Idle;
 		PreReset();
 
